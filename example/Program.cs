@@ -1,0 +1,154 @@
+// The engine's part: creates the game's start as the engine would, then reads commands from standard
+// input, a line each, and runs frames between them.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Dalnoro.App;
+using Dalnoro.Hotfix;
+using UnityEngine;
+
+namespace Example
+{
+	public class Program
+	{
+		const string Help = "commands: open <module> [data...] | click <module>/<path> | wait <seconds> | print <module> | quit";
+
+		int _tipsShown;
+
+		public static int Main(string[] args)
+		{
+			string baseDir = AppContext.BaseDirectory;
+			string config = Environment.GetEnvironmentVariable("DALNORO_CONFIG") ?? Path.Combine(baseDir, "Config");
+			string data = Environment.GetEnvironmentVariable("DALNORO_DATA") ?? Path.Combine(baseDir, "PlayerData.json");
+			Start(config, data);
+			Console.WriteLine(Help);
+			Program program = new Program();
+			string line;
+			while ((line = Console.ReadLine()) != null)
+			{
+				if (line.Trim() == "quit")
+				{
+					break;
+				}
+				Console.Write(program.Run(line));
+			}
+			return 0;
+		}
+
+		/// <summary>Creates the game's start object with its settings and runs its first frame.</summary>
+		public static void Start(string configFolder, string serverDataFile)
+		{
+			GameMain main = new GameObject("GameMain").AddComponent<GameMain>();
+			main.configFolder = configFolder;
+			main.serverDataFile = serverDataFile;
+			Frame.Run(0);
+		}
+
+		/// <summary>Runs one command and returns what it prints.</summary>
+		public string Run(string line)
+		{
+			string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+			if (words.Length == 0)
+			{
+				return "";
+			}
+			try
+			{
+				switch (words[0])
+				{
+					case "open":
+						UIManager.ShowModule(words[1], ModuleData(words));
+						Frame.Run(0);
+						return Print(words[1]);
+					case "click":
+						return Click(words[1]);
+					case "wait":
+						Frame.Run(float.Parse(words[1]));
+						return "";
+					case "print":
+						return Print(words[1]);
+				}
+			}
+			catch (IndexOutOfRangeException)
+			{
+			}
+			return Help + "\n";
+		}
+
+		// The data a module is opened with: a number, or nothing.
+		static object ModuleData(string[] words)
+		{
+			uint number;
+			if (words.Length < 3)
+			{
+				return null;
+			}
+			return uint.TryParse(words[2], out number) ? (object)number : words[2];
+		}
+
+		string Click(string path)
+		{
+			int slash = path.IndexOf('/');
+			GameObject module = UIManager.GetModule(slash < 0 ? path : path.Substring(0, slash));
+			Transform target = module == null ? null : slash < 0 ? module.transform : module.transform.Find(path.Substring(slash + 1));
+			UIEventListener listener = target == null ? null : target.gameObject.GetComponents<UIEventListener>().FirstOrDefault();
+			if (listener == null || listener.onClick == null)
+			{
+				return "nothing to click at " + path + "\n";
+			}
+			listener.onClick(target.gameObject);
+			Frame.Run(0);
+			return "";
+		}
+
+		/// <summary>The module's tree, then the float tips shown since the last print.</summary>
+		public string Print(string moduleName)
+		{
+			StringBuilder sb = new StringBuilder();
+			GameObject module = UIManager.GetModule(moduleName);
+			if (module == null)
+			{
+				sb.Append("no module " + moduleName + "\n");
+			}
+			else
+			{
+				PrintTree(sb, module.transform, 0);
+			}
+			List<string> tips = UIManager.floatTips;
+			for (; _tipsShown < tips.Count; _tipsShown++)
+			{
+				sb.Append("tip: " + tips[_tipsShown] + "\n");
+			}
+			return sb.ToString();
+		}
+
+		static void PrintTree(StringBuilder sb, Transform t, int depth)
+		{
+			sb.Append(new string(' ', depth * 2)).Append(t.name);
+			if (!t.gameObject.activeSelf)
+			{
+				sb.Append(" (inactive)");
+			}
+			// GetComponents, unlike GetComponent, adds nothing to a placeholder.
+			foreach (UILabel label in t.gameObject.GetComponents<UILabel>())
+			{
+				sb.Append(" text=\"" + label.text + "\"");
+			}
+			foreach (UISprite sprite in t.gameObject.GetComponents<UISprite>())
+			{
+				sb.Append(" sprite=" + sprite.spriteName);
+			}
+			foreach (UIProgressBar bar in t.gameObject.GetComponents<UIProgressBar>())
+			{
+				sb.Append(" value=" + bar.value);
+			}
+			sb.Append('\n');
+			for (int i = 0; i < t.childCount; i++)
+			{
+				PrintTree(sb, t.GetChild(i), depth + 1);
+			}
+		}
+	}
+}

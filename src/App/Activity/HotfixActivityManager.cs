@@ -1,0 +1,8 @@
+namespace Dalnoro.App.Activity
+{
+	/// <summary>The activity handlers of the hotfix side.</summary>
+	public static class HotfixActivityManager
+	{
+		public static readonly ActivityPeripheryHandler activityPeripheryHandler = new ActivityPeripheryHandler();
+	}
+}

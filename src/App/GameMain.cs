@@ -1,0 +1,38 @@
+namespace Dalnoro.App
+{
+	using Dalnoro.App.Net;
+	using Dalnoro.Defined;
+	using Dalnoro.Hotfix;
+	using Qingame.Sproto;
+	using Server;
+	using UnityEngine;
+
+	/// <summary>
+	/// The game's start: loads the configuration tables, logs in, takes the player's state from the
+	/// reply, installs the hotfix and makes the UI root.
+	/// </summary>
+	public class GameMain : MonoBehaviour
+	{
+		/// <summary>The folder of the configuration tables.</summary>
+		public string configFolder = "Config";
+
+		/// <summary>The data file of the server that the game logs in to.</summary>
+		public string serverDataFile = "PlayerData.json";
+
+		void Start()
+		{
+			ConfigLoader.folder = configFolder;
+			LangDefined.GetInstance();
+			PetUpgradeDefined.GetInstance();
+			NetManager.Connect(new GameServer(serverDataFile));
+			NetManager.Send("login", null, OnLogin);
+			wxb.Hotfix.Install(typeof(GameMain).Assembly);
+			UIManager.Init();
+		}
+
+		static void OnLogin(SpObject reply)
+		{
+			PetNewManager.OnLogin(reply);
+		}
+	}
+}

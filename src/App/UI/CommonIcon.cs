@@ -1,0 +1,37 @@
+namespace Dalnoro.App.UI
+{
+	using Dalnoro.App.Pet;
+	using Dalnoro.Defined;
+	using UnityEngine;
+
+	/// <summary>The icon of an item, hero or pet: its sprite, and a number below it.</summary>
+	public class CommonIcon : MonoBehaviour
+	{
+		UISprite _icon;
+		UILabel _num;
+
+		void Awake()
+		{
+			_icon = GetComponent<UISprite>() ?? gameObject.AddComponent<UISprite>();
+			Transform num = transform.Find("Num");
+			if (num == null)
+			{
+				num = new GameObject("Num").transform;
+				num.SetParent(transform, false);
+			}
+			_num = num.GetComponent<UILabel>() ?? num.gameObject.AddComponent<UILabel>();
+		}
+
+		public void Show(string spriteName, string num)
+		{
+			_icon.spriteName = spriteName;
+			_num.text = num;
+		}
+
+		/// <summary>Shows the pet's icon and level.</summary>
+		public void InitPet(PetInfo pet)
+		{
+			Show(PetUpgradeDefined.GetInstance().GetPetDefinitionById(pet.petId).icon, "Lv." + pet.level);
+		}
+	}
+}

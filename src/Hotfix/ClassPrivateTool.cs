@@ -1,0 +1,34 @@
+namespace Dalnoro.Hotfix
+{
+	using System;
+	using System.Reflection;
+
+	/// <summary>Reads and writes the private members of the game's classes for the hotfix code.</summary>
+	public static class ClassPrivateTool
+	{
+		const BindingFlags Flags = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+
+		static FieldInfo FindField(Type type, string name)
+		{
+			for (; type != null; type = type.BaseType)
+			{
+				FieldInfo field = type.GetField(name, Flags);
+				if (field != null)
+				{
+					return field;
+				}
+			}
+			throw new MissingFieldException(name);
+		}
+
+		public static object GetPrivateField(object obj, string name)
+		{
+			return FindField(obj.GetType(), name).GetValue(obj);
+		}
+
+		public static void SetPrivateField(object obj, string name, object value)
+		{
+			FindField(obj.GetType(), name).SetValue(obj, value);
+		}
+	}
+}

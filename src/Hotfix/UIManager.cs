@@ -1,0 +1,122 @@
+namespace Dalnoro.Hotfix
+{
+	using System;
+	using System.Collections.Generic;
+	using Dalnoro.App.UI;
+	using UnityEngine;
+
+	/// <summary>
+	/// Opens and hides the UI modules: a module is its prefab under the UI root, with the hotfix class
+	/// of its name hosted by a HotfixItem.
+	/// </summary>
+	public static class UIManager
+	{
+		static GameObject _root;
+		static readonly Dictionary<string, GameObject> _modules = new Dictionary<string, GameObject>();
+		static readonly Dictionary<string, object> _moduleData = new Dictionary<string, object>();
+		static readonly Dictionary<string, Action<object>> _listeners = new Dictionary<string, Action<object>>();
+
+		/// <summary>The float tips shown, oldest first.</summary>
+		public static readonly List<string> floatTips = new List<string>();
+
+		/// <summary>Makes the UI root that the modules open under, closing what was open before.</summary>
+		public static void Init()
+		{
+			if (_root)
+			{
+				UnityEngine.Object.Destroy(_root);
+			}
+			_modules.Clear();
+			_moduleData.Clear();
+			_listeners.Clear();
+			floatTips.Clear();
+			_root = new GameObject("UIRoot");
+		}
+
+		/// <summary>The module's object, or null when it was never opened.</summary>
+		public static GameObject GetModule(string name)
+		{
+			GameObject go;
+			return _modules.TryGetValue(name, out go) ? go : null;
+		}
+
+		/// <summary>The data the module was last opened with.</summary>
+		public static object GetModuleData(string name)
+		{
+			object data;
+			return _moduleData.TryGetValue(name, out data) ? data : null;
+		}
+
+		public static void ShowModule(string name, object data = null)
+		{
+			GameObject go = GetModule(name);
+			bool isResume = go != null;
+			if (!isResume)
+			{
+				go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/" + name), _root.transform);
+				go.name = name;
+				go.SetActive(false);
+				_modules[name] = go;
+				HotfixItem host = go.AddComponent<HotfixItem>();
+				if (HotfixItem.FindHotfixType(name) != null)
+				{
+					host.InitWithHotfixName(name);
+				}
+			}
+			_moduleData[name] = data;
+			IGameHotFixPanelInterface panel = go.GetComponent<HotfixItem>().panel as IGameHotFixPanelInterface;
+			if (panel != null)
+			{
+				panel.Init(data, isResume);
+			}
+			go.SetActive(true);
+		}
+
+		public static void HideModule(string name, bool immediately = false)
+		{
+			GameObject go = GetModule(name);
+			if (go == null || !go.activeSelf)
+			{
+				return;
+			}
+			IGameHotFixPanelInterface panel = go.GetComponent<HotfixItem>().panel as IGameHotFixPanelInterface;
+			if (panel != null)
+			{
+				panel.OnClose();
+			}
+			go.SetActive(false);
+			Action<object> onClose;
+			if (_listeners.TryGetValue(name + "/OnClose", out onClose) && onClose != null)
+			{
+				onClose(name);
+			}
+		}
+
+		public static bool IsModuleActiveInHierarchy(string name)
+		{
+			GameObject go = GetModule(name);
+			return go != null && go.activeInHierarchy;
+		}
+
+		public static void ShowFloatTips(string text, float duration = 2f)
+		{
+			floatTips.Add(text);
+		}
+
+		public static void AddEventListener(string module, string eventName, Action<object> listener)
+		{
+			Action<object> current;
+			_listeners.TryGetValue(module + "/" + eventName, out current);
+			_listeners[module + "/" + eventName] = current + listener;
+		}
+
+		public static void RemoveEventListener(string module, string eventName, Action<object> listener)
+		{
+			Action<object> current;
+			if (_listeners.TryGetValue(module + "/" + eventName, out current))
+			{
+				_listeners[module + "/" + eventName] = current - listener;
+			}
+		}
+	}
+}

@@ -1,0 +1,4 @@
+// Namespaces that the first commit's files import but use no type of.
+namespace Dalnoro.App.EasyCamera { }
+namespace Dalnoro.App.HotswapClasses { }
+namespace Dalnoro.Ugi { }

@@ -1,0 +1,25 @@
+// Stand-in for NGUI's UIEventListener: a click on an object is its listener's onClick being called.
+using UnityEngine;
+
+public class UIEventListener : MonoBehaviour
+{
+	public delegate void VoidDelegate(GameObject go);
+
+	public VoidDelegate onClick;
+
+	/// Gets the listener of the object, adding one when it has none.
+	public static UIEventListener Get(GameObject go)
+	{
+		UIEventListener listener = go.GetComponent<UIEventListener>();
+		if (listener == null)
+		{
+			listener = go.AddComponent<UIEventListener>();
+		}
+		return listener;
+	}
+
+	public static UIEventListener Get(Component c)
+	{
+		return Get(c.gameObject);
+	}
+}
