@@ -2,8 +2,8 @@
 // answers each request with the reply that the client reads and pushes the changes it makes.
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using Qingame.Sproto;
 using Qingame.Utils;
 
@@ -12,7 +12,6 @@ namespace Server
 	public partial class GameServer
 	{
 		readonly Hashtable _state;
-		readonly Dictionary<string, Func<SpObject, SpObject>> _handlers = new Dictionary<string, Func<SpObject, SpObject>>();
 
 		/// <summary>Raised with the push's name and message when the state changes.</summary>
 		public event Action<string, SpObject> Push;
@@ -24,20 +23,22 @@ namespace Server
 			{
 				throw new InvalidDataException("server data file is not a JSON object: " + dataFile);
 			}
-			_handlers["login"] = Login;
 		}
 
-		/// <summary>Answers a request; an unknown request gets a reply with an error code.</summary>
+		/// <summary>
+		/// Answers a request with the handler of its name ("login" is answered by Login); an unknown
+		/// request gets a reply with an error code.
+		/// </summary>
 		public SpObject Request(string name, SpObject args)
 		{
-			Func<SpObject, SpObject> handler;
-			if (!_handlers.TryGetValue(name, out handler))
+			MethodInfo handler = GetType().GetMethod(char.ToUpperInvariant(name[0]) + name.Substring(1), BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(SpObject) }, null);
+			if (handler == null || handler.ReturnType != typeof(SpObject))
 			{
 				SpObject error = new SpObject();
 				error.Insert("errorCode", 1);
 				return error;
 			}
-			return handler(args ?? new SpObject());
+			return (SpObject)handler.Invoke(this, new object[] { args ?? new SpObject() });
 		}
 
 		void SendPush(string name, SpObject message)
