@@ -6,6 +6,9 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using Dalnoro.App;
+using Dalnoro.App.Activity;
+using Dalnoro.App.Fight;
+using Dalnoro.Defined;
 using Dalnoro.Hotfix;
 using UnityEngine;
 
@@ -84,6 +87,15 @@ namespace Example
 			if (words.Length < 3)
 			{
 				return null;
+			}
+			if (words[1] == "FightSettingPanel2")
+			{
+				// A fight way, and the boss activity's id or the hero legend node's hero level.
+				FightParam param = new FightParam { fightWayType = int.Parse(words[2]) };
+				uint extra = words.Length > 3 ? uint.Parse(words[3]) : 0;
+				param.extraInfo = new ActivityInfo { id = extra };
+				param.emptyHotObject["HeroLegend"] = new HeroLegendLevelNodeDefintion { heroLevel = (int)extra };
+				return param;
 			}
 			return uint.TryParse(words[2], out number) ? (object)number : words[2];
 		}

@@ -1,4 +1,8 @@
 // Namespaces that the first commit's files import but use no type of.
+namespace Dalnoro.App.Audio { }
 namespace Dalnoro.App.EasyCamera { }
+namespace Dalnoro.App.EasyDropDown { }
+namespace Dalnoro.App.HeroLimited { }
 namespace Dalnoro.App.HotswapClasses { }
 namespace Dalnoro.Ugi { }
+namespace Qingame.Utils.ui { }

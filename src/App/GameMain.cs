@@ -1,6 +1,12 @@
 namespace Dalnoro.App
 {
+	using Dalnoro.App.Activity;
+	using Dalnoro.App.FairArena;
+	using Dalnoro.App.Fight;
+	using Dalnoro.App.HeroPathPVE;
 	using Dalnoro.App.Net;
+	using Dalnoro.App.Property;
+	using Dalnoro.App.SnowZone;
 	using Dalnoro.Defined;
 	using Dalnoro.Hotfix;
 	using Qingame.Sproto;
@@ -33,6 +39,16 @@ namespace Dalnoro.App
 		static void OnLogin(SpObject reply)
 		{
 			PetNewManager.OnLogin(reply);
+			HotfixHeroManager.OnLogin(reply);
+			FightManager.OnLogin(reply);
+			SnowZoneManager.OnLogin(reply);
+			SandGreenManager.OnLogin(reply);
+			FairArenaManager.OnLogin(reply);
+			HeroPathManager.OnLogin(reply);
+			HeroPathPVEManager.OnLogin(reply);
+			NewMysteryAppendManager.OnLogin(reply);
+			HeroLegendManager.OnLogin(reply);
+			HotfixActivityManager.activityTimeLimitBossHandler.OnLogin(reply);
 		}
 	}
 }

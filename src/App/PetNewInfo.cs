@@ -6,5 +6,6 @@ namespace Dalnoro.App
 		public ulong uid;
 		public uint petId;
 		public int level;
+		public long fightPower;
 	}
 }

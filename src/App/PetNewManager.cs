@@ -18,6 +18,7 @@ namespace Dalnoro.App
 				pet.uid = (ulong)pets[i]["uid"].AsLong();
 				pet.petId = pets[i]["petId"].AsUInt();
 				pet.level = pets[i]["level"].AsInt();
+				pet.fightPower = pets[i]["fightPower"] != null ? pets[i]["fightPower"].AsLong() : 0;
 				_pets[pet.uid] = pet;
 			}
 		}

@@ -30,5 +30,27 @@ namespace Dalnoro.Hotfix
 		{
 			FindField(obj.GetType(), name).SetValue(obj, value);
 		}
+
+		/// <summary>Calls the method of that name whose parameter types are those of the arguments, and returns its result.</summary>
+		public static object CallPrivateMethod(object obj, string name, object[] args)
+		{
+			Type[] types = Array.ConvertAll(args, a => a.GetType());
+			for (Type type = obj.GetType(); type != null; type = type.BaseType)
+			{
+				MethodInfo method = type.GetMethod(name, Flags, null, types, null);
+				if (method != null)
+				{
+					try
+					{
+						return method.Invoke(obj, args);
+					}
+					catch (TargetInvocationException e)
+					{
+						System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+					}
+				}
+			}
+			throw new MissingMethodException(name);
+		}
 	}
 }

@@ -7,7 +7,7 @@ namespace Dalnoro.Hotfix
 
 	/// <summary>
 	/// Opens and hides the UI modules: a module is its prefab under the UI root, with the hotfix class
-	/// of its name hosted by a HotfixItem.
+	/// of its name hosted by a HotfixItem, or else the game's own module class of its name.
 	/// </summary>
 	public static class UIManager
 	{
@@ -51,6 +51,7 @@ namespace Dalnoro.Hotfix
 		{
 			GameObject go = GetModule(name);
 			bool isResume = go != null;
+			Type own = HotfixItem.FindHotfixType(name) == null ? FindGameModuleType(name) : null;
 			if (!isResume)
 			{
 				go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/" + name), _root.transform);
@@ -62,6 +63,10 @@ namespace Dalnoro.Hotfix
 				{
 					host.InitWithHotfixName(name);
 				}
+				else if (own != null)
+				{
+					go.AddComponent(own);
+				}
 			}
 			_moduleData[name] = data;
 			IGameHotFixPanelInterface panel = go.GetComponent<HotfixItem>().panel as IGameHotFixPanelInterface;
@@ -70,6 +75,31 @@ namespace Dalnoro.Hotfix
 				panel.Init(data, isResume);
 			}
 			go.SetActive(true);
+			// The game's own module is active, as in Unity, when its Init(data, isResume) runs.
+			if (own != null)
+			{
+				try
+				{
+					own.GetMethod("Init").Invoke(go.GetComponent(own), new object[] { data, isResume });
+				}
+				catch (System.Reflection.TargetInvocationException e)
+				{
+					System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+				}
+			}
+		}
+
+		/// <summary>The game's own module class of that name (a MonoBehaviour of Dalnoro.App.*), or null.</summary>
+		static Type FindGameModuleType(string name)
+		{
+			foreach (Type type in typeof(UIManager).Assembly.GetTypes())
+			{
+				if (type.Name == name && (type.Namespace ?? "").StartsWith("Dalnoro.App") && typeof(MonoBehaviour).IsAssignableFrom(type))
+				{
+					return type;
+				}
+			}
+			return null;
 		}
 
 		public static void HideModule(string name, bool immediately = false)

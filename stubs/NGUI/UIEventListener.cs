@@ -6,6 +6,8 @@ public class UIEventListener : MonoBehaviour
 	public delegate void VoidDelegate(GameObject go);
 
 	public VoidDelegate onClick;
+	/// A drag of this object ended.
+	public VoidDelegate onDragEnd;
 
 	/// Gets the listener of the object, adding one when it has none.
 	public static UIEventListener Get(GameObject go)

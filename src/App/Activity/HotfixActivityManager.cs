@@ -4,5 +4,6 @@ namespace Dalnoro.App.Activity
 	public static class HotfixActivityManager
 	{
 		public static readonly ActivityPeripheryHandler activityPeripheryHandler = new ActivityPeripheryHandler();
+		public static readonly ActivityTimeLimitBossHandler activityTimeLimitBossHandler = new ActivityTimeLimitBossHandler();
 	}
 }

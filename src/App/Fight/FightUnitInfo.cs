@@ -12,6 +12,8 @@ namespace Dalnoro.App.Fight
 		public uint monsterId;
 		public uint skinId;
 		public HeroInfo heroInfo;
+		/// <summary>The cell the unit stands on in the fight.</summary>
+		public byte cellIndex;
 
 		public static FightUnitInfo CreateFromTable(Hashtable data)
 		{

@@ -1,23 +1,50 @@
 namespace Dalnoro.App.Property
 {
 	using System.Collections.Generic;
+	using Qingame.Sproto;
 
 	/// <summary>A hero: the player's own, or another player's in a fight record.</summary>
 	public class HeroInfo
 	{
 		public ulong uid;
 		public uint heroId;
+		/// <summary>The kind of hero; two heroes of one kind share it.</summary>
+		public uint unitId;
 		public int level;
+		public long fightPower;
+		/// <summary>The order the hero lists in: higher first.</summary>
+		public int sort;
 		/// <summary>The player the hero belongs to; 0 for a monster.</summary>
 		public ulong userId;
 		/// <summary>The skin of the clothes the hero shows.</summary>
 		public uint showClothes;
 		/// <summary>Values that the hotfix code passes along with the hero.</summary>
-		public Dictionary<string, string> passHotData;
+		public Dictionary<string, string> passHotData = new Dictionary<string, string>();
 
 		public uint GetHeroShowClothes()
 		{
 			return showClothes;
+		}
+
+		/// <summary>The heroes of a list of hero records (uid, unitId, level, fightPower, and the "hot" values); none for null.</summary>
+		public static List<HeroInfo> CreateListFromProto(SpObject list)
+		{
+			List<HeroInfo> heroes = new List<HeroInfo>();
+			for (int i = 0; list != null && i < list.Count; i++)
+			{
+				HeroInfo hero = new HeroInfo();
+				hero.uid = (ulong)list[i]["uid"].AsLong();
+				hero.unitId = list[i]["unitId"].AsUInt();
+				hero.level = list[i]["level"].AsInt();
+				hero.fightPower = list[i]["fightPower"].AsLong();
+				SpObject hot = list[i]["hot"];
+				foreach (string key in hot != null ? hot.Keys : new string[0])
+				{
+					hero.passHotData[key] = hot[key].AsString();
+				}
+				heroes.Add(hero);
+			}
+			return heroes;
 		}
 	}
 }

@@ -2,6 +2,7 @@ namespace Dalnoro.App.Util
 {
 	using Dalnoro.App.Pet;
 	using Dalnoro.App.UI;
+	using Dalnoro.Defined;
 	using UnityEngine;
 
 	public static class HotfixUIUtil
@@ -34,6 +35,29 @@ namespace Dalnoro.App.Util
 			badge.pivot = pivot;
 			badge.spriteName = "petDepend_" + pet.dependHeroUid;
 			transform.gameObject.SetActive(pet.dependHeroUid != 0);
+		}
+
+		/// <summary>
+		/// Shows the fight way's name ("fightWayTitle_" and the way in the text table) on the title,
+		/// on the frame of the kind of line-up screen (type).
+		/// </summary>
+		public static void SetFightSettingTitle(Transform title, int way, int type)
+		{
+			title.GetComponent<UILabel>().text = LangDefined.GetText("fightWayTitle_" + way);
+			title.GetComponent<UISprite>().spriteName = "fightSettingTitle_" + type;
+		}
+
+		/// <summary>
+		/// Shows the fight way's title and, when the text table has one ("fightWayHonor_" and the way),
+		/// its honour (hidden otherwise), then places them again in the grid.
+		/// </summary>
+		public static void SetFightSettingTitleAndHonor(this Transform grid, Transform title, Transform honor, int way)
+		{
+			SetFightSettingTitle(title, way, 0);
+			string key = "fightWayHonor_" + way;
+			honor.GetComponent<UILabel>().text = LangDefined.GetText(key);
+			honor.gameObject.SetActive(LangDefined.GetText(key) != key);
+			grid.GetComponent<UIGrid>().Reposition();
 		}
 	}
 }

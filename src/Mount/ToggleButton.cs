@@ -1,0 +1,9 @@
+namespace Dalnoro.Mount
+{
+	using UnityEngine;
+
+	/// <summary>A button that is switched on or off by clicks.</summary>
+	public class ToggleButton : MonoBehaviour
+	{
+	}
+}

@@ -1,0 +1,58 @@
+using System.Collections.Generic;
+using Dalnoro.App.Fight;
+using Dalnoro.App.Property;
+using Dalnoro.Hotfix;
+using Xunit;
+
+namespace Dalnoro.Tests
+{
+	public class FightStatisticsTests : GameTest
+	{
+		static FightUnitInfo Unit(byte cell)
+		{
+			return new FightUnitInfo { cellIndex = cell, heroInfo = new HeroInfo { uid = cell } };
+		}
+
+		static BaseFightInfo Hp(byte cell, int change)
+		{
+			return new FightHpChangeInfo { cellIndex = cell, hpChange = change };
+		}
+
+		[Fact]
+		public void CalculationMarksTheDeadAndTheRevived()
+		{
+			FightUnitInfo a = Unit(1), b = Unit(2), c = Unit(11);
+			BaseFightInfo round = new BaseFightInfo { subList = new List<BaseFightInfo> { Hp(1, -50), new FightDieInfo { cellIndex = 1 }, new FightDieInfo { cellIndex = 2 }, Hp(1, 30), Hp(11, 20) } };
+			FightStatisticsHandler handler = new FightStatisticsHandler();
+			handler.fightLogInfo = new FightLogInfo { fightUnitList = new List<FightUnitInfo> { a, b, c }, fightPetList = new List<FightUnitInfo>(), startInfoList = new List<BaseFightInfo>(), fightRoundList = new List<BaseFightInfo> { round } };
+			handler.Calculation();
+			Assert.False(a.heroInfo.GetHeroFightDie());
+			Assert.True(b.heroInfo.GetHeroFightDie());
+			// A heal of a living unit leaves it alone.
+			Assert.False(c.heroInfo.passHotData.ContainsKey("HeroFightDie"));
+			UnitFightStatistics statistics = handler.GetUnitFightStatistics("Attack")[1];
+			Assert.Same(handler, statistics.emptyHotObject["Handler"]);
+			Assert.Equal(50, statistics.hurt);
+			Assert.Equal(30, statistics.heal);
+			Assert.Same(c, handler.GetUnitFightStatistics("Defend")[11].heroInfo);
+
+			// Calculated already: no replay again.
+			b.heroInfo.SetHeroFightDie(false);
+			handler.Calculation();
+			Assert.False(b.heroInfo.GetHeroFightDie());
+		}
+
+		[Fact]
+		public void ClearKeepsTheLastFightsStatisticsByTheirLog()
+		{
+			FightLogInfo log = new FightLogInfo { fightUnitList = new List<FightUnitInfo> { Unit(1) }, fightRoundList = new List<BaseFightInfo> { Hp(1, -10) } };
+			FightStatisticsHandler handler = new FightStatisticsHandler { fightLogInfo = log };
+			handler.Calculation();
+			handler.Clear();
+			Assert.Empty(handler.GetUnitFightStatistics("Attack"));
+			Assert.Equal(10, HotFightStatisticsHandler.GetOtherStatistics("Attack", log)[1].hurt);
+			Assert.Empty(HotFightStatisticsHandler.GetOtherStatistics("Attack", new FightLogInfo()));
+			Assert.Null(HotFightStatisticsHandler.GetOtherhandler(null));
+		}
+	}
+}
