@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using Dalnoro.App;
+using Dalnoro.App.Activity;
 using Dalnoro.Hotfix;
 using UnityEngine;
 
@@ -85,6 +86,11 @@ namespace Example
 			{
 				return null;
 			}
+			if (uint.TryParse(words[2], out number) && words[1].StartsWith("Activity"))
+			{
+				// An activity's module gets the activity of that id.
+				return ActivityManager.GetActivityInfo(number);
+			}
 			return uint.TryParse(words[2], out number) ? (object)number : words[2];
 		}
 
@@ -92,7 +98,7 @@ namespace Example
 		{
 			int slash = path.IndexOf('/');
 			GameObject module = UIManager.GetModule(slash < 0 ? path : path.Substring(0, slash));
-			Transform target = module == null ? null : slash < 0 ? module.transform : module.transform.Find(path.Substring(slash + 1));
+			Transform target = module == null ? null : slash < 0 ? module.transform : Find(module.transform, path.Substring(slash + 1));
 			UIEventListener listener = target == null ? null : target.gameObject.GetComponents<UIEventListener>().FirstOrDefault();
 			if (listener == null || listener.onClick == null)
 			{
@@ -101,6 +107,26 @@ namespace Example
 			listener.onClick(target.gameObject);
 			Frame.Run(0);
 			return "";
+		}
+
+		// Follows the path; a part "name#n" is the n-th child of that name (from 0), for lists whose rows share a name.
+		static Transform Find(Transform t, string path)
+		{
+			foreach (string part in path.Split('/'))
+			{
+				string[] nameIndex = part.Split('#');
+				int n = nameIndex.Length > 1 ? int.Parse(nameIndex[1]) : 0;
+				Transform next = null;
+				for (int i = 0; t != null && i < t.childCount && next == null; i++)
+				{
+					if (t.GetChild(i).name == nameIndex[0] && n-- == 0)
+					{
+						next = t.GetChild(i);
+					}
+				}
+				t = next;
+			}
+			return t;
 		}
 
 		/// <summary>The module's tree, then the float tips shown since the last print.</summary>

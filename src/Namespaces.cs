@@ -2,3 +2,7 @@
 namespace Dalnoro.App.EasyCamera { }
 namespace Dalnoro.App.HotswapClasses { }
 namespace Dalnoro.Ugi { }
+namespace Dalnoro.App.AssetHandle { }
+namespace Dalnoro.App.Invasion { }
+namespace Dalnoro.App.Quest { }
+namespace Dalnoro.App.Utils { }

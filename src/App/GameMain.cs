@@ -1,6 +1,9 @@
 namespace Dalnoro.App
 {
+	using Dalnoro.App.Activity;
 	using Dalnoro.App.Net;
+	using Dalnoro.App.Property;
+	using Dalnoro.App.User;
 	using Dalnoro.Defined;
 	using Dalnoro.Hotfix;
 	using Qingame.Sproto;
@@ -33,6 +36,9 @@ namespace Dalnoro.App
 		static void OnLogin(SpObject reply)
 		{
 			PetNewManager.OnLogin(reply);
+			UserManager.OnLogin(reply);
+			ItemManager.OnLogin(reply);
+			ActivityManager.OnLogin(reply);
 		}
 	}
 }

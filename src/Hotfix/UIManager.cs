@@ -15,6 +15,7 @@ namespace Dalnoro.Hotfix
 		static readonly Dictionary<string, GameObject> _modules = new Dictionary<string, GameObject>();
 		static readonly Dictionary<string, object> _moduleData = new Dictionary<string, object>();
 		static readonly Dictionary<string, Action<object>> _listeners = new Dictionary<string, Action<object>>();
+		static string _opening;
 
 		/// <summary>The float tips shown, oldest first.</summary>
 		public static readonly List<string> floatTips = new List<string>();
@@ -67,13 +68,26 @@ namespace Dalnoro.Hotfix
 			IGameHotFixPanelInterface panel = go.GetComponent<HotfixItem>().panel as IGameHotFixPanelInterface;
 			if (panel != null)
 			{
+				// A module that hides itself in its Init stays hidden.
+				string outer = _opening;
+				_opening = name;
 				panel.Init(data, isResume);
+				bool hidden = _opening == null;
+				_opening = outer;
+				if (hidden)
+				{
+					return;
+				}
 			}
 			go.SetActive(true);
 		}
 
 		public static void HideModule(string name, bool immediately = false)
 		{
+			if (name == _opening)
+			{
+				_opening = null;
+			}
 			GameObject go = GetModule(name);
 			if (go == null || !go.activeSelf)
 			{
@@ -101,6 +115,12 @@ namespace Dalnoro.Hotfix
 		public static void ShowFloatTips(string text, float duration = 2f)
 		{
 			floatTips.Add(text);
+		}
+
+		/// <summary>Opens the alert module with its text; its confirm runs the callback.</summary>
+		public static void ShowAlert(string name, string text, Action<object> onConfirm)
+		{
+			ShowModule(name, new object[] { text, onConfirm });
 		}
 
 		public static void AddEventListener(string module, string eventName, Action<object> listener)

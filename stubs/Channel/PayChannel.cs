@@ -16,6 +16,12 @@ namespace Channel
 			onResult(paid);
 		}
 
+		/// <summary>The player's country, as the platform tells it.</summary>
+		public static string GetCountryCode()
+		{
+			return "CN";
+		}
+
 		public static void SetPaidForTest()
 		{
 			_paidForTest = true;

@@ -14,5 +14,13 @@ namespace Dalnoro.App.Cache
 			}
 			return go.GetComponent<T>() ?? go.AddComponent<T>();
 		}
+
+		/// <summary>A new object under the parent holding a new component.</summary>
+		public T AddComponent(GameObject parent)
+		{
+			GameObject go = new GameObject(typeof(T).Name);
+			go.transform.SetParent(parent.transform, false);
+			return go.AddComponent<T>();
+		}
 	}
 }

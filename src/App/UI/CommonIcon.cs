@@ -28,6 +28,18 @@ namespace Dalnoro.App.UI
 			_num.text = num;
 		}
 
+		public void SetSize(int width, int height)
+		{
+			_icon.width = width;
+			_icon.height = height;
+		}
+
+		/// <summary>Shows the count got below the icon.</summary>
+		public void SetGetNum(long count)
+		{
+			_num.text = count.ToString();
+		}
+
 		/// <summary>Shows the pet's icon and level.</summary>
 		public void InitPet(PetInfo pet)
 		{

@@ -1,0 +1,37 @@
+namespace Dalnoro.App.Activity
+{
+	using Dalnoro.Defined;
+
+	/// <summary>A tier of a pile-prize activity with the activity's progress towards it.</summary>
+	public class PilePrizeInfo
+	{
+		public ActivityInfo activityInfo;
+		public ActivityPilePrizeDefinition Definition;
+
+		/// <summary>The activity's id.</summary>
+		public uint Id
+		{
+			get { return activityInfo.id; }
+		}
+
+		public uint subId
+		{
+			get { return Definition.subId; }
+		}
+
+		public ActivityProcessParam processParam
+		{
+			get { return Definition.processParam; }
+		}
+
+		public long CurrentStep
+		{
+			get { return activityInfo.step; }
+		}
+
+		public bool IsStepComplete
+		{
+			get { return CurrentStep >= processParam.stepMax; }
+		}
+	}
+}

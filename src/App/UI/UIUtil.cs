@@ -1,0 +1,24 @@
+namespace Dalnoro.App.UI
+{
+	using Dalnoro.Defined;
+	using Dalnoro.Enums;
+	using Dalnoro.Hotfix;
+	using UnityEngine;
+
+	public static class UIUtil
+	{
+		/// <summary>
+		/// Shows the award (an item: its icon, the count unless hideNum) on the icon; the trigger on
+		/// tipsTarget opens the item's tips ("ItemTipsPanel").
+		/// </summary>
+		public static void UpdateIconShow(CommonIcon icon, uint id, byte awardType, long count, bool hideNum, GameObject tipsTarget, TipsTriggerType type = TipsTriggerType.CLICK)
+		{
+			ItemDefinition def = awardType == (byte)AwardType.Item ? ItemDefined.GetInstance().GetItemDefinition(id) : null;
+			icon.Show(def != null ? def.icon : "", hideNum ? "" : count.ToString());
+			if (tipsTarget != null && type == TipsTriggerType.CLICK)
+			{
+				UIEventListener.Get(tipsTarget).onClick = go => UIManager.ShowModule("ItemTipsPanel", def);
+			}
+		}
+	}
+}

@@ -1,0 +1,15 @@
+namespace Dalnoro.Defined
+{
+	using System.Collections.Generic;
+
+	/// <summary>What an activity is: its type and sub type, shown name and text, and its offers or tiers (childList).</summary>
+	public class ActivityDefinition
+	{
+		public uint id;
+		public string type;
+		public string subType;
+		public string name;
+		public string des;
+		public List<ActivityChildDefinition> childList = new List<ActivityChildDefinition>();
+	}
+}

@@ -1,0 +1,8 @@
+namespace Dalnoro.Enums
+{
+	/// <summary>The open state under the name the shop rows compare with.</summary>
+	public static class ActivityOpenState
+	{
+		public const EActivityOpenState OPEN = EActivityOpenState.IN_PROCESS;
+	}
+}

@@ -1,0 +1,8 @@
+namespace Dalnoro.Enums
+{
+	/// <summary>The names of the hotfix modules that the code opens and hides by name.</summary>
+	public static class HotfixUIModuleName
+	{
+		public const string ActivityOneShopMainPanel = "ActivityOneShopMainPanel";
+	}
+}

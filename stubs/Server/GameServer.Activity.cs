@@ -1,0 +1,100 @@
+// Stand-in for the game server's activity requests: a join counts the join, a claim takes the cost,
+// adds the rewards and counts the claim; each pushes the changes ("itemChange", "activityChange").
+using System.Collections;
+using Qingame.Sproto;
+
+namespace Server
+{
+	public partial class GameServer
+	{
+		SpObject JoinActivity(SpObject args)
+		{
+			Hashtable activity;
+			Hashtable offer = FindOffer(args, out activity);
+			if (offer == null)
+			{
+				return Error(2);
+			}
+			Count(activity, "joinTimes", args["subId"].AsLong());
+			SendPush("activityChange", ToSp(activity));
+			return args;
+		}
+
+		// Refused (error 3) when the items to pay are short.
+		SpObject GetActivityAward(SpObject args)
+		{
+			Hashtable activity;
+			Hashtable offer = FindOffer(args, out activity);
+			if (offer == null)
+			{
+				return Error(2);
+			}
+			Hashtable items = (Hashtable)_state["items"];
+			ArrayList costs = offer["costList"] as ArrayList ?? new ArrayList();
+			foreach (Hashtable cost in costs)
+			{
+				if (ItemCount(items, cost) < (long)cost["count"])
+				{
+					return Error(3);
+				}
+			}
+			Hashtable changed = new Hashtable();
+			foreach (Hashtable cost in costs)
+			{
+				changed[cost["id"].ToString()] = items[cost["id"].ToString()] = ItemCount(items, cost) - (long)cost["count"];
+			}
+			foreach (Hashtable reward in offer["getList"] as ArrayList ?? new ArrayList())
+			{
+				changed[reward["id"].ToString()] = items[reward["id"].ToString()] = ItemCount(items, reward) + (long)reward["count"];
+			}
+			Count(activity, "getTimes", args["subId"].AsLong());
+			SendPush("itemChange", ToSp(changed));
+			SendPush("activityChange", ToSp(activity));
+			return args;
+		}
+
+		Hashtable FindOffer(SpObject args, out Hashtable activity)
+		{
+			activity = null;
+			foreach (Hashtable a in (ArrayList)_state["activities"])
+			{
+				if ((long)a["id"] == args["id"].AsLong())
+				{
+					activity = a;
+					foreach (Hashtable offer in (ArrayList)a["children"])
+					{
+						if ((long)offer["subId"] == args["subId"].AsLong())
+						{
+							return offer;
+						}
+					}
+				}
+			}
+			return null;
+		}
+
+		static long ItemCount(Hashtable items, Hashtable entry)
+		{
+			object count = items[entry["id"].ToString()];
+			return count == null ? 0 : (long)count;
+		}
+
+		static void Count(Hashtable activity, string key, long subId)
+		{
+			Hashtable counts = activity[key] as Hashtable;
+			if (counts == null)
+			{
+				activity[key] = counts = new Hashtable();
+			}
+			object n = counts[subId.ToString()];
+			counts[subId.ToString()] = (n == null ? 0L : (long)n) + 1;
+		}
+
+		static SpObject Error(int code)
+		{
+			SpObject error = new SpObject();
+			error.Insert("errorCode", code);
+			return error;
+		}
+	}
+}
