@@ -6,3 +6,7 @@ namespace Dalnoro.App.HeroLimited { }
 namespace Dalnoro.App.HotswapClasses { }
 namespace Dalnoro.Ugi { }
 namespace Qingame.Utils.ui { }
+namespace Dalnoro.App.AssetHandle { }
+namespace Dalnoro.App.Invasion { }
+namespace Dalnoro.App.Quest { }
+namespace Dalnoro.App.Utils { }

@@ -7,6 +7,7 @@ namespace Dalnoro.App
 	using Dalnoro.App.Net;
 	using Dalnoro.App.Property;
 	using Dalnoro.App.SnowZone;
+	using Dalnoro.App.User;
 	using Dalnoro.Defined;
 	using Dalnoro.Hotfix;
 	using Qingame.Sproto;
@@ -49,6 +50,9 @@ namespace Dalnoro.App
 			NewMysteryAppendManager.OnLogin(reply);
 			HeroLegendManager.OnLogin(reply);
 			HotfixActivityManager.activityTimeLimitBossHandler.OnLogin(reply);
+			UserManager.OnLogin(reply);
+			ItemManager.OnLogin(reply);
+			ActivityManager.OnLogin(reply);
 		}
 	}
 }
