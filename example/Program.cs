@@ -97,6 +97,11 @@ namespace Example
 				param.emptyHotObject["HeroLegend"] = new HeroLegendLevelNodeDefintion { heroLevel = (int)extra };
 				return param;
 			}
+			if (words[1] == "ChampionArenaFormationPanel" || words[1] == "TopArenaFormationPanel")
+			{
+				// A fight way, and "save" for the save mode; going on to the fight is printed.
+				return new FightParam { fightWayType = int.Parse(words[2]), isSaveMode = words.Length > 3 && words[3] == "save", goCallBack = words.Length > 3 ? null : (Action<FightParam>)(p => Console.WriteLine("go to the fight of way " + p.fightWayType)) };
+			}
 			return uint.TryParse(words[2], out number) ? (object)number : words[2];
 		}
 

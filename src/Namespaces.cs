@@ -6,3 +6,4 @@ namespace Dalnoro.App.HeroLimited { }
 namespace Dalnoro.App.HotswapClasses { }
 namespace Dalnoro.Ugi { }
 namespace Qingame.Utils.ui { }
+namespace Dalnoro.MountEx { }

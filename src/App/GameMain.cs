@@ -7,6 +7,7 @@ namespace Dalnoro.App
 	using Dalnoro.App.Net;
 	using Dalnoro.App.Property;
 	using Dalnoro.App.SnowZone;
+	using Dalnoro.App.User;
 	using Dalnoro.Defined;
 	using Dalnoro.Hotfix;
 	using Qingame.Sproto;
@@ -38,6 +39,7 @@ namespace Dalnoro.App
 
 		static void OnLogin(SpObject reply)
 		{
+			UserManager.OnLogin(reply);
 			PetNewManager.OnLogin(reply);
 			HotfixHeroManager.OnLogin(reply);
 			FightManager.OnLogin(reply);

@@ -19,6 +19,7 @@ namespace Dalnoro.App
 				pet.petId = pets[i]["petId"].AsUInt();
 				pet.level = pets[i]["level"].AsInt();
 				pet.fightPower = pets[i]["fightPower"] != null ? pets[i]["fightPower"].AsLong() : 0;
+				pet.dependHeroUid = pets[i]["dependHeroUid"] != null ? (ulong)pets[i]["dependHeroUid"].AsLong() : 0;
 				_pets[pet.uid] = pet;
 			}
 		}

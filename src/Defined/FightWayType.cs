@@ -18,5 +18,7 @@ namespace Dalnoro.Defined
 		GUILD_FIGHT_HIDE = 13,
 		GUILD_FIGHT_HIDE_MAP = 14,
 		GUILD_FIGHT_PUNISH = 15,
+		CHAMPION_ARENA = 16,
+		TOP_ARENA = 17,
 	}
 }

@@ -52,5 +52,11 @@ namespace Dalnoro.Hotfix
 			}
 			throw new MissingMethodException(name);
 		}
+
+		/// <summary>A delegate of that type to the method of that name of the type, bound to target.</summary>
+		public static Delegate GetDelegate(Type delegateType, string name, Type type, object target)
+		{
+			return Delegate.CreateDelegate(delegateType, target, type.GetMethod(name, Flags));
+		}
 	}
 }

@@ -41,5 +41,11 @@ namespace Dalnoro.Hotfix
 		{
 			return Get(heroInfo, "HeroLegendAddHero") == "1";
 		}
+
+		/// <summary>The number of fetters the hero is bound by ("HeroFetters"); 0 for none.</summary>
+		public static int GetHeroFetters(this HeroInfo heroInfo)
+		{
+			return (Get(heroInfo, "HeroFetters") ?? "").ToInt32();
+		}
 	}
 }

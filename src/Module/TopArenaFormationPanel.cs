@@ -408,9 +408,9 @@ namespace Dalnoro.Module
         /// <param name="heroInfo"></param>
         private void ClearHero(HeroInfo heroInfo)
         {
-            // IndexOf searches the whole list, not just the current mode's 18 cells. The icon is
+            // Only the current mode's 18 cells are searched. The icon is
             // cleared before the cell is set to null.
-            int cellIndex = HotfixArenaManager.topArenaHandler.tempHeroList.IndexOf(heroInfo);
+            int cellIndex = HotfixArenaManager.topArenaHandler.GetHeroInfoIndex(heroInfo, _fightParam.isSaveMode);
             if (cellIndex != -1)
             {
                 GetFormationHeroIcon(cellIndex).Init();

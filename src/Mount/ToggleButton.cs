@@ -5,5 +5,7 @@ namespace Dalnoro.Mount
 	/// <summary>A button that is switched on or off by clicks.</summary>
 	public class ToggleButton : MonoBehaviour
 	{
+		/// <summary>Whether it is switched on.</summary>
+		public bool selected;
 	}
 }

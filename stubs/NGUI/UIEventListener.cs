@@ -4,10 +4,13 @@ using UnityEngine;
 public class UIEventListener : MonoBehaviour
 {
 	public delegate void VoidDelegate(GameObject go);
+	public delegate void ObjectDelegate(GameObject go, GameObject obj);
 
 	public VoidDelegate onClick;
 	/// A drag of this object ended.
 	public VoidDelegate onDragEnd;
+	/// The dragged object obj was dropped on this object.
+	public ObjectDelegate onDrop;
 
 	/// Gets the listener of the object, adding one when it has none.
 	public static UIEventListener Get(GameObject go)

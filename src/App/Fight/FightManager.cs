@@ -7,6 +7,8 @@ namespace Dalnoro.App.Fight
 	{
 		public static readonly FightSettingHandler fightSetting = new FightSettingHandler();
 		public static readonly FormationHandler formationHandler = new FormationHandler();
+		/// <summary>The FightParam of the fight about to start.</summary>
+		public static FightParam tempFightParam;
 
 		public static void OnLogin(SpObject reply)
 		{

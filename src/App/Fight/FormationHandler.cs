@@ -38,8 +38,8 @@ namespace Dalnoro.App.Fight
 			return _formations.TryGetValue(fightWayType, out info) ? info : null;
 		}
 
-		/// <summary>Saves the formation of its way on the server; once saved, it is kept and OnFormationSave is raised.</summary>
-		public void SaveFormation(FightSettingInfo info)
+		/// <summary>Saves the formation of its way on the server; once saved, it is kept, OnFormationSave is raised and onSaved called.</summary>
+		public void SaveFormation(FightSettingInfo info, Action onSaved = null)
 		{
 			SpObject args = new SpObject();
 			args.Insert("fightWayType", info.fightWayType);
@@ -63,6 +63,10 @@ namespace Dalnoro.App.Fight
 				if (OnFormationSave != null)
 				{
 					OnFormationSave(info);
+				}
+				if (onSaved != null)
+				{
+					onSaved();
 				}
 			});
 		}

@@ -11,6 +11,10 @@ namespace Dalnoro.App.Property
 		/// <summary>The kind of hero; two heroes of one kind share it.</summary>
 		public uint unitId;
 		public int level;
+		/// <summary>The hero's rank (stars); higher is better.</summary>
+		public int rank;
+		/// <summary>The camp the hero belongs to.</summary>
+		public int camp;
 		public long fightPower;
 		/// <summary>The order the hero lists in: higher first.</summary>
 		public int sort;
@@ -36,6 +40,8 @@ namespace Dalnoro.App.Property
 				hero.uid = (ulong)list[i]["uid"].AsLong();
 				hero.unitId = list[i]["unitId"].AsUInt();
 				hero.level = list[i]["level"].AsInt();
+				hero.rank = list[i]["rank"] != null ? list[i]["rank"].AsInt() : 0;
+				hero.camp = list[i]["camp"] != null ? list[i]["camp"].AsInt() : 0;
 				hero.fightPower = list[i]["fightPower"].AsLong();
 				SpObject hot = list[i]["hot"];
 				foreach (string key in hot != null ? hot.Keys : new string[0])

@@ -27,14 +27,25 @@ namespace Dalnoro.App.Util
 
 		/// <summary>
 		/// Shows the pet's dependency badge on the transform: its sprite, anchored by the pivot, while
-		/// the pet depends on a hero, hidden otherwise.
+		/// the pet (none counts as none) depends on a hero, hidden otherwise.
 		/// </summary>
 		public static void AddPetDependExpendOld(Transform transform, PetInfo pet, UIWidget.Pivot pivot)
 		{
+			AddPetDependExpend(transform, pet != null ? pet.dependHeroUid : 0, pivot);
+		}
+
+		/// <summary>The same for the pet's newer record (none hides the badge).</summary>
+		public static void AddPetDependExpend(Transform transform, PetNewInfo pet, UIWidget.Pivot pivot = UIWidget.Pivot.Center)
+		{
+			AddPetDependExpend(transform, pet != null ? pet.dependHeroUid : 0, pivot);
+		}
+
+		static void AddPetDependExpend(Transform transform, ulong dependHeroUid, UIWidget.Pivot pivot)
+		{
 			UISprite badge = transform.GetComponent<UISprite>() ?? transform.gameObject.AddComponent<UISprite>();
 			badge.pivot = pivot;
-			badge.spriteName = "petDepend_" + pet.dependHeroUid;
-			transform.gameObject.SetActive(pet.dependHeroUid != 0);
+			badge.spriteName = "petDepend_" + dependHeroUid;
+			transform.gameObject.SetActive(dependHeroUid != 0);
 		}
 
 		/// <summary>
