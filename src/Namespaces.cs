@@ -10,3 +10,4 @@ namespace Dalnoro.App.AssetHandle { }
 namespace Dalnoro.App.Invasion { }
 namespace Dalnoro.App.Quest { }
 namespace Dalnoro.App.Utils { }
+namespace Dalnoro.MountEx { }

@@ -39,6 +39,7 @@ namespace Dalnoro.App
 
 		static void OnLogin(SpObject reply)
 		{
+			UserManager.OnLogin(reply);
 			PetNewManager.OnLogin(reply);
 			HotfixHeroManager.OnLogin(reply);
 			FightManager.OnLogin(reply);
@@ -50,7 +51,6 @@ namespace Dalnoro.App
 			NewMysteryAppendManager.OnLogin(reply);
 			HeroLegendManager.OnLogin(reply);
 			HotfixActivityManager.activityTimeLimitBossHandler.OnLogin(reply);
-			UserManager.OnLogin(reply);
 			ItemManager.OnLogin(reply);
 			ActivityManager.OnLogin(reply);
 		}

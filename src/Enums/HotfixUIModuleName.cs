@@ -4,5 +4,7 @@ namespace Dalnoro.Enums
 	public static class HotfixUIModuleName
 	{
 		public const string ActivityOneShopMainPanel = "ActivityOneShopMainPanel";
+		public const string TopArenaFormationPanel = "TopArenaFormationPanel";
+		public const string TopPetFightSettingPanel = "TopPetFightSettingPanel";
 	}
 }
