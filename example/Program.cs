@@ -20,6 +20,9 @@ namespace Example
 
 		int _tipsShown;
 
+		// The activity panels hosted as their parent windows would host them, by name.
+		static readonly Dictionary<string, GameObject> _hosted = new Dictionary<string, GameObject>();
+
 		public static int Main(string[] args)
 		{
 			string baseDir = AppContext.BaseDirectory;
@@ -43,6 +46,11 @@ namespace Example
 		/// <summary>Creates the game's start object with its settings and runs its first frame.</summary>
 		public static void Start(string configFolder, string serverDataFile)
 		{
+			foreach (GameObject go in _hosted.Values)
+			{
+				UnityEngine.Object.Destroy(go);
+			}
+			_hosted.Clear();
 			GameMain main = new GameObject("GameMain").AddComponent<GameMain>();
 			main.configFolder = configFolder;
 			main.serverDataFile = serverDataFile;
@@ -62,7 +70,15 @@ namespace Example
 				switch (words[0])
 				{
 					case "open":
-						UIManager.ShowModule(words[1], ModuleData(words));
+						object data = ModuleData(words);
+						if (data is ActivityInfo && typeof(IGameHotFixActivityPanelInterface).IsAssignableFrom(Dalnoro.App.UI.HotfixItem.FindHotfixType(words[1])))
+						{
+							Host(words[1], (ActivityInfo)data);
+						}
+						else
+						{
+							UIManager.ShowModule(words[1], data);
+						}
 						Frame.Run(0);
 						return Print(words[1]);
 					case "click":
@@ -105,10 +121,32 @@ namespace Example
 			return uint.TryParse(words[2], out number) ? (object)number : words[2];
 		}
 
+		/// <summary>Hosts the activity panel as its parent window would: a HotfixActivityUsualPanel on its prefab, given the activity.</summary>
+		static GameObject Host(string panel, ActivityInfo info)
+		{
+			GameObject go;
+			if (!_hosted.TryGetValue(panel, out go))
+			{
+				go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/" + panel));
+				go.name = panel;
+				_hosted[panel] = go;
+				go.AddComponent<Dalnoro.App.UI.HotfixActivityUsualPanel>();
+			}
+			go.GetComponent<Dalnoro.App.UI.HotfixActivityUsualPanel>().Init(info);
+			return go;
+		}
+
+		// An open module, or a hosted panel.
+		public static GameObject Module(string name)
+		{
+			GameObject go;
+			return UIManager.GetModule(name) ?? (_hosted.TryGetValue(name, out go) ? go : null);
+		}
+
 		string Click(string path)
 		{
 			int slash = path.IndexOf('/');
-			GameObject module = UIManager.GetModule(slash < 0 ? path : path.Substring(0, slash));
+			GameObject module = Module(slash < 0 ? path : path.Substring(0, slash));
 			Transform target = module == null ? null : slash < 0 ? module.transform : Find(module.transform, path.Substring(slash + 1));
 			UIEventListener listener = target == null ? null : target.gameObject.GetComponents<UIEventListener>().FirstOrDefault();
 			if (listener == null || listener.onClick == null)
@@ -121,7 +159,7 @@ namespace Example
 		}
 
 		// Follows the path; a part "name#n" is the n-th child of that name (from 0), for lists whose rows share a name.
-		static Transform Find(Transform t, string path)
+		public static Transform Find(Transform t, string path)
 		{
 			foreach (string part in path.Split('/'))
 			{
@@ -144,7 +182,7 @@ namespace Example
 		public string Print(string moduleName)
 		{
 			StringBuilder sb = new StringBuilder();
-			GameObject module = UIManager.GetModule(moduleName);
+			GameObject module = Module(moduleName);
 			if (module == null)
 			{
 				sb.Append("no module " + moduleName + "\n");

@@ -10,3 +10,9 @@ namespace Dalnoro.App.AssetHandle { }
 namespace Dalnoro.App.Invasion { }
 namespace Dalnoro.App.Quest { }
 namespace Dalnoro.App.Utils { }
+namespace Dalnoro.App.UI.Effect { }
+namespace Dalnoro.Constant { }
+namespace Dalnoro.Network { }
+namespace Dalnoro.Sproto { }
+namespace Dalnoro.Tools { }
+namespace Qingame.Event { }

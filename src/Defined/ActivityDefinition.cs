@@ -11,5 +11,9 @@ namespace Dalnoro.Defined
 		public string name;
 		public string des;
 		public List<ActivityChildDefinition> childList = new List<ActivityChildDefinition>();
+		/// <summary>The items shown in the activity's title bar.</summary>
+		public uint[] titleItemId;
+		/// <summary>The id of the activity this one goes with (0: none).</summary>
+		public uint relationId;
 	}
 }

@@ -13,6 +13,10 @@ namespace Dalnoro.Defined
 		public AwardListDefinition getList = new AwardListDefinition();
 		public int[] limit;
 		public uint[] relationId;
+		/// <summary>Shown in the title bar, to quick-buy (with one get for one cost).</summary>
+		public bool flagShow;
+		/// <summary>The heroes the player picks one of, or null.</summary>
+		public int[] heroNums;
 
 		/// <summary>The limit's figures; [0] when the offer has none.</summary>
 		public int[] GetLimit()

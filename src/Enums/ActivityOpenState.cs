@@ -4,5 +4,6 @@ namespace Dalnoro.Enums
 	public static class ActivityOpenState
 	{
 		public const EActivityOpenState OPEN = EActivityOpenState.IN_PROCESS;
+		public const EActivityOpenState Opening = EActivityOpenState.IN_PROCESS;
 	}
 }

@@ -109,6 +109,7 @@ namespace Dalnoro.Module
                     }
                 }
             }
+            list.Sort(InfoSort);
             this._scrollView.Init(list);
             return result;
         }

@@ -216,7 +216,7 @@ namespace Dalnoro.Module
                 return;
             }
 
-            if (ActivityManager.GetActivityOpenState(Info.activityInfo) != (int)ActivityOpenState.Opening)
+            if (ActivityManager.GetActivityOpenState(Info.activityInfo) != ActivityOpenState.Opening)
             {
                 UIManager.ShowFloatTips(LangDefined.GetText("活动已结束"));
                 return;

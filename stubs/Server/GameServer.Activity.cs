@@ -20,7 +20,7 @@ namespace Server
 			return args;
 		}
 
-		// Refused (error 3) when the items to pay are short.
+		// Claims num times (1 when not given); refused (error 3) when the items to pay are short.
 		SpObject GetActivityAward(SpObject args)
 		{
 			Hashtable activity;
@@ -29,11 +29,12 @@ namespace Server
 			{
 				return Error(2);
 			}
+			long num = args["num"] == null ? 1 : args["num"].AsLong();
 			Hashtable items = (Hashtable)_state["items"];
 			ArrayList costs = offer["costList"] as ArrayList ?? new ArrayList();
 			foreach (Hashtable cost in costs)
 			{
-				if (ItemCount(items, cost) < (long)cost["count"])
+				if (ItemCount(items, cost) < (long)cost["count"] * num)
 				{
 					return Error(3);
 				}
@@ -41,13 +42,13 @@ namespace Server
 			Hashtable changed = new Hashtable();
 			foreach (Hashtable cost in costs)
 			{
-				changed[cost["id"].ToString()] = items[cost["id"].ToString()] = ItemCount(items, cost) - (long)cost["count"];
+				changed[cost["id"].ToString()] = items[cost["id"].ToString()] = ItemCount(items, cost) - (long)cost["count"] * num;
 			}
 			foreach (Hashtable reward in offer["getList"] as ArrayList ?? new ArrayList())
 			{
-				changed[reward["id"].ToString()] = items[reward["id"].ToString()] = ItemCount(items, reward) + (long)reward["count"];
+				changed[reward["id"].ToString()] = items[reward["id"].ToString()] = ItemCount(items, reward) + (long)reward["count"] * num;
 			}
-			Count(activity, "getTimes", args["subId"].AsLong());
+			Count(activity, "getTimes", args["subId"].AsLong(), num);
 			SendPush("itemChange", ToSp(changed));
 			SendPush("activityChange", ToSp(activity));
 			return args;
@@ -79,7 +80,7 @@ namespace Server
 			return count == null ? 0 : (long)count;
 		}
 
-		static void Count(Hashtable activity, string key, long subId)
+		static void Count(Hashtable activity, string key, long subId, long num = 1)
 		{
 			Hashtable counts = activity[key] as Hashtable;
 			if (counts == null)
@@ -87,7 +88,7 @@ namespace Server
 				activity[key] = counts = new Hashtable();
 			}
 			object n = counts[subId.ToString()];
-			counts[subId.ToString()] = (n == null ? 0L : (long)n) + 1;
+			counts[subId.ToString()] = (n == null ? 0L : (long)n) + num;
 		}
 
 		static SpObject Error(int code)

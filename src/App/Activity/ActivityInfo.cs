@@ -17,5 +17,10 @@ namespace Dalnoro.App.Activity
 		public long step;
 		/// <summary>The claims made, by subId.</summary>
 		public readonly Dictionary<uint, int> getTimes = new Dictionary<uint, int>();
+		/// <summary>The activity this one goes with (definition.relationId), or null.</summary>
+		public ActivityInfo relationInfo
+		{
+			get { return definition.relationId == 0 ? null : ActivityManager.GetActivityInfo(definition.relationId); }
+		}
 	}
 }

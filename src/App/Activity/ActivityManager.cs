@@ -200,6 +200,8 @@ namespace Dalnoro.App.Activity
 			{
 				def.childList.Add(ReadChild(def.type, info.id, children[i]));
 			}
+			def.titleItemId = UInts(data["titleItemId"]);
+			def.relationId = (uint)Long(data, "relationId");
 			info.definition = def;
 			info.startTime = Date(data, "startTime");
 			info.endTime = Date(data, "endTime");
@@ -238,6 +240,8 @@ namespace Dalnoro.App.Activity
 				{
 					shop.relationId[i] = relation[i].AsUInt();
 				}
+				shop.flagShow = data["flagShow"] != null && data["flagShow"].AsBool();
+				shop.heroNums = data["heroNums"] == null ? null : Array.ConvertAll(UInts(data["heroNums"]), n => (int)n);
 				child = shop;
 			}
 			else if (type == "pilePrize")
@@ -279,6 +283,43 @@ namespace Dalnoro.App.Activity
 		static DateTime Date(SpObject data, string key)
 		{
 			return DateTimeOffset.FromUnixTimeSeconds(Long(data, key)).UtcDateTime;
+		}
+
+		public static readonly ActivityShopHandler activityShopHandler = new ActivityShopHandler();
+
+		/// <summary>GetAwardLeftTimes for the offer, in its own activity.</summary>
+		public static int GetAwardLeftTimes(ActivityShopDefinition def, out bool hasLimit)
+		{
+			return GetAwardLeftTimes(GetActivityInfo(def.id), def, out hasLimit);
+		}
+
+		/// <summary>Claims the offer num times at once; a granted claim raises OnGetActivityAwardEvent.</summary>
+		public static void ReqGetActivityAward(uint id, uint subId, string type, int num)
+		{
+			SpObject args = Args(id, subId);
+			args.Insert("num", num);
+			NetManager.Send("getActivityAward", args, reply =>
+			{
+				if (!IsError(reply))
+				{
+					OnGetActivityAward(id, subId);
+				}
+			});
+		}
+
+		// The numbers of a list, or null for none.
+		static uint[] UInts(SpObject list)
+		{
+			if (list == null)
+			{
+				return null;
+			}
+			uint[] result = new uint[list.Count];
+			for (int i = 0; i < list.Count; i++)
+			{
+				result[i] = list[i].AsUInt();
+			}
+			return result;
 		}
 	}
 }

@@ -45,5 +45,17 @@ namespace Dalnoro.App.UI
 		{
 			Show(PetUpgradeDefined.GetInstance().GetPetDefinitionById(pet.petId).icon, "Lv." + pet.level);
 		}
+
+		/// <summary>The corner of the icon that its tips open at.</summary>
+		public enum OpenMode
+		{
+			BottomLeft,
+		}
+
+		/// <summary>SetSize; with scaleNum the count is scaled with the icon (all callers pass false).</summary>
+		public void SetSize(int width, int height, bool scaleNum)
+		{
+			SetSize(width, height);
+		}
 	}
 }

@@ -44,11 +44,7 @@ namespace Dalnoro.App.UI
 					_rows.Add(host.panel as IGameHotFixLoopItemInterface);
 				}
 				IGameHotFixLoopItemInterface row = _rows[i];
-				int line = i / _perLine;
-				int place = i % _perLine;
-				row.transform.localPosition = _direction == ArrangeDirection.Horizontal
-					? new Vector3(line * (_cellWidth + _space), -place * (_cellHeight + _space), 0)
-					: new Vector3(place * (_cellWidth + _space), -line * (_cellHeight + _space), 0);
+				Place(row.transform, i);
 				row.gameObject.SetActive(true);
 				row.Init(infos[i]);
 				row.RefreshUI();
@@ -57,6 +53,28 @@ namespace Dalnoro.App.UI
 			{
 				_rows[i].gameObject.SetActive(false);
 			}
+		}
+
+		/// <summary>As above; the rows do not wrap round (isLoop is false wherever it is called).</summary>
+		public void ConfigScrollView(GameObject prefab, ArrangeDirection direction, float cellWidth, float cellHeight, float space, int perLine, bool isLoop = false)
+		{
+			ConfigScrollView(prefab, direction, cellWidth, cellHeight, (int)space, perLine);
+		}
+
+		/// <summary>The row prefab.</summary>
+		protected GameObject prefab
+		{
+			get { return _prefab; }
+		}
+
+		/// <summary>Puts the i-th row in its cell.</summary>
+		protected void Place(Transform row, int i)
+		{
+			int line = i / _perLine;
+			int place = i % _perLine;
+			row.localPosition = _direction == ArrangeDirection.Horizontal
+				? new Vector3(line * (_cellWidth + _space), -place * (_cellHeight + _space), 0)
+				: new Vector3(place * (_cellWidth + _space), -line * (_cellHeight + _space), 0);
 		}
 	}
 }

@@ -20,5 +20,11 @@ namespace Dalnoro.App.UI
 				UIEventListener.Get(tipsTarget).onClick = go => UIManager.ShowModule("ItemTipsPanel", def);
 			}
 		}
+
+		/// <summary>UpdateIconShow with the corner the tips open at (the tips panel takes no corner here).</summary>
+		public static void UpdateIconShow(CommonIcon icon, uint id, byte awardType, long count, bool hideNum, GameObject tipsTarget, TipsTriggerType type, CommonIcon.OpenMode openMode)
+		{
+			UpdateIconShow(icon, id, awardType, count, hideNum, tipsTarget, type);
+		}
 	}
 }

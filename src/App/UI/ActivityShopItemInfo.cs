@@ -1,5 +1,6 @@
-namespace Dalnoro.App.Activity
+namespace Dalnoro.App.UI
 {
+	using Dalnoro.App.Activity;
 	using Dalnoro.Defined;
 
 	/// <summary>The data of a shop row: the activity and the offer.</summary>
@@ -7,5 +8,7 @@ namespace Dalnoro.App.Activity
 	{
 		public ActivityInfo activityInfo;
 		public ActivityShopDefinition activityDef;
+		/// <summary>The offer's limit is used up (such rows go last).</summary>
+		public bool sortFlag;
 	}
 }

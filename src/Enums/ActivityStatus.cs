@@ -1,0 +1,8 @@
+namespace Dalnoro.Enums
+{
+	/// <summary>The open state under the name the duplicate shop compares with.</summary>
+	public static class ActivityStatus
+	{
+		public const EActivityOpenState Activity_Ing = EActivityOpenState.IN_PROCESS;
+	}
+}
