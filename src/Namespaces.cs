@@ -11,3 +11,9 @@ namespace Dalnoro.App.Invasion { }
 namespace Dalnoro.App.Quest { }
 namespace Dalnoro.App.Utils { }
 namespace Dalnoro.MountEx { }
+namespace Dalnoro.App.UI.Effect { }
+namespace Dalnoro.Constant { }
+namespace Dalnoro.Network { }
+namespace Dalnoro.Sproto { }
+namespace Dalnoro.Tools { }
+namespace Qingame.Event { }
