@@ -93,6 +93,11 @@ namespace Example
 			catch (IndexOutOfRangeException)
 			{
 			}
+			catch (Exception e)
+			{
+				// As the engine does, an exception in the game's code is logged and the game goes on.
+				return "error: " + e.GetType().Name + ": " + e.Message + "\n";
+			}
 			return Help + "\n";
 		}
 
