@@ -9,6 +9,7 @@ using Dalnoro.App;
 using Dalnoro.App.Activity;
 using Dalnoro.App.Fight;
 using Dalnoro.Defined;
+using Dalnoro.App.UI;
 using Dalnoro.Hotfix;
 using UnityEngine;
 

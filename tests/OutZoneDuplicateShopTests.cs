@@ -3,6 +3,7 @@ using System.IO;
 using Dalnoro.App.Activity;
 using Dalnoro.App.Property;
 using Dalnoro.Defined;
+using Dalnoro.App.UI;
 using Dalnoro.Hotfix;
 using Example;
 using UnityEngine;

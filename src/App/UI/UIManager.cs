@@ -1,8 +1,8 @@
-namespace Dalnoro.Hotfix
+namespace Dalnoro.App.UI
 {
 	using System;
 	using System.Collections.Generic;
-	using Dalnoro.App.UI;
+	using Dalnoro.Hotfix;
 	using UnityEngine;
 
 	/// <summary>
