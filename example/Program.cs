@@ -4,12 +4,15 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using Dalnoro.App;
 using Dalnoro.App.Activity;
 using Dalnoro.App.Fight;
+using Dalnoro.App.UI;
 using Dalnoro.Defined;
 using Dalnoro.Hotfix;
+using Dalnoro.Module;
 using UnityEngine;
 
 namespace Example
@@ -63,6 +66,7 @@ namespace Example
 				{
 					case "open":
 						UIManager.ShowModule(words[1], ModuleData(words));
+						InitItem(words);
 						Frame.Run(0);
 						return Print(words[1]);
 					case "click":
@@ -103,6 +107,43 @@ namespace Example
 				return ActivityManager.GetActivityInfo(number);
 			}
 			return uint.TryParse(words[2], out number) ? (object)number : words[2];
+		}
+
+		// An item opened with an activity (not a panel) gets its Init as its parent list would call it,
+		// with the parameters it takes: the activity, its entry of the sub id given (else the first),
+		// the pile-prize row's data, or a loop row's record holding the card-day icon's data; then RefreshUI.
+		static void InitItem(string[] words)
+		{
+			ActivityInfo info = UIManager.GetModuleData(words[1]) as ActivityInfo;
+			object item = UIManager.GetModule(words[1]).GetComponent<HotfixItem>().panel;
+			if (info == null || item == null || item is IGameHotFixPanelInterface)
+			{
+				return;
+			}
+			ActivityChildDefinition child = info.definition.childList.Find(c => words.Length < 4 || c.subId == uint.Parse(words[3]));
+			MethodInfo init = item.GetType().GetMethod("Init");
+			init.Invoke(item, init.GetParameters().Select(p => ItemArg(p.ParameterType, info, child)).ToArray());
+			(item as IGameHotFixLoopItemInterface)?.RefreshUI();
+		}
+
+		static object ItemArg(Type type, ActivityInfo info, ActivityChildDefinition child)
+		{
+			if (type == typeof(ActivityInfo))
+			{
+				return info;
+			}
+			if (type == typeof(ActivityPilePrizeItemInfo))
+			{
+				PilePrizeInfo pInfo = ActivityManager.activityPilePrizeHandler.GetListById(info).Find(p => p.subId == child.subId);
+				return new ActivityPilePrizeItemInfo { activityInfo = info, activityDef = pInfo.Definition, pInfo = pInfo };
+			}
+			if (type != typeof(object))
+			{
+				return child;
+			}
+			ActivityLoginDayDefinition day = (ActivityLoginDayDefinition)child;
+			ActivityCardDayIconInfo icon = new ActivityCardDayIconInfo { def = day, award = day.getList.list[0] };
+			return new HotfixCurrencyLoopBaseInfo { hotfixExtendedDict = new Dictionary<string, object> { { "Info", icon } } };
 		}
 
 		string Click(string path)

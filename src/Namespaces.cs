@@ -8,5 +8,7 @@ namespace Dalnoro.Ugi { }
 namespace Qingame.Utils.ui { }
 namespace Dalnoro.App.AssetHandle { }
 namespace Dalnoro.App.Invasion { }
-namespace Dalnoro.App.Quest { }
 namespace Dalnoro.App.Utils { }
+namespace Dalnoro.Sproto { }
+namespace Meldera.Event { }
+namespace Qingame.Event { }

@@ -4,5 +4,8 @@ namespace Dalnoro.Enums
 	public enum TipsTriggerType
 	{
 		CLICK,
+		/// <summary>Shown while the icon is pressed.</summary>
+		Press,
+		Click = CLICK,
 	}
 }

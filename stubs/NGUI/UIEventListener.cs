@@ -5,7 +5,11 @@ public class UIEventListener : MonoBehaviour
 {
 	public delegate void VoidDelegate(GameObject go);
 
+	public delegate void BoolDelegate(GameObject go, bool state);
+
 	public VoidDelegate onClick;
+	/// The object was pressed (true) or let go (false).
+	public BoolDelegate onPress;
 	/// A drag of this object ended.
 	public VoidDelegate onDragEnd;
 

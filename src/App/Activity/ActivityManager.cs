@@ -2,6 +2,7 @@ namespace Dalnoro.App.Activity
 {
 	using System;
 	using System.Collections.Generic;
+	using System.Linq;
 	using Dalnoro.App.Net;
 	using Dalnoro.Defined;
 	using Dalnoro.Enums;
@@ -42,6 +43,7 @@ namespace Dalnoro.App.Activity
 				_activities.Add(info);
 			}
 			NetManager.AddPushListener("activityChange", OnActivityChange);
+			OnGetActivityListInfo?.Invoke();
 		}
 
 		/// <summary>The server's clock: its time at login and the time run since.</summary>
@@ -183,6 +185,10 @@ namespace Dalnoro.App.Activity
 			{
 				activityPilePrizeHandler.OnActivityChange(info);
 			}
+			else if (info.definition.type == "payPrize")
+			{
+				OnPayAmountEvent?.Invoke((int)info.step);
+			}
 		}
 
 		// Reads the server's record of an activity into the info, in place.
@@ -244,7 +250,31 @@ namespace Dalnoro.App.Activity
 			{
 				ActivityPilePrizeDefinition tier = new ActivityPilePrizeDefinition();
 				tier.processParam.stepMax = Long(data, "stepMax");
+				tier.isRound = Bool(data, "isRound");
+				tier.additional = (int)Long(data, "additional");
+				tier.getList.list = Awards(data["getList"]);
+				tier.limit = Ints(data["limit"]);
 				child = tier;
+			}
+			else if (type == "payPrize")
+			{
+				ActivityPayPrizeDefinition prize = new ActivityPayPrizeDefinition();
+				prize.payNum = Long(data, "payNum");
+				prize.isAutoPrize = Bool(data, "isAutoPrize");
+				prize.award.list = Awards(data["getList"]);
+				SpObject hot = data["passHotData"];
+				foreach (string key in hot == null ? new string[0] : hot.Keys)
+				{
+					prize.passHotData[key] = hot[key].AsString();
+				}
+				child = prize;
+			}
+			else if (type == "loginDay")
+			{
+				ActivityLoginDayDefinition day = new ActivityLoginDayDefinition();
+				day.day = (int)Long(data, "day");
+				day.getList.list = Awards(data["getList"]);
+				child = day;
 			}
 			else
 			{
@@ -279,6 +309,39 @@ namespace Dalnoro.App.Activity
 		static DateTime Date(SpObject data, string key)
 		{
 			return DateTimeOffset.FromUnixTimeSeconds(Long(data, key)).UtcDateTime;
+		}
+
+		static int[] Ints(SpObject list)
+		{
+			return list == null ? null : Enumerable.Range(0, list.Count).Select(i => list[i].AsInt()).ToArray();
+		}
+
+		static bool Bool(SpObject data, string key)
+		{
+			return data[key] != null && data[key].AsBool();
+		}
+
+		/// <summary>The player's top-up total changed (the step of a top-up reward activity).</summary>
+		public static event Action<int> OnPayAmountEvent;
+		/// <summary>The player's activities were received.</summary>
+		public static event Action OnGetActivityListInfo;
+
+		public static EActivityOpenState GetActivityOpenState(uint id)
+		{
+			return GetActivityOpenState(GetActivityInfo(id));
+		}
+
+		/// <summary>Whether the entry (a step, a day...) of the activity is claimed.</summary>
+		public static bool IsGetAwardOver(ActivityInfo info, ActivityChildDefinition def)
+		{
+			int got;
+			return info.getTimes.TryGetValue(def.subId, out got) && got > 0;
+		}
+
+		/// <summary>Whether the entry is claimed, in the activity of its id.</summary>
+		public static bool IsGetAwardOver(ActivityChildDefinition def)
+		{
+			return IsGetAwardOver(GetActivityInfo(def.id), def);
 		}
 	}
 }

@@ -35,5 +35,15 @@ namespace Dalnoro.App.Activity
 				}
 			}
 		}
+
+		/// <summary>
+		/// The tier's progress: the activity's step, up to the step of the tier's next claim (stepMax;
+		/// for a round tier, raised by `additional` for each claim made).
+		/// </summary>
+		public void GetActivityStep(PilePrizeInfo info, ref long step, ref long stepMax)
+		{
+			stepMax = info.processParam.stepMax + (info.Definition.isRound ? (long)info.getTimes * info.Definition.additional : 0);
+			step = Math.Min(info.CurrentStep, stepMax);
+		}
 	}
 }

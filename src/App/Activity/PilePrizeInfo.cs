@@ -1,9 +1,10 @@
 namespace Dalnoro.App.Activity
 {
+	using Dalnoro.App.Quest;
 	using Dalnoro.Defined;
 
 	/// <summary>A tier of a pile-prize activity with the activity's progress towards it.</summary>
-	public class PilePrizeInfo
+	public class PilePrizeInfo : QuestInfo
 	{
 		public ActivityInfo activityInfo;
 		public ActivityPilePrizeDefinition Definition;
@@ -24,7 +25,7 @@ namespace Dalnoro.App.Activity
 			get { return Definition.processParam; }
 		}
 
-		public long CurrentStep
+		public override long CurrentStep
 		{
 			get { return activityInfo.step; }
 		}
@@ -32,6 +33,17 @@ namespace Dalnoro.App.Activity
 		public bool IsStepComplete
 		{
 			get { return CurrentStep >= processParam.stepMax; }
+		}
+
+		/// <summary>The claims made of the tier.</summary>
+		public int getTimes
+		{
+			get
+			{
+				int n;
+				activityInfo.getTimes.TryGetValue(subId, out n);
+				return n;
+			}
 		}
 	}
 }

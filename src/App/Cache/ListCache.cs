@@ -4,7 +4,7 @@ namespace Dalnoro.App.Cache
 	using System.Collections.Generic;
 	using UnityEngine;
 
-	/// <summary>The components a list shows, kept for reuse; OnDisable puts them all away.</summary>
+	/// <summary>The components a list shows; OnDisable puts them all away and empties the list.</summary>
 	public class ListCache<T> where T : Component
 	{
 		readonly List<T> _items = new List<T>();
@@ -49,6 +49,7 @@ namespace Dalnoro.App.Cache
 					item.gameObject.SetActive(false);
 				}
 			}
+			_items.Clear();
 		}
 	}
 }

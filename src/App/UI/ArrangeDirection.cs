@@ -5,5 +5,6 @@ namespace Dalnoro.App.UI
 	{
 		Horizontal,
 		Vertical,
+		VERTICAL = Vertical,
 	}
 }

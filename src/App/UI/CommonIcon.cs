@@ -45,5 +45,34 @@ namespace Dalnoro.App.UI
 		{
 			Show(PetUpgradeDefined.GetInstance().GetPetDefinitionById(pet.petId).icon, "Lv." + pet.level);
 		}
+
+		/// <summary>Whether a touch on the icon shows its tips.</summary>
+		public bool isTrigger;
+
+		/// <summary>The "Select" mark over the icon (a reward claimed).</summary>
+		public bool isSelect
+		{
+			get
+			{
+				Transform select = transform.Find("Select");
+				return select != null && select.gameObject.activeSelf;
+			}
+			set
+			{
+				Transform select = transform.Find("Select");
+				if (select == null)
+				{
+					select = new GameObject("Select").transform;
+					select.SetParent(transform, false);
+				}
+				select.gameObject.SetActive(value);
+			}
+		}
+
+		/// <summary>The size; the flag is the border's, which this icon, drawn without one, ignores.</summary>
+		public void SetSize(int width, int height, bool resizeBorder)
+		{
+			SetSize(width, height);
+		}
 	}
 }

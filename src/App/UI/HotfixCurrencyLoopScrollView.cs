@@ -58,5 +58,9 @@ namespace Dalnoro.App.UI
 				_rows[i].gameObject.SetActive(false);
 			}
 		}
+
+		/// <summary>Whether the first immediatelyNum rows are made at once on Init (here every row is).</summary>
+		public bool isImmediately;
+		public int immediatelyNum;
 	}
 }

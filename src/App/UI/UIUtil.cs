@@ -19,6 +19,28 @@ namespace Dalnoro.App.UI
 			{
 				UIEventListener.Get(tipsTarget).onClick = go => UIManager.ShowModule("ItemTipsPanel", def);
 			}
+			else if (tipsTarget != null && type == TipsTriggerType.Press)
+			{
+				UIEventListener.Get(tipsTarget).onPress = (go, pressed) =>
+				{
+					if (pressed)
+					{
+						UIManager.ShowModule("ItemTipsPanel", def);
+					}
+				};
+			}
+		}
+
+		/// <summary>The same, on an icon of that look (CommonIcon's ICON_TYPE_…), which this plain icon draws alike.</summary>
+		public static void UpdateIconShow(CommonIcon icon, uint id, byte awardType, long count, bool hideNum, GameObject tipsTarget, TipsTriggerType type, int iconType)
+		{
+			UpdateIconShow(icon, id, awardType, count, hideNum, tipsTarget, type);
+		}
+
+		/// <summary>Sets the panel's draw order above its parent's (UIPanel.addOrder).</summary>
+		public static void UpdatePanelOrder(UIPanel panel, int addOrder)
+		{
+			panel.addOrder = addOrder;
 		}
 	}
 }
