@@ -8,7 +8,6 @@ namespace Dalnoro.Ugi { }
 namespace Qingame.Utils.ui { }
 namespace Dalnoro.App.AssetHandle { }
 namespace Dalnoro.App.Invasion { }
-namespace Dalnoro.App.Quest { }
 namespace Dalnoro.App.Utils { }
 namespace Dalnoro.MountEx { }
 namespace Dalnoro.App.UI.Effect { }
@@ -16,4 +15,5 @@ namespace Dalnoro.Constant { }
 namespace Dalnoro.Network { }
 namespace Dalnoro.Sproto { }
 namespace Dalnoro.Tools { }
+namespace Meldera.Event { }
 namespace Qingame.Event { }

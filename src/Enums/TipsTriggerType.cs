@@ -4,6 +4,9 @@ namespace Dalnoro.Enums
 	public enum TipsTriggerType
 	{
 		CLICK,
-		OnPress,
+		/// <summary>Shown while the icon is pressed.</summary>
+		Press,
+		OnPress = Press,
+		Click = CLICK,
 	}
 }

@@ -6,7 +6,11 @@ public class UIEventListener : MonoBehaviour
 	public delegate void VoidDelegate(GameObject go);
 	public delegate void ObjectDelegate(GameObject go, GameObject obj);
 
+	public delegate void BoolDelegate(GameObject go, bool state);
+
 	public VoidDelegate onClick;
+	/// The object was pressed (true) or let go (false).
+	public BoolDelegate onPress;
 	/// A drag of this object ended.
 	public VoidDelegate onDragEnd;
 	/// The dragged object obj was dropped on this object.

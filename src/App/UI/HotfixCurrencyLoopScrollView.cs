@@ -76,5 +76,9 @@ namespace Dalnoro.App.UI
 				? new Vector3(line * (_cellWidth + _space), -place * (_cellHeight + _space), 0)
 				: new Vector3(place * (_cellWidth + _space), -line * (_cellHeight + _space), 0);
 		}
+
+		/// <summary>Whether the first immediatelyNum rows are made at once on Init (here every row is).</summary>
+		public bool isImmediately;
+		public int immediatelyNum;
 	}
 }
