@@ -10,6 +10,7 @@ using Dalnoro.App.Activity;
 using Dalnoro.App.Fight;
 using Dalnoro.Defined;
 using Dalnoro.Hotfix;
+using Dalnoro.Module;
 using UnityEngine;
 
 namespace Example
@@ -63,6 +64,7 @@ namespace Example
 				{
 					case "open":
 						UIManager.ShowModule(words[1], ModuleData(words));
+						InitHosted(words);
 						Frame.Run(0);
 						return Print(words[1]);
 					case "click":
@@ -103,6 +105,46 @@ namespace Example
 				return ActivityManager.GetActivityInfo(number);
 			}
 			return uint.TryParse(words[2], out number) ? (object)number : words[2];
+		}
+
+		static Action<uint, uint, string, int?> _monopolyParent;
+
+		// An item whose parent window is not in the project gets the Init that parent gives it, with
+		// the data built from the number: an activity id, or an award id for a golden egg's awards.
+		static void InitHosted(string[] words)
+		{
+			uint id;
+			Dalnoro.App.UI.HotfixItem host = UIManager.GetModule(words[1]).GetComponent<Dalnoro.App.UI.HotfixItem>();
+			if (host == null || words.Length < 3 || !uint.TryParse(words[2], out id))
+			{
+				return;
+			}
+			if (host.panel is SampleLuckDrawGroup)
+			{
+				((SampleLuckDrawGroup)host.panel).Init(id);
+			}
+			else if (host.panel is MonopolySpeicalGroup)
+			{
+				// The group's prefab holds three cards; its parent turns the picked one once the pick is answered.
+				MonopolySpeicalGroup group = (MonopolySpeicalGroup)host.panel;
+				Transform lattice = host.transform.Find("Lattice");
+				host.gameObject.SetActive(false);
+				for (int i = lattice.childCount; i < 3; i++)
+				{
+					UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/Card"), lattice).name = "Card" + i;
+				}
+				host.gameObject.SetActive(true);
+				group.Init(new MonoGameDate(ActivityManager.GetActivityInfo(id)));
+				ActivityManager.OnJoinActivityEvent -= _monopolyParent;
+				_monopolyParent = (activityId, subId, type, param) => { if (activityId == id) group.ShowSpeicalCard(); };
+				ActivityManager.OnJoinActivityEvent += _monopolyParent;
+			}
+			else if (host.panel is ActivityGoldenEggsAwardItem)
+			{
+				Dalnoro.App.UI.HotfixCurrencyLoopBaseInfo info = new Dalnoro.App.UI.HotfixCurrencyLoopBaseInfo { hotfixExtendedDict = new Dictionary<string, object>() };
+				info.hotfixExtendedDict["geDef"] = AwardDefined.GetInstance().GetAwardDefinition(id).reward;
+				((ActivityGoldenEggsAwardItem)host.panel).Init(info);
+			}
 		}
 
 		string Click(string path)

@@ -10,3 +10,7 @@ namespace Dalnoro.App.AssetHandle { }
 namespace Dalnoro.App.Invasion { }
 namespace Dalnoro.App.Quest { }
 namespace Dalnoro.App.Utils { }
+namespace Dalnoro.Proto { }
+namespace Dalnoro.Sproto { }
+namespace Dalnoro.Renders.Components { }
+namespace Dalnoro.App.Mission { }

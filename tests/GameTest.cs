@@ -1,3 +1,5 @@
+// The tests see the Dalnoro assembly's internals, its Dalnoro.App.UI.UIManager too: they mean the one UIManager.
+global using UIManager = Dalnoro.Hotfix.UIManager;
 using System;
 using System.IO;
 using Xunit;

@@ -11,5 +11,11 @@ namespace Dalnoro.Defined
 		public string name;
 		public string des;
 		public List<ActivityChildDefinition> childList = new List<ActivityChildDefinition>();
+		/// <summary>The items shown on the activity's resource bar.</summary>
+		public uint[] titleItemId;
+		/// <summary>The activities tied to it (the shops that sell its items), in the order of titleItemId.</summary>
+		public uint[] relationIds;
+		/// <summary>The id of its background picture.</summary>
+		public uint bgImgId;
 	}
 }

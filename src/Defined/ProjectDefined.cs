@@ -8,6 +8,9 @@ namespace Dalnoro.Defined
 		/// <summary>The level a hero needs for the hero path PvE mode.</summary>
 		public int heroPathHeroLevelLimit;
 
+		/// <summary>The most heroes a player can hold.</summary>
+		public int heroMaxCount;
+
 		public static ProjectDefined GetInstance()
 		{
 			if (_instance == null)

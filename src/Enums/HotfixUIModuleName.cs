@@ -4,5 +4,6 @@ namespace Dalnoro.Enums
 	public static class HotfixUIModuleName
 	{
 		public const string ActivityOneShopMainPanel = "ActivityOneShopMainPanel";
+		public const string ActivityShopResourcesExchangePanel = "ActivityShopResourcesExchangePanel";
 	}
 }

@@ -4,5 +4,6 @@ namespace Dalnoro.Enums
 	public enum TipsTriggerType
 	{
 		CLICK,
+		Press,
 	}
 }

@@ -59,7 +59,8 @@ namespace Dalnoro.Hotfix
 				go.name = name;
 				go.SetActive(false);
 				_modules[name] = go;
-				HotfixItem host = go.AddComponent<HotfixItem>();
+				// An activity panel is hosted as the activity windows host theirs.
+				HotfixItem host = typeof(IGameHotFixActivityPanelInterface).IsAssignableFrom(HotfixItem.FindHotfixType(name)) ? go.AddComponent<HotfixActivityUsualPanel>() : go.AddComponent<HotfixItem>();
 				if (HotfixItem.FindHotfixType(name) != null)
 				{
 					host.InitWithHotfixName(name);
@@ -85,6 +86,11 @@ namespace Dalnoro.Hotfix
 				}
 			}
 			go.SetActive(true);
+			HotfixActivityUsualPanel usual = go.GetComponent<HotfixItem>() as HotfixActivityUsualPanel;
+			if (usual != null)
+			{
+				usual.Init(data as Dalnoro.App.Activity.ActivityInfo);
+			}
 			// The game's own module is active, as in Unity, when its Init(data, isResume) runs.
 			if (own != null)
 			{
@@ -167,6 +173,27 @@ namespace Dalnoro.Hotfix
 			{
 				_listeners[module + "/" + eventName] = current - listener;
 			}
+		}
+
+		static readonly Dictionary<string, GameObject> _widgets = new Dictionary<string, GameObject>();
+
+		/// <summary>
+		/// Shows the widget (the hotfix class of that name) kept under the key, made on the first call,
+		/// at (x, y) from its anchor; its Init gets the info.
+		/// </summary>
+		public static void ShowWidget(string widget, string key, object info, string anchor, int x = 0, int y = 0)
+		{
+			GameObject go;
+			if (!_widgets.TryGetValue(key, out go) || !go)
+			{
+				go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/" + widget), _root.transform);
+				go.name = widget;
+				_widgets[key] = go;
+				go.AddComponent<HotfixItem>().InitWithHotfixName(widget);
+			}
+			go.transform.localPosition = new Vector3(x, y, 0);
+			((IGameHotFixPanelInterface)go.GetComponent<HotfixItem>().panel).Init(info, false);
+			go.SetActive(true);
 		}
 	}
 }

@@ -332,6 +332,12 @@ namespace Dalnoro.Module
 
         private void RefreshTenBtnShow()
         {
+            if (_data == null)
+            {
+                return;
+            }
+            _labelCostGacha10.text = "x" + _data.def.costNum10;
+            _labelGacha10.text = LangDefined.GetText("召唤10次");
         }
 
         void OnSecendUpdate()
@@ -352,6 +358,21 @@ namespace Dalnoro.Module
 
         public void UpdateFreeTime()
         {
+            if (_data == null)
+            {
+                return;
+            }
+            // The free draw shows instead of the cost once its timer has run down; while it runs,
+            // the time left is shown.
+            long leftSecond = GetFreeCountDown();
+            bool free = _data.def.freeTime > 0 && leftSecond <= 0;
+            _labelFree.gameObject.SetActive(free);
+            _labelCostGacha1.gameObject.SetActive(!free);
+            _labelCostGacha1.text = "x" + _data.def.costNum1;
+            _labelFree.text = LangDefined.GetText("免费");
+            _labelGacha1.text = _data.def.freeTime > 0 && !free
+                ? string.Format(LangDefined.GetText("{0}后免费"), string.Format("{0:D2}:{1:D2}:{2:D2}", leftSecond / 3600, leftSecond / 60 % 60, leftSecond % 60))
+                : LangDefined.GetText("召唤1次");
         }
 
         public void OnClickGoTo(GameObject btn)

@@ -25,5 +25,11 @@ namespace Dalnoro.Mount
 				}
 			}
 		}
+
+		/// <summary>Switches it to the other state.</summary>
+		public void Toggle()
+		{
+			selected = !selected;
+		}
 	}
 }

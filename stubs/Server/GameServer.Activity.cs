@@ -9,6 +9,11 @@ namespace Server
 	{
 		SpObject JoinActivity(SpObject args)
 		{
+			SpObject drawn = JoinDraw(args);
+			if (drawn != null)
+			{
+				return drawn;
+			}
 			Hashtable activity;
 			Hashtable offer = FindOffer(args, out activity);
 			if (offer == null)

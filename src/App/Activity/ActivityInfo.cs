@@ -17,5 +17,7 @@ namespace Dalnoro.App.Activity
 		public long step;
 		/// <summary>The claims made, by subId.</summary>
 		public readonly Dictionary<uint, int> getTimes = new Dictionary<uint, int>();
+		/// <summary>The server's record of the activity, as last sent (the progress its handlers read).</summary>
+		public Qingame.Sproto.SpObject data;
 	}
 }

@@ -45,7 +45,7 @@ namespace Dalnoro.App.Activity
 		}
 
 		/// <summary>The server's clock: its time at login and the time run since.</summary>
-		static DateTime Now
+		internal static DateTime Now
 		{
 			get { return DateTimeOffset.FromUnixTimeSeconds(_serverTime).UtcDateTime.AddSeconds(Time.realtimeSinceStartup - _loginRealtime); }
 		}
@@ -190,6 +190,7 @@ namespace Dalnoro.App.Activity
 		{
 			info.id = data["id"].AsUInt();
 			ActivityDefinition def = new ActivityDefinition();
+			ReadFields(def, data);
 			def.id = info.id;
 			def.type = Str(data, "type");
 			def.subType = Str(data, "subType");
@@ -214,6 +215,8 @@ namespace Dalnoro.App.Activity
 					info.getTimes[uint.Parse(subId)] = got[subId].AsInt();
 				}
 			}
+			info.data = data;
+			ActivityDefined.GetInstance().SetActivityDefinition(def);
 		}
 
 		static ActivityChildDefinition ReadChild(string type, uint id, SpObject data)
@@ -245,6 +248,11 @@ namespace Dalnoro.App.Activity
 				ActivityPilePrizeDefinition tier = new ActivityPilePrizeDefinition();
 				tier.processParam.stepMax = Long(data, "stepMax");
 				child = tier;
+			}
+			else if (ChildTypes.ContainsKey(type))
+			{
+				child = (ActivityChildDefinition)Activator.CreateInstance(ChildTypes[type]);
+				ReadFields(child, data);
 			}
 			else
 			{
@@ -279,6 +287,85 @@ namespace Dalnoro.App.Activity
 		static DateTime Date(SpObject data, string key)
 		{
 			return DateTimeOffset.FromUnixTimeSeconds(Long(data, key)).UtcDateTime;
+		}
+
+		public static readonly ActivityGachaHandler activityGachaHandler = new ActivityGachaHandler();
+
+		/// <summary>The entry classes of the activity types whose entries are read field by field.</summary>
+		static readonly Dictionary<string, Type> ChildTypes = new Dictionary<string, Type>
+		{
+			{ "gacha", typeof(GachaDefinition) },
+			{ "luckDraw", typeof(ActivityLuckDrawDefintion) },
+			{ "gemReplace", typeof(ActivityGemReplaceDefinition) },
+		};
+
+		static readonly HashSet<uint> _looked = new HashSet<uint>();
+
+		/// <summary>Notes that the player has looked at the activity.</summary>
+		public static void SetActivityLook(ActivityInfo info)
+		{
+			_looked.Add(info.id);
+		}
+
+		/// <summary>The state of the activity of that id; CLOSE for one the player does not have.</summary>
+		public static EActivityOpenState GetActivityOpenState(uint id)
+		{
+			ActivityInfo info = GetActivityInfo(id);
+			return info == null ? EActivityOpenState.CLOSE : GetActivityOpenState(info);
+		}
+
+		/// <summary>Joins the activity, param telling how (a draw's count, a pick...); the reply raises OnJoinActivityEvent.</summary>
+		public static void ReqJoinActivity(uint id, uint subId, int? param = null, string type = null, bool showWait = false, Action onReply = null)
+		{
+			ReqJoinActivity(id, subId, type, param);
+		}
+
+		/// <summary>Fills the target's public fields from the record's keys of the same names (texts through LangDefined).</summary>
+		static void ReadFields(object target, SpObject data)
+		{
+			foreach (System.Reflection.FieldInfo field in target.GetType().GetFields())
+			{
+				SpObject value = data[field.Name];
+				if (value == null)
+				{
+					continue;
+				}
+				Type t = field.FieldType;
+				if (t == typeof(string))
+				{
+					field.SetValue(target, LangDefined.GetText(value.AsString()));
+				}
+				else if (t == typeof(bool))
+				{
+					field.SetValue(target, value.AsBool());
+				}
+				else if (t.IsPrimitive)
+				{
+					field.SetValue(target, Convert.ChangeType(value.AsLong(), t));
+				}
+				else if (t == typeof(uint[]))
+				{
+					uint[] ids = new uint[value.Count];
+					for (int i = 0; i < ids.Length; i++)
+					{
+						ids[i] = value[i].AsUInt();
+					}
+					field.SetValue(target, ids);
+				}
+				else if (t == typeof(AwardListDefinition))
+				{
+					field.SetValue(target, new AwardListDefinition { list = Awards(value) });
+				}
+				else if (t == typeof(Dictionary<string, string>))
+				{
+					Dictionary<string, string> dict = new Dictionary<string, string>();
+					foreach (string key in value.Keys)
+					{
+						dict[key] = value[key].AsString();
+					}
+					field.SetValue(target, dict);
+				}
+			}
 		}
 	}
 }

@@ -9,6 +9,7 @@ namespace Dalnoro.App.Fight
 	using Dalnoro.Hotfix;
 	using Dalnoro.Mount;
 	using UnityEngine;
+	using UIManager = Dalnoro.Hotfix.UIManager;
 
 	/// <summary>
 	/// The line-up screen, opened with a FightParam: the heroes the fight way lets the player field

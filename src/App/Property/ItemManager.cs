@@ -30,7 +30,12 @@ namespace Dalnoro.App.Property
 			foreach (string key in items.Keys)
 			{
 				uint id = uint.Parse(key);
+				long old = GetItemCount(id);
 				_counts[id] = items[key].AsLong();
+				if (notify)
+				{
+					PropertyManager.OnItemAdd(id, _counts[id] - old);
+				}
 				if (notify && OnCountChange != null)
 				{
 					OnCountChange(id, _counts[id]);

@@ -45,5 +45,17 @@ namespace Dalnoro.App.UI
 		{
 			Show(PetUpgradeDefined.GetInstance().GetPetDefinitionById(pet.petId).icon, "Lv." + pet.level);
 		}
+
+		/// <summary>The look of an icon without its frame's glow.</summary>
+		public const int ICON_TYPE_2 = 2;
+
+		/// <summary>Whether the frame is shown.</summary>
+		public bool isShowBorder = true;
+
+		/// <summary>The number shown below the icon.</summary>
+		public string numLabel
+		{
+			set { _num.text = value; }
+		}
 	}
 }

@@ -20,5 +20,23 @@ namespace Dalnoro.App.UI
 				UIEventListener.Get(tipsTarget).onClick = go => UIManager.ShowModule("ItemTipsPanel", def);
 			}
 		}
+
+		/// <summary>As UpdateIconShow, with the icon's look (CommonIcon.ICON_TYPE_...).</summary>
+		public static void UpdateIconShow(CommonIcon icon, uint id, byte awardType, long count, bool hideNum, GameObject tipsTarget, TipsTriggerType type, int iconType)
+		{
+			UpdateIconShow(icon, id, awardType, count, hideNum, tipsTarget, type);
+		}
+
+		/// <summary>Shows the award on the icon, with its count when showNum, and its tips on a click when showTips.</summary>
+		public static void UpdateIcon(CommonIcon icon, uint id, byte awardType, long count, bool showNum, bool showTips)
+		{
+			UpdateIconShow(icon, id, awardType, count, !showNum, showTips ? icon.gameObject : null);
+		}
+
+		/// <summary>Draws the panel at that depth.</summary>
+		public static void UpdatePanelOrder(UIPanel panel, int order)
+		{
+			panel.depth = order;
+		}
 	}
 }

@@ -1,0 +1,138 @@
+// Stand-in for the game server's draws and picks: a gacha draw, a lucky-wheel spin or a crossroads
+// pick takes its cost and hands out the next results listed in the activity's entries, keeping the
+// player's state as it says; each pushes the changes ("itemChange", "activityChange").
+using System.Collections;
+using Qingame.Sproto;
+
+namespace Server
+{
+	public partial class GameServer
+	{
+		// The server's clock runs from its data's serverTime with the game's time.
+		readonly float _createdAt = UnityEngine.Time.realtimeSinceStartup;
+
+		long Now
+		{
+			get { return (long)_state["serverTime"] + (long)(UnityEngine.Time.realtimeSinceStartup - _createdAt); }
+		}
+
+		/// <summary>The reply to a join of a gacha, lucky-wheel or monopoly activity; null for the other activities.</summary>
+		SpObject JoinDraw(SpObject args)
+		{
+			foreach (Hashtable activity in (ArrayList)_state["activities"])
+			{
+				if ((long)activity["id"] != args["id"].AsLong())
+				{
+					continue;
+				}
+				switch ((string)activity["type"])
+				{
+					case "gacha":
+						return Gacha(activity, args["param"] == null ? 1 : args["param"].AsLong(), args);
+					case "luckDraw":
+						return Spin(activity, args);
+					case "monopoly":
+						return Pick(activity, args);
+				}
+			}
+			return null;
+		}
+
+		// One draw is free once its freeTime has run since the last free one; else costNum1 or
+		// costNum10 of costItem. The heroes come from the entry's "heroes", in turn.
+		SpObject Gacha(Hashtable activity, long times, SpObject args)
+		{
+			Hashtable draw = (Hashtable)((ArrayList)activity["children"])[0];
+			long freeTime = (long)(draw["freeTime"] ?? 0L);
+			if (times == 1 && freeTime > 0 && (long)(activity["freeTime"] ?? 0L) + freeTime <= Now)
+			{
+				activity["freeTime"] = Now;
+			}
+			else if (!Pay(new Hashtable { { "id", draw["costItem"] }, { "count", draw[times == 1 ? "costNum1" : "costNum10"] } }))
+			{
+				return Error(3);
+			}
+			ArrayList pool = (ArrayList)draw["heroes"];
+			ArrayList heroes = (ArrayList)_state["heroes"];
+			ArrayList got = new ArrayList();
+			long drawn = (long)(activity["drawn"] ?? 0L);
+			for (long i = 0; i < times; i++, drawn++)
+			{
+				long unitId = (long)pool[(int)(drawn % pool.Count)];
+				got.Add(unitId);
+				heroes.Add(new Hashtable { { "uid", (long)(1000 + heroes.Count) }, { "unitId", unitId }, { "level", 1L }, { "fightPower", 100L } });
+			}
+			activity["drawn"] = drawn;
+			activity["lastHeroIds"] = got;
+			activity["dayCount"] = (long)(activity["dayCount"] ?? 0L) + times;
+			SendPush("activityChange", ToSp(activity));
+			return args;
+		}
+
+		// The prize is the first entry not taken yet (the first one once all are); the spin costs the
+		// first entry's costItems.
+		SpObject Spin(Hashtable activity, SpObject args)
+		{
+			ArrayList prizes = (ArrayList)activity["children"];
+			if (!Pay((Hashtable)((ArrayList)((Hashtable)prizes[0])["costItems"])[0]))
+			{
+				return Error(3);
+			}
+			Hashtable taken = activity["getTimes"] as Hashtable ?? new Hashtable();
+			Hashtable prize = (Hashtable)prizes[0];
+			foreach (Hashtable p in prizes)
+			{
+				if (taken[p["subId"].ToString()] == null)
+				{
+					prize = p;
+					break;
+				}
+			}
+			Give((ArrayList)prize["getList"]);
+			Count(activity, "getTimes", (long)prize["subId"]);
+			activity["lastSubId"] = prize["subId"];
+			SendPush("activityChange", ToSp(activity));
+			return args;
+		}
+
+		// The event is the next of the activity's "forkings"; a pick is refused (error 4) when none is to be made.
+		SpObject Pick(Hashtable activity, SpObject args)
+		{
+			if (!(bool)(activity["isSelect"] ?? false))
+			{
+				return Error(4);
+			}
+			ArrayList forkings = (ArrayList)activity["forkings"];
+			long picks = (long)(activity["picks"] ?? 0L);
+			activity["lastForkingId"] = forkings[(int)(picks % forkings.Count)];
+			activity["picks"] = picks + 1;
+			activity["isSelect"] = false;
+			SendPush("activityChange", ToSp(activity));
+			return args;
+		}
+
+		// Takes the cost entry's count of its item; false (nothing taken) when short.
+		bool Pay(Hashtable cost)
+		{
+			Hashtable items = (Hashtable)_state["items"];
+			if (ItemCount(items, cost) < (long)cost["count"])
+			{
+				return false;
+			}
+			items[cost["id"].ToString()] = ItemCount(items, cost) - (long)cost["count"];
+			SendPush("itemChange", ToSp(new Hashtable { { cost["id"].ToString(), items[cost["id"].ToString()] } }));
+			return true;
+		}
+
+		void Give(ArrayList rewards)
+		{
+			Hashtable items = (Hashtable)_state["items"];
+			Hashtable changed = new Hashtable();
+			foreach (Hashtable reward in rewards)
+			{
+				changed[reward["id"].ToString()] = items[reward["id"].ToString()] = ItemCount(items, reward) + (long)reward["count"];
+			}
+			SendPush("itemChange", ToSp(changed));
+		}
+	}
+}
