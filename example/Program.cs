@@ -83,6 +83,7 @@ namespace Example
 						{
 							UIManager.ShowModule(words[1], data);
 							InitItem(words);
+							InitHosted(words);
 						}
 						Frame.Run(0);
 						return Print(words[1]);
@@ -193,6 +194,46 @@ namespace Example
 			ActivityLoginDayDefinition day = (ActivityLoginDayDefinition)child;
 			ActivityCardDayIconInfo icon = new ActivityCardDayIconInfo { def = day, award = day.getList.list[0] };
 			return new HotfixCurrencyLoopBaseInfo { hotfixExtendedDict = new Dictionary<string, object> { { "Info", icon } } };
+		}
+
+		static Action<uint, uint, string, int?> _monopolyParent;
+
+		// An item whose parent window is not in the project gets the Init that parent gives it, with
+		// the data built from the number: an activity id, or an award id for a golden egg's awards.
+		static void InitHosted(string[] words)
+		{
+			uint id;
+			Dalnoro.App.UI.HotfixItem host = UIManager.GetModule(words[1]).GetComponent<Dalnoro.App.UI.HotfixItem>();
+			if (host == null || words.Length < 3 || !uint.TryParse(words[2], out id))
+			{
+				return;
+			}
+			if (host.panel is SampleLuckDrawGroup)
+			{
+				((SampleLuckDrawGroup)host.panel).Init(id);
+			}
+			else if (host.panel is MonopolySpeicalGroup)
+			{
+				// The group's prefab holds three cards; its parent turns the picked one once the pick is answered.
+				MonopolySpeicalGroup group = (MonopolySpeicalGroup)host.panel;
+				Transform lattice = host.transform.Find("Lattice");
+				host.gameObject.SetActive(false);
+				for (int i = lattice.childCount; i < 3; i++)
+				{
+					UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/Card"), lattice).name = "Card" + i;
+				}
+				host.gameObject.SetActive(true);
+				group.Init(new MonoGameDate(ActivityManager.GetActivityInfo(id)));
+				ActivityManager.OnJoinActivityEvent -= _monopolyParent;
+				_monopolyParent = (activityId, subId, type, param) => { if (activityId == id) group.ShowSpeicalCard(); };
+				ActivityManager.OnJoinActivityEvent += _monopolyParent;
+			}
+			else if (host.panel is ActivityGoldenEggsAwardItem)
+			{
+				Dalnoro.App.UI.HotfixCurrencyLoopBaseInfo info = new Dalnoro.App.UI.HotfixCurrencyLoopBaseInfo { hotfixExtendedDict = new Dictionary<string, object>() };
+				info.hotfixExtendedDict["geDef"] = AwardDefined.GetInstance().GetAwardDefinition(id).reward;
+				((ActivityGoldenEggsAwardItem)host.panel).Init(info);
+			}
 		}
 
 		string Click(string path)

@@ -17,3 +17,6 @@ namespace Dalnoro.Sproto { }
 namespace Dalnoro.Tools { }
 namespace Meldera.Event { }
 namespace Qingame.Event { }
+namespace Dalnoro.Proto { }
+namespace Dalnoro.Renders.Components { }
+namespace Dalnoro.App.Mission { }

@@ -15,5 +15,9 @@ namespace Dalnoro.Defined
 		public uint[] titleItemId;
 		/// <summary>The id of the activity this one goes with (0: none).</summary>
 		public uint relationId;
+		/// <summary>The activities tied to it (the shops that sell its items), in the order of titleItemId.</summary>
+		public uint[] relationIds;
+		/// <summary>The id of its background picture.</summary>
+		public uint bgImgId;
 	}
 }

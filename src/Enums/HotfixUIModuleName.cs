@@ -6,5 +6,6 @@ namespace Dalnoro.Enums
 		public const string ActivityOneShopMainPanel = "ActivityOneShopMainPanel";
 		public const string TopArenaFormationPanel = "TopArenaFormationPanel";
 		public const string TopPetFightSettingPanel = "TopPetFightSettingPanel";
+		public const string ActivityShopResourcesExchangePanel = "ActivityShopResourcesExchangePanel";
 	}
 }

@@ -22,5 +22,7 @@ namespace Dalnoro.App.Activity
 		{
 			get { return definition.relationId == 0 ? null : ActivityManager.GetActivityInfo(definition.relationId); }
 		}
+		/// <summary>The server's record of the activity, as last sent (the progress its handlers read).</summary>
+		public Qingame.Sproto.SpObject data;
 	}
 }

@@ -15,7 +15,6 @@ namespace Dalnoro.App.UI
 		static readonly Dictionary<string, GameObject> _modules = new Dictionary<string, GameObject>();
 		static readonly Dictionary<string, object> _moduleData = new Dictionary<string, object>();
 		static readonly Dictionary<string, Action<object>> _listeners = new Dictionary<string, Action<object>>();
-		static string _opening;
 
 		/// <summary>The float tips shown, oldest first.</summary>
 		public static readonly List<string> floatTips = new List<string>();
@@ -70,23 +69,15 @@ namespace Dalnoro.App.UI
 				}
 			}
 			_moduleData[name] = data;
+			// As in Unity, the module is active (Awake and OnEnable have run) when its Init(data, isResume)
+			// runs; a module that hides itself in its Init stays hidden.
+			go.SetActive(true);
 			IGameHotFixPanelInterface panel = go.GetComponent<HotfixItem>().panel as IGameHotFixPanelInterface;
 			if (panel != null)
 			{
-				// A module that hides itself in its Init stays hidden.
-				string outer = _opening;
-				_opening = name;
 				panel.Init(data, isResume);
-				bool hidden = _opening == null;
-				_opening = outer;
-				if (hidden)
-				{
-					return;
-				}
 			}
-			go.SetActive(true);
-			// The game's own module is active, as in Unity, when its Init(data, isResume) runs.
-			if (own != null)
+			else if (own != null)
 			{
 				try
 				{
@@ -114,10 +105,6 @@ namespace Dalnoro.App.UI
 
 		public static void HideModule(string name, bool immediately = false)
 		{
-			if (name == _opening)
-			{
-				_opening = null;
-			}
 			GameObject go = GetModule(name);
 			if (go == null || !go.activeSelf)
 			{
@@ -167,6 +154,27 @@ namespace Dalnoro.App.UI
 			{
 				_listeners[module + "/" + eventName] = current - listener;
 			}
+		}
+
+		static readonly Dictionary<string, GameObject> _widgets = new Dictionary<string, GameObject>();
+
+		/// <summary>
+		/// Shows the widget (the hotfix class of that name) kept under the key, made on the first call,
+		/// at (x, y) from its anchor; its Init gets the info.
+		/// </summary>
+		public static void ShowWidget(string widget, string key, object info, string anchor, int x = 0, int y = 0)
+		{
+			GameObject go;
+			if (!_widgets.TryGetValue(key, out go) || !go)
+			{
+				go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/" + widget), _root.transform);
+				go.name = widget;
+				_widgets[key] = go;
+				go.AddComponent<HotfixItem>().InitWithHotfixName(widget);
+			}
+			go.transform.localPosition = new Vector3(x, y, 0);
+			((IGameHotFixPanelInterface)go.GetComponent<HotfixItem>().panel).Init(info, false);
+			go.SetActive(true);
 		}
 	}
 }

@@ -48,5 +48,11 @@ namespace Dalnoro.App.UI
 		{
 			UpdateIconShow(icon, id, awardType, count, hideNum, tipsTarget, type);
 		}
+
+		/// <summary>Shows the award on the icon, with its count when showNum, and its tips on a click when showTips.</summary>
+		public static void UpdateIcon(CommonIcon icon, uint id, byte awardType, long count, bool showNum, bool showTips)
+		{
+			UpdateIconShow(icon, id, awardType, count, !showNum, showTips ? icon.gameObject : null);
+		}
 	}
 }
