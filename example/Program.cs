@@ -8,8 +8,12 @@ using System.Text;
 using Dalnoro.App;
 using Dalnoro.App.Activity;
 using Dalnoro.App.Fight;
+using Dalnoro.App.Property;
+using Dalnoro.App.UI;
+using Dalnoro.App.Util;
 using Dalnoro.Defined;
 using Dalnoro.Hotfix;
+using Dalnoro.Module;
 using UnityEngine;
 
 namespace Example
@@ -97,10 +101,11 @@ namespace Example
 				param.emptyHotObject["HeroLegend"] = new HeroLegendLevelNodeDefintion { heroLevel = (int)extra };
 				return param;
 			}
-			if (words[1] == "ChampionArenaFormationPanel" || words[1] == "TopArenaFormationPanel")
+			if (words[1].EndsWith("FormationPanel"))
 			{
-				// A fight way, and "save" for the save mode; going on to the fight is printed.
-				return new FightParam { fightWayType = int.Parse(words[2]), isSaveMode = words.Length > 3 && words[3] == "save", goCallBack = words.Length > 3 ? null : (Action<FightParam>)(p => Console.WriteLine("go to the fight of way " + p.fightWayType)) };
+				// A fight way, and "save" for the save mode (a throne arena's teams fixed with "locked"); going on to the fight is printed.
+				FightParam fight = new FightParam { fightWayType = int.Parse(words[2]), isSaveMode = words.Contains("save"), goCallBack = words.Contains("save") ? null : (Action<FightParam>)(p => Console.WriteLine("go to the fight of way " + p.fightWayType)) };
+				return words[1] == "ThroneArenaFormationPanel" ? ThroneArenaSetting(fight, !words.Contains("locked")) : fight;
 			}
 			if (uint.TryParse(words[2], out number) && words[1].StartsWith("Activity"))
 			{
@@ -108,6 +113,40 @@ namespace Example
 				return ActivityManager.GetActivityInfo(number);
 			}
 			return uint.TryParse(words[2], out number) ? (object)number : words[2];
+		}
+
+		// The throne arena's own screen opens its formation so: the teams saved as formations way to way+2
+		// and the player's heroes; its save stores the teams, then answers the formation.
+		static FormationsSettingOpenParm ThroneArenaSetting(FightParam fight, bool canSet)
+		{
+			FormationsSettingOpenParm setting = new FormationsSettingOpenParm { fightParam = fight, heroList = HotfixHeroManager.GetCanFightHeroList(), heroSort = UnitSortUtil.HeroSort_Lv_Rank_Camp_Id_Uid, canSetHeroAndPet = canSet };
+			for (int i = 0; i < 3; i++)
+			{
+				FightSettingInfo saved = FightManager.formationHandler.GetFormation(fight.fightWayType + i) ?? new FightSettingInfo();
+				FightSettingInfo team = new FightSettingInfo { list = saved.list };
+				if (saved.petUid != 0)
+				{
+					team.petList.Add(new FightPositionInfo { uid = (uint)saved.petUid });
+				}
+				setting.dataSource.Add(team);
+			}
+			setting.onClickSave = () =>
+			{
+				int left = setting.dataSource.Count;
+				foreach (FightSettingInfo team in setting.dataSource)
+				{
+					FightSettingInfo info = new FightSettingInfo { fightWayType = team.fightWayType, petUid = team.petList.Count > 0 ? team.petList[0].uid : 0 };
+					info.list = team.list.ConvertAll(p => new FightPositionInfo { uid = p.uid, unitId = p.unitId });
+					FightManager.formationHandler.SaveFormation(info, () =>
+					{
+						if (--left == 0)
+						{
+							((ThroneArenaFormationPanel)UIManager.GetModule("ThroneArenaFormationPanel").GetComponent<HotfixItem>().panel).OnSaveFormationCallBack();
+						}
+					});
+				}
+			};
+			return setting;
 		}
 
 		string Click(string path)

@@ -11,3 +11,4 @@ namespace Dalnoro.App.Invasion { }
 namespace Dalnoro.App.Quest { }
 namespace Dalnoro.App.Utils { }
 namespace Dalnoro.MountEx { }
+namespace Dalnoro.Concursus.App.Audio { }

@@ -103,12 +103,12 @@ namespace Dalnoro.Tests
 
 			Click(panel, "HeroList/Hero3");
 			Assert.Equal("同一队伍不能上阵重复英雄", UIManager.floatTips.Last());
-			Assert.Equal(new ulong[] { 1, 2 }, FightManager.fightSetting.heroList.Select(h => h.uid));
+			Assert.Equal(new uint[] { 1, 2 }, FightManager.fightSetting.heroList.Select(h => h.uid));
 
 			// Picking a placed hero takes it off; then the other of its unit may go on.
 			Click(panel, "HeroList/Hero1");
 			Click(panel, "HeroList/Hero3");
-			Assert.Equal(new ulong[] { 2, 3 }, FightManager.fightSetting.heroList.Select(h => h.uid));
+			Assert.Equal(new uint[] { 2, 3 }, FightManager.fightSetting.heroList.Select(h => h.uid));
 		}
 
 		[Fact]

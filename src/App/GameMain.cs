@@ -3,6 +3,7 @@ namespace Dalnoro.App
 	using Dalnoro.App.Activity;
 	using Dalnoro.App.FairArena;
 	using Dalnoro.App.Fight;
+	using Dalnoro.App.Gear;
 	using Dalnoro.App.HeroPathPVE;
 	using Dalnoro.App.Net;
 	using Dalnoro.App.Property;
@@ -53,6 +54,7 @@ namespace Dalnoro.App
 			HotfixActivityManager.activityTimeLimitBossHandler.OnLogin(reply);
 			ItemManager.OnLogin(reply);
 			ActivityManager.OnLogin(reply);
+			GearManager.OnLogin(reply);
 		}
 	}
 }

@@ -15,7 +15,7 @@ namespace Dalnoro.App
 			for (int i = 0; pets != null && i < pets.Count; i++)
 			{
 				PetNewInfo pet = new PetNewInfo();
-				pet.uid = (ulong)pets[i]["uid"].AsLong();
+				pet.uid = pets[i]["uid"].AsUInt();
 				pet.petId = pets[i]["petId"].AsUInt();
 				pet.level = pets[i]["level"].AsInt();
 				pet.fightPower = pets[i]["fightPower"] != null ? pets[i]["fightPower"].AsLong() : 0;

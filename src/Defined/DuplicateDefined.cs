@@ -1,24 +1,25 @@
 namespace Dalnoro.Defined
 {
 	using System.Collections.Generic;
+	using Dalnoro.Config;
 
 	/// <summary>The DuplicateSection table: the sections of the levels.</summary>
 	public class DuplicateDefined
 	{
 		static DuplicateDefined _instance;
-		List<DuplicateSectionDefinition> _sections;
+		List<SectionDefinition> _sections;
 
 		public static DuplicateDefined GetInstance()
 		{
 			if (_instance == null)
 			{
-				_instance = new DuplicateDefined { _sections = ConfigLoader.Load<DuplicateSectionDefinition>("DuplicateSection") };
+				_instance = new DuplicateDefined { _sections = ConfigLoader.Load<SectionDefinition>("DuplicateSection") };
 			}
 			return _instance;
 		}
 
 		/// <summary>The section's record, or null.</summary>
-		public DuplicateSectionDefinition GetSectionDefinition(uint id)
+		public SectionDefinition GetSectionDefinition(uint id)
 		{
 			return _sections.Find(s => s.id == id);
 		}

@@ -20,5 +20,7 @@ namespace Dalnoro.Defined
 		GUILD_FIGHT_PUNISH = 15,
 		CHAMPION_ARENA = 16,
 		TOP_ARENA = 17,
+		/// <summary>The gem formation, whose three teams are saved as 81 to 83.</summary>
+		GearFormation = 81,
 	}
 }

@@ -6,5 +6,9 @@ namespace Dalnoro.Enums
 		public const string ActivityOneShopMainPanel = "ActivityOneShopMainPanel";
 		public const string TopArenaFormationPanel = "TopArenaFormationPanel";
 		public const string TopPetFightSettingPanel = "TopPetFightSettingPanel";
+		public const string GearFormationPanel = "GearFormationPanel";
+		public const string GearPetFightSettingPanel = "GearPetFightSettingPanel";
+		public const string ThroneArenaFormationPanel = "ThroneArenaFormationPanel";
+		public const string FairArenaPetFightSettingPanel = "FairArenaPetFightSettingPanel";
 	}
 }

@@ -8,5 +8,7 @@ namespace Dalnoro.App.Fight
 		public int fightWayType;
 		public List<FightPositionInfo> list = new List<FightPositionInfo>();
 		public ulong petUid;
+		/// <summary>The pet as a place, where a screen keeps it so (a throne arena team).</summary>
+		public List<FightPositionInfo> petList = new List<FightPositionInfo>();
 	}
 }

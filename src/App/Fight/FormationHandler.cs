@@ -25,7 +25,7 @@ namespace Dalnoro.App.Fight
 				SpObject heroes = formations[i]["heroes"];
 				for (int j = 0; heroes != null && j < heroes.Count; j++)
 				{
-					info.list.Add(new FightPositionInfo { uid = (ulong)heroes[j]["uid"].AsLong(), unitId = heroes[j]["unitId"].AsUInt() });
+					info.list.Add(new FightPositionInfo { uid = heroes[j]["uid"].AsUInt(), unitId = heroes[j]["unitId"].AsUInt() });
 				}
 				_formations[info.fightWayType] = info;
 			}

@@ -6,7 +6,7 @@ namespace Dalnoro.App.Property
 	/// <summary>A hero: the player's own, or another player's in a fight record.</summary>
 	public class HeroInfo
 	{
-		public ulong uid;
+		public uint uid;
 		public uint heroId;
 		/// <summary>The kind of hero; two heroes of one kind share it.</summary>
 		public uint unitId;
@@ -37,7 +37,7 @@ namespace Dalnoro.App.Property
 			for (int i = 0; list != null && i < list.Count; i++)
 			{
 				HeroInfo hero = new HeroInfo();
-				hero.uid = (ulong)list[i]["uid"].AsLong();
+				hero.uid = list[i]["uid"].AsUInt();
 				hero.unitId = list[i]["unitId"].AsUInt();
 				hero.level = list[i]["level"].AsInt();
 				hero.rank = list[i]["rank"] != null ? list[i]["rank"].AsInt() : 0;
@@ -52,5 +52,8 @@ namespace Dalnoro.App.Property
 			}
 			return heroes;
 		}
+
+		/// <summary>Whether the hero shows as chosen in a picker.</summary>
+		public bool isSelect;
 	}
 }

@@ -58,6 +58,12 @@ namespace Dalnoro.App.Util
 			title.GetComponent<UISprite>().spriteName = "fightSettingTitle_" + type;
 		}
 
+		/// <summary>The same, with the kind given as a fight way (the gem formation's own frame).</summary>
+		public static void SetFightSettingTitle(Transform title, int way, FightWayType type)
+		{
+			SetFightSettingTitle(title, way, (int)type);
+		}
+
 		/// <summary>
 		/// Shows the fight way's title and, when the text table has one ("fightWayHonor_" and the way),
 		/// its honour (hidden otherwise), then places them again in the grid.
