@@ -20,3 +20,4 @@ namespace Qingame.Event { }
 namespace Dalnoro.Proto { }
 namespace Dalnoro.Renders.Components { }
 namespace Dalnoro.App.Mission { }
+namespace Dalnoro.Concursus.App.Audio { }

@@ -7,5 +7,9 @@ namespace Dalnoro.Enums
 		public const string TopArenaFormationPanel = "TopArenaFormationPanel";
 		public const string TopPetFightSettingPanel = "TopPetFightSettingPanel";
 		public const string ActivityShopResourcesExchangePanel = "ActivityShopResourcesExchangePanel";
+		public const string GearFormationPanel = "GearFormationPanel";
+		public const string GearPetFightSettingPanel = "GearPetFightSettingPanel";
+		public const string ThroneArenaFormationPanel = "ThroneArenaFormationPanel";
+		public const string FairArenaPetFightSettingPanel = "FairArenaPetFightSettingPanel";
 	}
 }
