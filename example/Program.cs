@@ -13,7 +13,6 @@ using Dalnoro.App.Property;
 using Dalnoro.App.UI;
 using Dalnoro.App.Util;
 using Dalnoro.Defined;
-using Dalnoro.App.UI;
 using Dalnoro.Hotfix;
 using Dalnoro.Module;
 using UnityEngine;
