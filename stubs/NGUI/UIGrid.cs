@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIGrid: places its children in cells, in rows (Horizontal) or columns (Vertical).
+// Stand-in for NGUI's UIGrid: places its children in cells, in rows (Horizontal), or leaves them where they are (CellSnap).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,7 +9,6 @@ public class UIGrid : MonoBehaviour
 	public enum Arrangement
 	{
 		Horizontal,
-		Vertical,
 		CellSnap,
 	}
 

@@ -2,5 +2,4 @@
 public class UILabel : UIWidget
 {
 	public string text = "";
-	public int fontSize = 20;
 }

@@ -1,13 +1,6 @@
-// Stand-in for NGUI's UIRect: the base of widgets and panels, with an alpha.
+// Stand-in for NGUI's UIRect: the base of widgets and panels.
 using UnityEngine;
 
 public class UIRect : MonoBehaviour
 {
-	float _alpha = 1f;
-
-	public virtual float alpha
-	{
-		get { return _alpha; }
-		set { _alpha = value; }
-	}
 }

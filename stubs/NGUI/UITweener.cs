@@ -3,9 +3,6 @@ using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	public float duration = 1f;
-	public float delay;
-
 	/// Sets the start value.
 	public void ResetToBeginning()
 	{
@@ -16,12 +13,6 @@ public abstract class UITweener : MonoBehaviour
 	public void PlayForward()
 	{
 		Sample(1f);
-	}
-
-	/// Finishes at once at the start value.
-	public void PlayReverse()
-	{
-		Sample(0f);
 	}
 
 	protected abstract void Sample(float factor);

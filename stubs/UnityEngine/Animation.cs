@@ -18,17 +18,10 @@ namespace UnityEngine
 				if (!_states.TryGetValue(name, out state))
 				{
 					state = new AnimationState();
-					state.name = name;
 					_states[name] = state;
 				}
 				return state;
 			}
-		}
-
-		/// The clips have no length, so nothing is still playing.
-		public bool isPlaying
-		{
-			get { return false; }
 		}
 
 		public bool Play()

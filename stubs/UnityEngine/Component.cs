@@ -1,6 +1,4 @@
 // Stand-in for Unity's Component: a part of a GameObject; its lookups go to its GameObject.
-using System;
-
 namespace UnityEngine
 {
 	public class Component : Object
@@ -29,11 +27,6 @@ namespace UnityEngine
 			return _gameObject.GetComponent<T>();
 		}
 
-		public Component GetComponent(Type type)
-		{
-			return _gameObject.GetComponent(type);
-		}
-
 		public T[] GetComponents<T>()
 		{
 			return _gameObject.GetComponents<T>();
@@ -42,11 +35,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>(bool includeInactive = false)
 		{
 			return _gameObject.GetComponentInChildren<T>(includeInactive);
-		}
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
-		{
-			return _gameObject.GetComponentsInChildren<T>(includeInactive);
 		}
 
 		public T GetComponentInParent<T>()

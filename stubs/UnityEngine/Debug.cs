@@ -1,4 +1,4 @@
-// Stand-in for Unity's Debug: logs to the console with a prefix (errors and warnings to Console.Error).
+// Stand-in for Unity's Debug: logs to the console with a prefix (errors to Console.Error).
 using System;
 
 namespace UnityEngine
@@ -10,34 +10,9 @@ namespace UnityEngine
 			Console.Out.WriteLine("[Log] " + message);
 		}
 
-		public static void LogFormat(string format, params object[] args)
-		{
-			Log(string.Format(format, args));
-		}
-
-		public static void LogWarning(object message)
-		{
-			Console.Error.WriteLine("[Warning] " + message);
-		}
-
-		public static void LogWarningFormat(string format, params object[] args)
-		{
-			LogWarning(string.Format(format, args));
-		}
-
 		public static void LogError(object message)
 		{
 			Console.Error.WriteLine("[Error] " + message);
-		}
-
-		public static void LogErrorFormat(string format, params object[] args)
-		{
-			LogError(string.Format(format, args));
-		}
-
-		public static void LogException(Exception exception)
-		{
-			Console.Error.WriteLine("[Exception] " + exception);
 		}
 	}
 }

@@ -13,7 +13,6 @@ namespace UnityEngine
 		{
 			Time.frameCount++;
 			Time.deltaTime = seconds;
-			Time.unscaledDeltaTime = seconds;
 			Time.time += seconds;
 			Time.realtimeSinceStartup += seconds;
 			MonoBehaviour[] current = live.ToArray();

@@ -1,9 +1,7 @@
-// Stand-in for Unity's Texture: a name and a size, no pixels.
+// Stand-in for Unity's Texture: a name, no pixels.
 namespace UnityEngine
 {
 	public class Texture : Object
 	{
-		public int width;
-		public int height;
 	}
 }

@@ -5,7 +5,6 @@ namespace UnityEngine
 	{
 		public static float time;
 		public static float deltaTime;
-		public static float unscaledDeltaTime;
 		public static float realtimeSinceStartup;
 		public static int frameCount;
 	}

@@ -102,11 +102,6 @@ namespace UnityEngine
 			return _children[index];
 		}
 
-		public int GetSiblingIndex()
-		{
-			return _parent is null ? 0 : _parent._children.IndexOf(this);
-		}
-
 		public void SetSiblingIndex(int index)
 		{
 			if (_parent is null)

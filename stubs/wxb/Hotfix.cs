@@ -79,12 +79,6 @@ namespace wxb
 			}
 		}
 
-		/// <summary>Takes every replacement out again.</summary>
-		public static void Release()
-		{
-			replacements.Clear();
-		}
-
 		// A static replacement of an instance method takes the instance as its first parameter.
 		static MethodInfo FindOriginal(Type type, string name, int replacementParams)
 		{

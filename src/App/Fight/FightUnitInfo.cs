@@ -44,7 +44,6 @@ namespace Dalnoro.App.Fight
 			if (field("heroId") != null)
 			{
 				info.heroInfo = new HeroInfo();
-				info.heroInfo.heroId = Convert.ToUInt32(field("heroId"));
 				info.heroInfo.uid = Convert.ToUInt32(field("uid") ?? 0);
 				info.heroInfo.userId = Convert.ToUInt64(field("userId") ?? 0);
 				info.heroInfo.level = Convert.ToInt32(field("level") ?? 0);

@@ -7,7 +7,6 @@ namespace Dalnoro.App.Property
 	public class HeroInfo
 	{
 		public uint uid;
-		public uint heroId;
 		/// <summary>The kind of hero; two heroes of one kind share it.</summary>
 		public uint unitId;
 		public int level;

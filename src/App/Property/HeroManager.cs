@@ -12,9 +12,6 @@ namespace Dalnoro.App.Property
 			return HotfixHeroManager.GetHero(uid);
 		}
 
-		/// <summary>Whether the popups of the heroes got are shown.</summary>
-		static bool _heroGetOpen = true;
-
 		/// <summary>Whether count more heroes fit in the player's hero list; if not, the tip tells so when showTips.</summary>
 		public static bool VerifyHeroCount(int count, bool showTips)
 		{
@@ -29,16 +26,17 @@ namespace Dalnoro.App.Property
 			return false;
 		}
 
-		/// <summary>Holds back the popups of the heroes got (while a draw shows them itself).</summary>
+		/// <summary>
+		/// Holds back the popups of the heroes got while a draw shows them itself; the player's heroes
+		/// raise no such popup here, so there is nothing to hold back.
+		/// </summary>
 		public static void ClearHeroGet()
 		{
-			_heroGetOpen = false;
 		}
 
-		/// <summary>Shows the popups of the heroes got again.</summary>
+		/// <summary>Lets the popups of the heroes got show again (none is raised here).</summary>
 		public static void OpenHeroGet()
 		{
-			_heroGetOpen = true;
 		}
 	}
 }
