@@ -121,6 +121,9 @@ namespace Dalnoro.Tests
 			Assert.Equal("5", Text(ZoneRows + "1/BuyButton/ItemCost/PriceLabel"));
 			Assert.Equal("item_1004", Find(ZoneRows + "1/ScrollView/Grid/CommonIcon").GetComponent<UISprite>().spriteName);
 			Assert.Equal("免费", Text(ZoneRows + "2/BuyButton/Free"));
+			// Listed vertically: each row below the one before.
+			Assert.True(Find(ZoneRows + "2").localPosition.y < Find(ZoneRows + "1").localPosition.y);
+			Assert.Equal(Find(ZoneRows + "1").localPosition.x, Find(ZoneRows + "2").localPosition.x);
 		}
 
 		[Fact]

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIGrid: places its children in cells, in rows (Horizontal), or leaves them where they are (CellSnap).
+// Stand-in for NGUI's UIGrid: places its children in cells, row by row.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,13 +6,6 @@ using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-	public enum Arrangement
-	{
-		Horizontal,
-		CellSnap,
-	}
-
-	public Arrangement arrangement = Arrangement.Horizontal;
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
 	/// Cells a line before wrapping; 0 never wraps.
@@ -50,21 +43,10 @@ public class UIGrid : MonoBehaviour
 		{
 			Transform t = list[i];
 			t.SetSiblingIndex(i);
-			if (arrangement == Arrangement.CellSnap)
-			{
-				continue;
-			}
 			int along = maxPerLine > 0 ? i % maxPerLine : i;
 			int across = maxPerLine > 0 ? i / maxPerLine : 0;
 			float z = t.localPosition.z;
-			if (arrangement == Arrangement.Horizontal)
-			{
-				t.localPosition = new Vector3(along * cellWidth, -across * cellHeight, z);
-			}
-			else
-			{
-				t.localPosition = new Vector3(across * cellWidth, -along * cellHeight, z);
-			}
+			t.localPosition = new Vector3(along * cellWidth, -across * cellHeight, z);
 		}
 	}
 

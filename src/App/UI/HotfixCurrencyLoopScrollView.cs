@@ -33,6 +33,11 @@ namespace Dalnoro.App.UI
 		public void Init(List<HotfixCurrencyLoopBaseInfo> infos)
 		{
 			Transform grid = transform.Find("Grid") ?? transform;
+			// The rows are placed here, so the grid's own layout is switched off.
+			foreach (UIGrid layout in grid.gameObject.GetComponents<UIGrid>())
+			{
+				layout.enabled = false;
+			}
 			for (int i = 0; i < infos.Count; i++)
 			{
 				if (i == _rows.Count)
