@@ -253,22 +253,12 @@ namespace Example
 				}
 				setting.dataSource.Add(team);
 			}
-			setting.onClickSave = () =>
+			setting.onClickSave = () => FightManager.formationHandler.SaveFormations(setting.dataSource.ConvertAll(team => new FightSettingInfo
 			{
-				int left = setting.dataSource.Count;
-				foreach (FightSettingInfo team in setting.dataSource)
-				{
-					FightSettingInfo info = new FightSettingInfo { fightWayType = team.fightWayType, petUid = team.petList.Count > 0 ? team.petList[0].uid : 0 };
-					info.list = team.list.ConvertAll(p => new FightPositionInfo { uid = p.uid, unitId = p.unitId });
-					FightManager.formationHandler.SaveFormation(info, () =>
-					{
-						if (--left == 0)
-						{
-							((ThroneArenaFormationPanel)UIManager.GetModule("ThroneArenaFormationPanel").GetComponent<HotfixItem>().panel).OnSaveFormationCallBack();
-						}
-					});
-				}
-			};
+				fightWayType = team.fightWayType,
+				petUid = team.petList.Count > 0 ? team.petList[0].uid : 0,
+				list = team.list.ConvertAll(p => new FightPositionInfo { uid = p.uid, unitId = p.unitId }),
+			}), () => ((ThroneArenaFormationPanel)UIManager.GetModule("ThroneArenaFormationPanel").GetComponent<HotfixItem>().panel).OnSaveFormationCallBack());
 			return setting;
 		}
 

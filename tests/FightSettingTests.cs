@@ -3,7 +3,6 @@ using System.Linq;
 using Dalnoro.App;
 using Dalnoro.App.Activity;
 using Dalnoro.App.Fight;
-using Dalnoro.App.Net;
 using Dalnoro.App.Property;
 using Dalnoro.App.UI;
 using Dalnoro.Defined;
@@ -27,16 +26,6 @@ namespace Dalnoro.Tests
 		static string HeroList(Transform panel)
 		{
 			return string.Join(",", panel.Find("HeroList").Cast<Transform>().Select(t => t.name.Substring(4) + (t.Find("Dead") != null ? "x" : "")));
-		}
-
-		static string Text(Transform panel, string path)
-		{
-			return panel.Find(path).GetComponent<UILabel>().text;
-		}
-
-		static void Click(Transform panel, string path)
-		{
-			UIEventListener.Get(panel.Find(path).gameObject).onClick(null);
 		}
 
 		[Fact]
@@ -143,9 +132,7 @@ namespace Dalnoro.Tests
 			Assert.Equal(0, gone);
 			// The saved formation has no pet now: the power follows.
 			Assert.Equal("2100", Text(panel, "FightPower"));
-			SpObject saved = null;
-			NetManager.Send("login", null, reply => saved = reply["formations"]);
-			SpObject normal = Enumerable.Range(0, saved.Count).Select(i => saved[i]).Single(f => f["fightWayType"].AsInt() == 1);
+			SpObject normal = SavedFormation(1);
 			Assert.Equal(2, normal["heroes"].Count);
 			Assert.Equal(2, normal["heroes"][1]["uid"].AsInt());
 			Assert.Equal(0, normal["petUid"].AsInt());

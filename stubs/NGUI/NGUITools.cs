@@ -8,10 +8,8 @@ public static class NGUITools
 	{
 		GameObject go = Object.Instantiate(prefab, parent.transform);
 		go.name = prefab.name;
-		go.layer = parent.layer;
 		go.transform.localPosition = Vector3.zero;
 		go.transform.localRotation = Quaternion.identity;
-		go.transform.localScale = Vector3.one;
 		go.SetActive(true);
 		return go;
 	}

@@ -10,19 +10,17 @@ public class UIGrid : MonoBehaviour
 	public float cellHeight = 200f;
 	/// Cells a line before wrapping; 0 never wraps.
 	public int maxPerLine;
-	public bool hideInactive = true;
 	/// Set to reposition on the next Update.
 	public bool repositionNow;
 	public Comparison<Transform> onCustomSort;
 
-	/// The children that are placed: the active ones (all when hideInactive is off), sorted by
-	/// onCustomSort when set.
+	/// The children that are placed: the active ones, sorted by onCustomSort when set.
 	public List<Transform> GetChildList()
 	{
 		List<Transform> list = new List<Transform>();
 		foreach (Transform child in transform)
 		{
-			if (!hideInactive || child.gameObject.activeSelf)
+			if (child.gameObject.activeSelf)
 			{
 				list.Add(child);
 			}

@@ -3,7 +3,7 @@ namespace UnityEngine
 {
 	public class Component : Object
 	{
-		internal GameObject _gameObject;
+		GameObject _gameObject;
 
 		public GameObject gameObject
 		{

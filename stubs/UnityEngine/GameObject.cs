@@ -12,8 +12,6 @@ namespace UnityEngine
 		/// A blank stand-in for a prefab that is not written: Transform.Find makes the missing
 		/// children of a path, and GetComponent adds a missing component.
 		public bool isPlaceholder;
-		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject(string name)
 		{
@@ -213,18 +211,24 @@ namespace UnityEngine
 			{
 				return;
 			}
+			DestroyComponent(c, activeInHierarchy);
+			_components.Remove(c);
+		}
+
+		// Stops the component's coroutines, runs its OnDisable (when it was active) and OnDestroy.
+		static void DestroyComponent(Component c, bool active)
+		{
 			MonoBehaviour mb = c as MonoBehaviour;
-			if (mb is not null)
+			if (mb is not null && !mb.destroyed)
 			{
 				mb.StopAllCoroutines();
-				if (mb.enabled && activeInHierarchy)
+				if (active && mb.enabled)
 				{
 					mb.Call("OnDisable");
 				}
 				mb.Call("OnDestroy");
 				Frame.live.Remove(mb);
 			}
-			_components.Remove(c);
 			c.destroyed = true;
 		}
 
@@ -240,18 +244,7 @@ namespace UnityEngine
 		{
 			foreach (Component c in _components.ToArray())
 			{
-				MonoBehaviour mb = c as MonoBehaviour;
-				if (mb is not null && !mb.destroyed)
-				{
-					mb.StopAllCoroutines();
-					if (active && mb.enabled)
-					{
-						mb.Call("OnDisable");
-					}
-					mb.Call("OnDestroy");
-					Frame.live.Remove(mb);
-				}
-				c.destroyed = true;
+				DestroyComponent(c, active);
 			}
 			foreach (Transform child in transform.Children())
 			{
@@ -266,11 +259,8 @@ namespace UnityEngine
 			GameObject clone = new GameObject(source.name);
 			clone.isPlaceholder = source.isPlaceholder;
 			clone._activeSelf = source._activeSelf;
-			clone.tag = source.tag;
-			clone.layer = source.layer;
 			clone.transform.localPosition = source.transform.localPosition;
 			clone.transform.localRotation = source.transform.localRotation;
-			clone.transform.localScale = source.transform.localScale;
 			foreach (Transform child in source.transform.Children())
 			{
 				CloneTree(child.gameObject).transform.SetParent(clone.transform, false);

@@ -1,6 +1,4 @@
 // Stand-in for Unity's Object: a name, Destroy, Instantiate, and a destroyed object compares equal to null.
-using System;
-
 namespace UnityEngine
 {
 	public class Object
@@ -41,32 +39,18 @@ namespace UnityEngine
 			return (T)Instantiate((Object)original, parent);
 		}
 
-		/// Clones a GameObject with its children; components are not cloned, but a clone of a
-		/// placeholder is a placeholder, which adds the components asked for.
+		/// Clones a GameObject (the only kind the game instantiates) with its children; components are
+		/// not cloned, but a clone of a placeholder is a placeholder, which adds the components asked for.
 		public static Object Instantiate(Object original, Transform parent)
 		{
-			if (IsNull(original))
-			{
-				throw new ArgumentException("The Object you want to instantiate is null.");
-			}
-			GameObject go = original as GameObject;
-			Component c = original as Component;
-			if (go is null && c is null)
-			{
-				return (Object)original.MemberwiseClone();
-			}
-			GameObject source = go is not null ? go : c.gameObject;
+			GameObject source = (GameObject)original;
 			GameObject clone = GameObject.CloneTree(source);
 			clone.name = source.name + "(Clone)";
 			if (parent is not null)
 			{
 				clone.transform.SetParent(parent, false);
 			}
-			if (go is not null)
-			{
-				return clone;
-			}
-			return clone.GetComponent(c.GetType());
+			return clone;
 		}
 
 		internal static bool IsNull(Object o)

@@ -1,5 +1,5 @@
-// Stand-in for Unity's Transform: the parent and children of a GameObject and its local position,
-// rotation and scale. The world position adds up the local positions (rotation and scale are left out).
+// Stand-in for Unity's Transform: the parent and children of a GameObject and its local position
+// and rotation. The world position adds up the local positions (rotation is left out).
 using System.Collections;
 using System.Collections.Generic;
 
@@ -12,7 +12,6 @@ namespace UnityEngine
 
 		public Vector3 localPosition;
 		public Quaternion localRotation = Quaternion.identity;
-		public Vector3 localScale = Vector3.one;
 
 		public Transform parent
 		{

@@ -70,5 +70,21 @@ namespace Dalnoro.App.Fight
 				}
 			});
 		}
+
+		/// <summary>Saves each formation as SaveFormation does; once all are saved, onSaved is called.</summary>
+		public void SaveFormations(List<FightSettingInfo> infos, Action onSaved)
+		{
+			int left = infos.Count;
+			foreach (FightSettingInfo info in infos)
+			{
+				SaveFormation(info, () =>
+				{
+					if (--left == 0)
+					{
+						onSaved();
+					}
+				});
+			}
+		}
 	}
 }

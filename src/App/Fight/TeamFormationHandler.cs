@@ -67,7 +67,7 @@ namespace Dalnoro.App.Fight
 		}
 
 		/// <summary>The power of the teams from first on, count of them.</summary>
-		protected long GetFightPower(int first, int count)
+		public long GetFightPower(int first, int count)
 		{
 			long power = 0;
 			for (int t = first; t < first + count; t++)
@@ -80,7 +80,7 @@ namespace Dalnoro.App.Fight
 		/// <summary>Saves the teams from first on, count of them, each as its formation (six slots, uid 0 for an empty one); raises OnFormationSave when all are saved.</summary>
 		protected void SaveTeams(int first, int count)
 		{
-			int left = count;
+			List<FightSettingInfo> infos = new List<FightSettingInfo>();
 			for (int t = first; t < first + count; t++)
 			{
 				FightSettingInfo info = new FightSettingInfo();
@@ -91,14 +91,9 @@ namespace Dalnoro.App.Fight
 					HeroInfo hero = tempHeroList[t * TeamSize + j];
 					info.list.Add(new FightPositionInfo { uid = hero != null ? hero.uid : 0, unitId = hero != null ? hero.unitId : 0 });
 				}
-				FightManager.formationHandler.SaveFormation(info, () =>
-				{
-					if (--left == 0 && OnFormationSave != null)
-					{
-						OnFormationSave();
-					}
-				});
+				infos.Add(info);
 			}
+			FightManager.formationHandler.SaveFormations(infos, () => OnFormationSave?.Invoke());
 		}
 	}
 }

@@ -68,7 +68,7 @@ namespace Dalnoro.App.Gear
 		/// <summary>The power of the three teams as they are set now.</summary>
 		public static long GetRealTimeFightPower()
 		{
-			return GetFightPower(0) + GetFightPower(1) + GetFightPower(2);
+			return _teams.GetFightPower(0, 3);
 		}
 
 		/// <summary>Saves the shared team (a formation id), then the three teams; OnSaveFight follows.</summary>

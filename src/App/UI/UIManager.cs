@@ -51,7 +51,8 @@ namespace Dalnoro.App.UI
 		{
 			GameObject go = GetModule(name);
 			bool isResume = go != null;
-			Type own = HotfixItem.FindHotfixType(name) == null ? FindGameModuleType(name) : null;
+			Type hotfix = HotfixItem.FindHotfixType(name);
+			Type own = hotfix == null ? FindGameModuleType(name) : null;
 			if (!isResume)
 			{
 				go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/" + name), _root.transform);
@@ -59,7 +60,7 @@ namespace Dalnoro.App.UI
 				go.SetActive(false);
 				_modules[name] = go;
 				HotfixItem host = go.AddComponent<HotfixItem>();
-				if (HotfixItem.FindHotfixType(name) != null)
+				if (hotfix != null)
 				{
 					host.InitWithHotfixName(name);
 				}
@@ -160,7 +161,8 @@ namespace Dalnoro.App.UI
 
 		/// <summary>
 		/// Shows the widget (the hotfix class of that name) kept under the key, made on the first call,
-		/// at (x, y) from its anchor; its Init gets the info.
+		/// at (x, y) (the anchor, a screen corner such as "tl", is left out: there is no screen); its Init
+		/// gets the info.
 		/// </summary>
 		public static void ShowWidget(string widget, string key, object info, string anchor, int x = 0, int y = 0)
 		{
