@@ -9,7 +9,7 @@ using Xunit;
 namespace Dalnoro.Tests
 {
 	/// <summary>The event panels, on the shipped data (gacha 5101, capsule draw 5102, lucky wheel 5103, monopoly 5104, gem swap 5105).</summary>
-	public class EventPanelTests : GameTest
+	public class EventPanelTests : PanelTest
 	{
 		const string Gacha = "ActivityGachaNewPanel";
 		const string Wheel = "SampleLuckDrawGroup";
@@ -21,18 +21,8 @@ namespace Dalnoro.Tests
 
 		readonly Example.Program _example = new Example.Program();
 
-		// A path is the module's name, then the path in it.
-		static Transform Find(string path)
-		{
-			int slash = path.IndexOf('/');
-			return Example.Program.Module(path.Substring(0, slash)).transform.Find(path.Substring(slash + 1));
-		}
-
 		void Open(string module, uint id) => _example.Run("open " + module + " " + id);
 		void Click(string path) => _example.Run("click " + path);
-		static string Text(string path) => Find(path).GetComponent<UILabel>().text;
-		static bool Shown(string path) => Find(path).gameObject.activeSelf;
-		static string LastTip() => UIManager.floatTips[UIManager.floatTips.Count - 1];
 
 		[Fact]
 		public void GachaDrawsFreeThenTenWithItemsAndShowsTheHeroes()

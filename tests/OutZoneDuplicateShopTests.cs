@@ -15,7 +15,7 @@ namespace Dalnoro.Tests
 	/// The Out, Zone and Duplicate shops, driven through the example's commands on the shipped data (Out
 	/// shop 4101, Zone shop 4102, Duplicate shop 4103 with its relation 4104, which ends a day before it).
 	/// </summary>
-	public class OutZoneDuplicateShopTests : GameTest
+	public class OutZoneDuplicateShopTests : PanelTest
 	{
 		const string Out = "ActivityOutShopMainPanel/ActivityOutShopPanel/";
 		const string OutRows = Out + "ScrollView/Grid/";
@@ -36,27 +36,6 @@ namespace Dalnoro.Tests
 		void Click(string path)
 		{
 			Assert.Equal("", _program.Run("click " + path));
-		}
-
-		static Transform Find(string path)
-		{
-			int slash = path.IndexOf('/');
-			return Program.Find(Program.Module(path.Substring(0, slash)).transform, path.Substring(slash + 1));
-		}
-
-		static string Text(string path)
-		{
-			return Find(path).GetComponent<UILabel>().text;
-		}
-
-		static bool Shown(string path)
-		{
-			return Find(path).gameObject.activeSelf;
-		}
-
-		static string LastTip()
-		{
-			return UIManager.floatTips.Count > 0 ? UIManager.floatTips[UIManager.floatTips.Count - 1] : null;
 		}
 
 		// What the console got while the action ran.

@@ -12,7 +12,7 @@ namespace Dalnoro.Tests
 	/// Top-up rewards (6101), stacked prizes (6102), carnival rows (6103), card-day preview and sign-in
 	/// rows (6104), on the shipped data, opened and clicked through the example.
 	/// </summary>
-	public class RewardListTests : GameTest
+	public class RewardListTests : PanelTest
 	{
 		const string Pay = "ActivityPayPrizeStandPanel";
 		const string PayRows = Pay + "/ScrollView/Grid/";
@@ -26,30 +26,9 @@ namespace Dalnoro.Tests
 			_example.Run(command);
 		}
 
-		static Transform Find(string path)
-		{
-			int slash = path.IndexOf('/');
-			return UIManager.GetModule(path.Substring(0, slash)).transform.Find(path.Substring(slash + 1));
-		}
-
-		static string Text(string path)
-		{
-			return Find(path).GetComponent<UILabel>().text;
-		}
-
-		static bool Shown(string path)
-		{
-			return Find(path).gameObject.activeSelf;
-		}
-
 		static bool Gray(string path)
 		{
 			return Find(path).GetComponent<UIWidget>().color.r < 1f;
-		}
-
-		static string LastTip()
-		{
-			return UIManager.floatTips.Count > 0 ? UIManager.floatTips[UIManager.floatTips.Count - 1] : null;
 		}
 
 		[Fact]

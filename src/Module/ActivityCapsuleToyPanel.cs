@@ -23,7 +23,6 @@ namespace Dalnoro.Module
 
 		public override void Init(ActivityInfo info)
 		{
-			activityInfo = info;
 			animGroup = new ActivityCapsuleToyAnimGroup();
 		}
 

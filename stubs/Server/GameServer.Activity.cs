@@ -35,26 +35,12 @@ namespace Server
 				return Error(2);
 			}
 			long num = args["num"] == null ? 1 : args["num"].AsLong();
-			Hashtable items = (Hashtable)_state["items"];
-			ArrayList costs = offer["costList"] as ArrayList ?? new ArrayList();
-			foreach (Hashtable cost in costs)
+			if (!Pay(offer["costList"] as ArrayList ?? new ArrayList(), num))
 			{
-				if (ItemCount(items, cost) < (long)cost["count"] * num)
-				{
-					return Error(3);
-				}
+				return Error(3);
 			}
-			Hashtable changed = new Hashtable();
-			foreach (Hashtable cost in costs)
-			{
-				changed[cost["id"].ToString()] = items[cost["id"].ToString()] = ItemCount(items, cost) - (long)cost["count"] * num;
-			}
-			foreach (Hashtable reward in offer["getList"] as ArrayList ?? new ArrayList())
-			{
-				changed[reward["id"].ToString()] = items[reward["id"].ToString()] = ItemCount(items, reward) + (long)reward["count"] * num;
-			}
+			Give(offer["getList"] as ArrayList ?? new ArrayList(), num);
 			Count(activity, "getTimes", args["subId"].AsLong(), num);
-			SendPush("itemChange", ToSp(changed));
 			SendPush("activityChange", ToSp(activity));
 			return args;
 		}

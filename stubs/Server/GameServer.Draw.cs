@@ -48,7 +48,7 @@ namespace Server
 			{
 				activity["freeTime"] = Now;
 			}
-			else if (!Pay(new Hashtable { { "id", draw["costItem"] }, { "count", draw[times == 1 ? "costNum1" : "costNum10"] } }))
+			else if (!Pay(new ArrayList { new Hashtable { { "id", draw["costItem"] }, { "count", draw[times == 1 ? "costNum1" : "costNum10"] } } }, 1))
 			{
 				return Error(3);
 			}
@@ -74,7 +74,7 @@ namespace Server
 		SpObject Spin(Hashtable activity, SpObject args)
 		{
 			ArrayList prizes = (ArrayList)activity["children"];
-			if (!Pay((Hashtable)((ArrayList)((Hashtable)prizes[0])["costItems"])[0]))
+			if (!Pay((ArrayList)((Hashtable)prizes[0])["costItems"], 1))
 			{
 				return Error(3);
 			}
@@ -88,7 +88,7 @@ namespace Server
 					break;
 				}
 			}
-			Give((ArrayList)prize["getList"]);
+			Give((ArrayList)prize["getList"], 1);
 			Count(activity, "getTimes", (long)prize["subId"]);
 			activity["lastSubId"] = prize["subId"];
 			SendPush("activityChange", ToSp(activity));
@@ -111,26 +111,29 @@ namespace Server
 			return args;
 		}
 
-		// Takes the cost entry's count of its item; false (nothing taken) when short.
-		bool Pay(Hashtable cost)
+		// Takes num times each cost entry's count of its item; false (nothing taken) when one is short.
+		bool Pay(ArrayList costs, long num)
 		{
 			Hashtable items = (Hashtable)_state["items"];
-			if (ItemCount(items, cost) < (long)cost["count"])
+			foreach (Hashtable cost in costs)
 			{
-				return false;
+				if (ItemCount(items, cost) < (long)cost["count"] * num)
+				{
+					return false;
+				}
 			}
-			items[cost["id"].ToString()] = ItemCount(items, cost) - (long)cost["count"];
-			SendPush("itemChange", ToSp(new Hashtable { { cost["id"].ToString(), items[cost["id"].ToString()] } }));
+			Give(costs, -num);
 			return true;
 		}
 
-		void Give(ArrayList rewards)
+		// Adds num times each entry's count of its item (takes it for a negative num) and pushes the new counts.
+		void Give(ArrayList entries, long num)
 		{
 			Hashtable items = (Hashtable)_state["items"];
 			Hashtable changed = new Hashtable();
-			foreach (Hashtable reward in rewards)
+			foreach (Hashtable entry in entries)
 			{
-				changed[reward["id"].ToString()] = items[reward["id"].ToString()] = ItemCount(items, reward) + (long)reward["count"];
+				changed[entry["id"].ToString()] = items[entry["id"].ToString()] = ItemCount(items, entry) + (long)entry["count"] * num;
 			}
 			SendPush("itemChange", ToSp(changed));
 		}

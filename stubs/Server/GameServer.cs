@@ -56,7 +56,7 @@ namespace Server
 		}
 
 		/// <summary>Turns decoded JSON (Hashtable, ArrayList, values) into a message.</summary>
-		public static SpObject ToSp(object json)
+		static SpObject ToSp(object json)
 		{
 			Hashtable table = json as Hashtable;
 			if (table != null)

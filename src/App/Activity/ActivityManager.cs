@@ -138,16 +138,10 @@ namespace Dalnoro.App.Activity
 			});
 		}
 
-		/// <summary>Claims the offer; a granted claim raises OnGetActivityAwardEvent.</summary>
+		/// <summary>Claims the offer once; a granted claim raises OnGetActivityAwardEvent.</summary>
 		public static void ReqGetActivityAward(uint id, uint subId)
 		{
-			NetManager.Send("getActivityAward", Args(id, subId), reply =>
-			{
-				if (!IsError(reply))
-				{
-					OnGetActivityAward(id, subId);
-				}
-			});
+			ReqGetActivityAward(id, subId, null, 1);
 		}
 
 		/// <summary>Raises OnGetActivityAwardEvent for a granted claim.</summary>
@@ -198,6 +192,7 @@ namespace Dalnoro.App.Activity
 			ActivityDefinition def = new ActivityDefinition();
 			ReadFields(def, data);
 			def.id = info.id;
+			// The type names are keys, not shown texts.
 			def.type = Str(data, "type");
 			def.subType = Str(data, "subType");
 			def.name = LangDefined.GetText(Str(data, "name"));
@@ -207,8 +202,6 @@ namespace Dalnoro.App.Activity
 			{
 				def.childList.Add(ReadChild(def.type, info.id, children[i]));
 			}
-			def.titleItemId = UInts(data["titleItemId"]);
-			def.relationId = (uint)Long(data, "relationId");
 			info.definition = def;
 			info.startTime = Date(data, "startTime");
 			info.endTime = Date(data, "endTime");
@@ -227,70 +220,21 @@ namespace Dalnoro.App.Activity
 			ActivityDefined.GetInstance().SetActivityDefinition(def);
 		}
 
+		// The entry of the activity type's class, read field by field, then the fields read under other names.
 		static ActivityChildDefinition ReadChild(string type, uint id, SpObject data)
 		{
-			ActivityChildDefinition child;
-			if (type == "shop")
+			Type childType;
+			ActivityChildDefinition child = ChildTypes.TryGetValue(type, out childType) ? (ActivityChildDefinition)Activator.CreateInstance(childType) : new ActivityChildDefinition();
+			ReadFields(child, data);
+			ActivityPilePrizeDefinition tier = child as ActivityPilePrizeDefinition;
+			if (tier != null)
 			{
-				ActivityShopDefinition shop = new ActivityShopDefinition();
-				shop.awardId = (uint)Long(data, "awardId");
-				shop.vipLimit = (int)Long(data, "vipLimit");
-				shop.costList.list = Awards(data["costList"]);
-				shop.getList.list = Awards(data["getList"]);
-				SpObject limit = data["limit"];
-				shop.limit = limit == null ? null : new int[limit.Count];
-				for (int i = 0; limit != null && i < limit.Count; i++)
-				{
-					shop.limit[i] = limit[i].AsInt();
-				}
-				SpObject relation = data["relationId"];
-				shop.relationId = relation == null ? null : new uint[relation.Count];
-				for (int i = 0; relation != null && i < relation.Count; i++)
-				{
-					shop.relationId[i] = relation[i].AsUInt();
-				}
-				shop.flagShow = data["flagShow"] != null && data["flagShow"].AsBool();
-				shop.heroNums = data["heroNums"] == null ? null : Array.ConvertAll(UInts(data["heroNums"]), n => (int)n);
-				child = shop;
-			}
-			else if (type == "pilePrize")
-			{
-				ActivityPilePrizeDefinition tier = new ActivityPilePrizeDefinition();
 				tier.processParam.stepMax = Long(data, "stepMax");
-				tier.isRound = Bool(data, "isRound");
-				tier.additional = (int)Long(data, "additional");
-				tier.getList.list = Awards(data["getList"]);
-				tier.limit = Ints(data["limit"]);
-				child = tier;
 			}
-			else if (type == "payPrize")
+			ActivityPayPrizeDefinition prize = child as ActivityPayPrizeDefinition;
+			if (prize != null)
 			{
-				ActivityPayPrizeDefinition prize = new ActivityPayPrizeDefinition();
-				prize.payNum = Long(data, "payNum");
-				prize.isAutoPrize = Bool(data, "isAutoPrize");
 				prize.award.list = Awards(data["getList"]);
-				SpObject hot = data["passHotData"];
-				foreach (string key in hot == null ? new string[0] : hot.Keys)
-				{
-					prize.passHotData[key] = hot[key].AsString();
-				}
-				child = prize;
-			}
-			else if (type == "loginDay")
-			{
-				ActivityLoginDayDefinition day = new ActivityLoginDayDefinition();
-				day.day = (int)Long(data, "day");
-				day.getList.list = Awards(data["getList"]);
-				child = day;
-			}
-			else if (ChildTypes.ContainsKey(type))
-			{
-				child = (ActivityChildDefinition)Activator.CreateInstance(ChildTypes[type]);
-				ReadFields(child, data);
-			}
-			else
-			{
-				child = new ActivityChildDefinition();
 			}
 			child.id = id;
 			child.subId = (uint)Long(data, "subId");
@@ -345,31 +289,6 @@ namespace Dalnoro.App.Activity
 			});
 		}
 
-		// The numbers of a list, or null for none.
-		static uint[] UInts(SpObject list)
-		{
-			if (list == null)
-			{
-				return null;
-			}
-			uint[] result = new uint[list.Count];
-			for (int i = 0; i < list.Count; i++)
-			{
-				result[i] = list[i].AsUInt();
-			}
-			return result;
-		}
-
-		static int[] Ints(SpObject list)
-		{
-			return list == null ? null : Enumerable.Range(0, list.Count).Select(i => list[i].AsInt()).ToArray();
-		}
-
-		static bool Bool(SpObject data, string key)
-		{
-			return data[key] != null && data[key].AsBool();
-		}
-
 		/// <summary>The player's top-up total changed (the step of a top-up reward activity).</summary>
 		public static event Action<int> OnPayAmountEvent;
 		/// <summary>The player's activities were received.</summary>
@@ -390,20 +309,21 @@ namespace Dalnoro.App.Activity
 
 		public static readonly ActivityGachaHandler activityGachaHandler = new ActivityGachaHandler();
 
-		/// <summary>The entry classes of the activity types whose entries are read field by field.</summary>
+		/// <summary>The entry class of each activity type; the entries of another type are plain ActivityChildDefinitions.</summary>
 		static readonly Dictionary<string, Type> ChildTypes = new Dictionary<string, Type>
 		{
+			{ "shop", typeof(ActivityShopDefinition) },
+			{ "pilePrize", typeof(ActivityPilePrizeDefinition) },
+			{ "payPrize", typeof(ActivityPayPrizeDefinition) },
+			{ "loginDay", typeof(ActivityLoginDayDefinition) },
 			{ "gacha", typeof(GachaDefinition) },
 			{ "luckDraw", typeof(ActivityLuckDrawDefintion) },
 			{ "gemReplace", typeof(ActivityGemReplaceDefinition) },
 		};
 
-		static readonly HashSet<uint> _looked = new HashSet<uint>();
-
-		/// <summary>Notes that the player has looked at the activity.</summary>
+		/// <summary>Notes that the player has looked at the activity; nothing here reads the mark, so none is kept.</summary>
 		public static void SetActivityLook(ActivityInfo info)
 		{
-			_looked.Add(info.id);
 		}
 
 		/// <summary>The state of the activity of that id; CLOSE for one the player does not have.</summary>
@@ -413,7 +333,7 @@ namespace Dalnoro.App.Activity
 			return info == null ? EActivityOpenState.CLOSE : GetActivityOpenState(info);
 		}
 
-		/// <summary>Joins the activity, param telling how (a draw's count, a pick...); the reply raises OnJoinActivityEvent.</summary>
+		/// <summary>Joins the activity, param telling how (a draw's count, a pick...); the reply raises OnJoinActivityEvent (showWait and onReply go unused: no caller passes a callback).</summary>
 		public static void ReqJoinActivity(uint id, uint subId, int? param = null, string type = null, bool showWait = false, Action onReply = null)
 		{
 			ReqJoinActivity(id, subId, type, param);
@@ -444,12 +364,11 @@ namespace Dalnoro.App.Activity
 				}
 				else if (t == typeof(uint[]))
 				{
-					uint[] ids = new uint[value.Count];
-					for (int i = 0; i < ids.Length; i++)
-					{
-						ids[i] = value[i].AsUInt();
-					}
-					field.SetValue(target, ids);
+					field.SetValue(target, Enumerable.Range(0, value.Count).Select(i => value[i].AsUInt()).ToArray());
+				}
+				else if (t == typeof(int[]))
+				{
+					field.SetValue(target, Enumerable.Range(0, value.Count).Select(i => value[i].AsInt()).ToArray());
 				}
 				else if (t == typeof(AwardListDefinition))
 				{

@@ -35,10 +35,7 @@ namespace Dalnoro.App.Property
 				if (notify)
 				{
 					PropertyManager.OnItemAdd(id, _counts[id] - old);
-				}
-				if (notify && OnCountChange != null)
-				{
-					OnCountChange(id, _counts[id]);
+					OnCountChange?.Invoke(id, _counts[id]);
 				}
 			}
 		}

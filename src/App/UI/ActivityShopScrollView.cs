@@ -10,9 +10,6 @@ namespace Dalnoro.App.UI
 	/// </summary>
 	public class ActivityShopScrollView : HotfixCurrencyLoopScrollView
 	{
-		public int immediatelyNum;
-		public bool isImmediately;
-
 		List<ActivityShopItemInfo> _infos = new List<ActivityShopItemInfo>();
 		int _filled;
 		readonly List<ActivityShopItem> _rows = new List<ActivityShopItem>();

@@ -28,7 +28,8 @@ namespace Dalnoro.App.UI
 			_num.text = num;
 		}
 
-		public void SetSize(int width, int height)
+		/// <summary>The size; resizeBorder is the border's flag, which this icon, drawn without one, ignores.</summary>
+		public void SetSize(int width, int height, bool resizeBorder = false)
 		{
 			_icon.width = width;
 			_icon.height = height;
@@ -73,12 +74,6 @@ namespace Dalnoro.App.UI
 				}
 				select.gameObject.SetActive(value);
 			}
-		}
-
-		/// <summary>The size; the flag is the border's, which this icon, drawn without one, ignores.</summary>
-		public void SetSize(int width, int height, bool resizeBorder)
-		{
-			SetSize(width, height);
 		}
 
 		/// <summary>The look of an icon without its frame's glow.</summary>

@@ -15,12 +15,12 @@ namespace Dalnoro.App.UI
 		ArrangeDirection _direction;
 		float _cellWidth;
 		float _cellHeight;
-		int _space;
+		float _space;
 		int _perLine = 1;
 		readonly List<IGameHotFixLoopItemInterface> _rows = new List<IGameHotFixLoopItemInterface>();
 
-		/// <summary>The row prefab, the way the lines run, the cell size, the space between cells and the rows a line.</summary>
-		public void ConfigScrollView(GameObject prefab, ArrangeDirection direction, float cellWidth, float cellHeight, int space, int perLine)
+		/// <summary>The row prefab, the way the lines run, the cell size, the space between cells and the rows a line; the rows do not wrap round (isLoop is false wherever it is called).</summary>
+		public void ConfigScrollView(GameObject prefab, ArrangeDirection direction, float cellWidth, float cellHeight, float space, int perLine, bool isLoop = false)
 		{
 			_prefab = prefab;
 			_direction = direction;
@@ -60,12 +60,6 @@ namespace Dalnoro.App.UI
 			}
 		}
 
-		/// <summary>As above; the rows do not wrap round (isLoop is false wherever it is called).</summary>
-		public void ConfigScrollView(GameObject prefab, ArrangeDirection direction, float cellWidth, float cellHeight, float space, int perLine, bool isLoop = false)
-		{
-			ConfigScrollView(prefab, direction, cellWidth, cellHeight, (int)space, perLine);
-		}
-
 		/// <summary>The row prefab.</summary>
 		protected GameObject prefab
 		{
@@ -82,7 +76,7 @@ namespace Dalnoro.App.UI
 				: new Vector3(place * (_cellWidth + _space), -line * (_cellHeight + _space), 0);
 		}
 
-		/// <summary>Whether the first immediatelyNum rows are made at once on Init (here every row is).</summary>
+		/// <summary>Whether only the first immediatelyNum rows are filled at once on Init (here every row is; ActivityShopScrollView fills the others one a frame).</summary>
 		public bool isImmediately;
 		public int immediatelyNum;
 	}
