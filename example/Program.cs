@@ -118,18 +118,29 @@ namespace Example
 			}
 			if (words[1] == "FightSettingPanel2")
 			{
-				// A fight way, and the boss activity's id or the hero legend node's hero level.
-				FightParam param = new FightParam { fightWayType = int.Parse(words[2]) };
-				uint extra = words.Length > 3 ? uint.Parse(words[3]) : 0;
+				// A fight way, and the boss activity's id or the hero legend node's hero level; "save" for the
+				// save mode, "snowSave" to go on to the fight once saved.
+				FightParam param = new FightParam { fightWayType = int.Parse(words[2]), isSaveMode = words.Contains("save"), goCallBack = FightManager.StartFight };
+				uint extra;
+				uint.TryParse(words.Length > 3 ? words[3] : "", out extra);
+				if (words.Contains("snowSave"))
+				{
+					param.passHotData["snowSave"] = "1";
+				}
 				param.extraInfo = new ActivityInfo { id = extra };
 				param.emptyHotObject["HeroLegend"] = new HeroLegendLevelNodeDefintion { heroLevel = (int)extra };
 				return param;
 			}
 			if (words[1].EndsWith("FormationPanel"))
 			{
-				// A fight way, and "save" for the save mode (a throne arena's teams fixed with "locked"); going on to the fight is printed.
-				FightParam fight = new FightParam { fightWayType = int.Parse(words[2]), isSaveMode = words.Contains("save"), goCallBack = words.Contains("save") ? null : (Action<FightParam>)(p => Console.WriteLine("go to the fight of way " + p.fightWayType)) };
+				// A fight way, and "save" for the save mode (a throne arena's teams fixed with "locked"); the mode's screen goes on to the fight.
+				FightParam fight = new FightParam { fightWayType = int.Parse(words[2]), isSaveMode = words.Contains("save"), goCallBack = words.Contains("save") ? null : (Action<FightParam>)FightManager.StartFight };
 				return words[1] == "ThroneArenaFormationPanel" ? ThroneArenaSetting(fight, !words.Contains("locked")) : fight;
+			}
+			if (words[1] == "FightStatisticsPanel")
+			{
+				// The n-th fight played since the start.
+				return FightManager.fightLogs[int.Parse(words[2]) - 1];
 			}
 			if (uint.TryParse(words[2], out number) && words[1].StartsWith("Activity"))
 			{
@@ -158,6 +169,10 @@ namespace Example
 		public static GameObject Module(string name)
 		{
 			GameObject go;
+			if (name == "FightScene")
+			{
+				return FightManager.fightSubSceneHandler.fightScene ? FightManager.fightSubSceneHandler.fightScene.gameObject : null;
+			}
 			return UIManager.GetModule(name) ?? (_hosted.TryGetValue(name, out go) ? go : null);
 		}
 

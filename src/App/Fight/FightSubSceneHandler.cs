@@ -23,5 +23,15 @@ namespace Dalnoro.App.Fight
 				fightScene.RefreshRes();
 			}
 		}
+
+		/// <summary>Hides the scene, while a screen is shown over the fight.</summary>
+		public void Hide()
+		{
+			_isShow = false;
+			if (fightScene != null)
+			{
+				fightScene.gameObject.SetActive(false);
+			}
+		}
 	}
 }

@@ -41,10 +41,12 @@ namespace Dalnoro.App.Fight
 			FightUnitInfo info = new FightUnitInfo();
 			info.monsterId = Convert.ToUInt32(field("monsterId") ?? 0);
 			info.skinId = Convert.ToUInt32(field("skinId") ?? 0);
+			info.cellIndex = Convert.ToByte(field("cellIndex") ?? 0);
 			if (field("heroId") != null)
 			{
 				info.heroInfo = new HeroInfo();
 				info.heroInfo.uid = Convert.ToUInt32(field("uid") ?? 0);
+				info.heroInfo.unitId = Convert.ToUInt32(field("heroId"));
 				info.heroInfo.userId = Convert.ToUInt64(field("userId") ?? 0);
 				info.heroInfo.level = Convert.ToInt32(field("level") ?? 0);
 				info.heroInfo.showClothes = Convert.ToUInt32(field("clothes") ?? 0);

@@ -5,5 +5,7 @@ namespace Dalnoro.App.Unit
 	{
 		/// <summary>The skin the unit is drawn with.</summary>
 		public uint skinId;
+		/// <summary>The cell the unit stands on.</summary>
+		public byte cellIndex;
 	}
 }
