@@ -21,7 +21,7 @@ namespace Example
 {
 	public class Program
 	{
-		const string Help = "commands: open <module> [data...] | click <module>/<path> | wait <seconds> | print <module> | quit";
+		const string Help = "commands: open <module> [data...] | click <module>/<path> | drag <module>/<path> [<path>] | wait <seconds> | print <module> | quit";
 
 		int _tipsShown;
 
@@ -90,6 +90,8 @@ namespace Example
 						return Print(words[1]);
 					case "click":
 						return Click(words[1]);
+					case "drag":
+						return Drag(words[1], words.Length > 2 ? words[2] : null);
 					case "wait":
 						Frame.Run(float.Parse(words[1]));
 						return "";
@@ -277,11 +279,41 @@ namespace Example
 			return setting;
 		}
 
-		string Click(string path)
+		// The active object at the module's path, or null.
+		static Transform Target(string path)
 		{
 			int slash = path.IndexOf('/');
 			GameObject module = Module(slash < 0 ? path : path.Substring(0, slash));
 			Transform target = module == null ? null : slash < 0 ? module.transform : Find(module.transform, path.Substring(slash + 1));
+			return target != null && target.gameObject.activeInHierarchy ? target : null;
+		}
+
+		// Drops the dragged object on the target, a path in the same module (its onDrop), or, with no
+		// target, drags it off (its onDragEnd).
+		string Drag(string path, string targetPath)
+		{
+			Transform dragged = Target(path);
+			Transform target = targetPath == null ? dragged : Target(path.Substring(0, path.IndexOf('/') + 1) + targetPath);
+			UIEventListener listener = dragged == null || target == null ? null : target.gameObject.GetComponents<UIEventListener>().FirstOrDefault();
+			if (listener == null || (targetPath == null ? listener.onDragEnd == null : listener.onDrop == null))
+			{
+				return "nothing to drag at " + path + (targetPath == null ? "" : " onto " + targetPath) + "\n";
+			}
+			if (targetPath == null)
+			{
+				listener.onDragEnd(dragged.gameObject);
+			}
+			else
+			{
+				listener.onDrop(target.gameObject, dragged.gameObject);
+			}
+			Frame.Run(0);
+			return "";
+		}
+
+		string Click(string path)
+		{
+			Transform target = Target(path);
 			UIEventListener listener = target == null ? null : target.gameObject.GetComponents<UIEventListener>().FirstOrDefault();
 			if (listener == null || listener.onClick == null)
 			{

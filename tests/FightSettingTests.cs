@@ -104,17 +104,17 @@ namespace Dalnoro.Tests
 		public void DraggingOffRemovesAHeroButNotALegendAddedOne()
 		{
 			Transform panel = Open(FightWayType.NORMAL);
-			UIEventListener.Get(panel.Find("Positions/Pos0").gameObject).onDragEnd(null);
+			Drop(panel, "Positions/Pos0");
 			Assert.Empty(FightManager.fightSetting.heroList);
 			Assert.Equal("", Text(panel, "Positions/Pos0"));
 			Assert.Equal("200", Text(panel, "FightPower"));
 			// An empty place gives nothing to remove.
-			UIEventListener.Get(panel.Find("Positions/Pos0").gameObject).onDragEnd(null);
+			Drop(panel, "Positions/Pos0");
 
 			panel = Open(FightWayType.HERO_LEGEND);
 			Click(panel, "Extend/ListTabBar/Tab1");
 			Click(panel, "HeroList/Hero7001");
-			UIEventListener.Get(panel.Find("Positions/Pos0").gameObject).onDragEnd(null);
+			Drop(panel, "Positions/Pos0");
 			Assert.Equal(7001ul, FightManager.fightSetting.heroList.Single().uid);
 			Assert.Equal("1500", Text(panel, "FightPower"));
 		}

@@ -30,9 +30,10 @@ namespace Dalnoro.Tests
 			UIEventListener.Get(panel.Find(path).gameObject).onClick(null);
 		}
 
-		protected static void Drop(Transform panel, string dragged, string target)
+		/// <summary>Drops the dragged object on the target, both paths in the module, through the example's drag.</summary>
+		protected static void Drop(Transform panel, string dragged, string target = null)
 		{
-			UIEventListener.Get(panel.Find(target).gameObject).onDrop(null, panel.Find(dragged).gameObject);
+			Assert.Equal("", new Example.Program().Run("drag " + panel.name + "/" + dragged + (target == null ? "" : " " + target)));
 		}
 
 		protected static bool Active(Transform panel, string path)

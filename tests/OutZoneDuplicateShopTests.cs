@@ -170,7 +170,9 @@ namespace Dalnoro.Tests
 			Run("open ActivityOutShopMainPanel 4101");
 			Click(OutRows + "3/BuyButton");
 			Assert.Equal("Vip等级不足,无法购买", LastTip());
-			Click(OutRows + "5/BuyButton");
+			// A used-up row's button is hidden, so the example takes no click; the row's own check still refuses.
+			Assert.StartsWith("nothing to click", _program.Run("click " + OutRows + "5/BuyButton"));
+			UIEventListener.Get(Find(OutRows + "5/BuyButton").gameObject).onClick(null);
 			Assert.Equal("兑换次数已上限", LastTip());
 			Click(OutRows + "4/BuyButton");
 			Assert.Equal(1004u, ((ItemDefinition)((object[])UIManager.GetModuleData("GetWayPanel"))[0]).id);

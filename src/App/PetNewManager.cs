@@ -24,6 +24,12 @@ namespace Dalnoro.App
 			}
 		}
 
+		/// <summary>The player's pets, in the order they were got.</summary>
+		public static List<PetNewInfo> GetPetList()
+		{
+			return new List<PetNewInfo>(_pets.Values);
+		}
+
 		/// <summary>The newer record of the pet, or null when it has none.</summary>
 		public static PetNewInfo GetPetInfoByUid(ulong uid)
 		{

@@ -5,5 +5,6 @@ namespace Dalnoro.Enums
 	{
 		NONE = 0,
 		TOP_ARENA_SKIP = 1,
+		CHAMPION_ARENA_SKIP = 2,
 	}
 }

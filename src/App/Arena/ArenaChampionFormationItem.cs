@@ -5,6 +5,7 @@ namespace Dalnoro.App.Arena
 	using System.Reflection;
 	using Dalnoro.App.Fight;
 	using Dalnoro.App.Pet;
+	using Dalnoro.App.UI;
 	using UnityEngine;
 
 	/// <summary>
@@ -40,6 +41,7 @@ namespace Dalnoro.App.Arena
 			}
 			_petIcon = transform.Find("Pet").GetComponent<ArenaPetIconItem>();
 			_petIcon.onDrop = OnPetDrop;
+			UIEventListener.Get(_petIcon.gameObject).onClick = go => UIManager.ShowModule(ChampionArenaFormationPanel.PetPanel, this);
 			_fightLabel = transform.Find("FightLabel").GetComponent<UILabel>();
 		}
 
@@ -53,8 +55,21 @@ namespace Dalnoro.App.Arena
 			{
 				_icons[j].Init(handler.tempHeroList[team * ChampionHandler.TeamSize + j]);
 			}
-			_petInfo = handler.tempPetInfo[team];
 			_petIcon.index = team;
+			RefreshPet();
+		}
+
+		/// <summary>The squad (0-2).</summary>
+		public int index
+		{
+			get { return _petIcon.index; }
+		}
+
+		/// <summary>Shows the squad's pet as the champion squads being set hold it, and the squad's power.</summary>
+		public void RefreshPet()
+		{
+			ChampionHandler handler = ArenaManager.championHandler;
+			_petInfo = handler.tempPetInfo[index];
 			if (_petInfo != null)
 			{
 				_petIcon.InitPet(_petInfo);
@@ -64,7 +79,7 @@ namespace Dalnoro.App.Arena
 			{
 				_petIcon.Clear();
 			}
-			_fightLabel.text = handler.GetFightPower(team).ToString();
+			_fightLabel.text = handler.GetFightPower(index).ToString();
 		}
 
 		public List<ArenaChampionFormationHeroIcon> GetIcons()

@@ -3,7 +3,9 @@ namespace Dalnoro.App.Arena
 	using System.Collections.Generic;
 	using System.Reflection;
 	using Dalnoro.App.Fight;
+	using Dalnoro.App.Prefs;
 	using Dalnoro.App.Property;
+	using Dalnoro.App.Util;
 	using Dalnoro.Defined;
 	using Dalnoro.Hotfix;
 	using Dalnoro.Mount;
@@ -36,6 +38,7 @@ namespace Dalnoro.App.Arena
 			}
 			UIEventListener.Get(transform.Find("GoButton").gameObject).onClick = go => ArenaManager.championHandler.RegSave3Formation();
 			UIEventListener.Get(transform.Find("Title/CloseButton").gameObject).onClick = go => UIManager.HideModule(gameObject.name);
+			UIEventListener.Get(_skipFightBtn.gameObject).onClick = OnSkipBtnClick;
 		}
 
 		public void Init(object obj = null, bool isResume = false)
@@ -46,6 +49,7 @@ namespace Dalnoro.App.Arena
 				return;
 			}
 			_fightParam = obj as FightParam;
+			_fightParam.isSkipFight = _skipFightBtn.selected = PrefsManager.GetFightFuncSkip(_fightParam.SkipSaveType());
 			RefreshFormation();
 			_fightLabel.text = ArenaManager.championHandler.GetRealTimeFightPower().ToString();
 		}
@@ -106,6 +110,20 @@ namespace Dalnoro.App.Arena
 			}
 			RefreshFormation();
 			UIManager.ShowFloatTips(LangDefined.GetText("保存阵容成功"));
+			// In fight mode the saved squads go on to the fight.
+			if (!_fightParam.isSaveMode)
+			{
+				FightManager.tempFightParam = _fightParam;
+				_fightParam.goCallBack?.Invoke(_fightParam);
+			}
+		}
+
+		// The toggle flips only when skipping the way's fights is open; otherwise the skip is off.
+		void OnSkipBtnClick(GameObject go)
+		{
+			FuncOpenTipsDefinition def = FuncOpenTipsDefined.GetInstance().GetDefinition((uint)_fightParam.SkipFuncId());
+			_skipFightBtn.selected = def != null && LevelOpenVerify.IsOpen(def, true) && !_skipFightBtn.selected;
+			_fightParam.isSkipFight = _skipFightBtn.selected;
 		}
 
 		void OnPetClose(object obj)

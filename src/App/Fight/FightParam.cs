@@ -31,7 +31,7 @@ namespace Dalnoro.App.Fight
 		/// <summary>The function that opens skipping the way's fights.</summary>
 		public FuncFixedId SkipFuncId()
 		{
-			return fightWayType == (int)FightWayType.TOP_ARENA ? FuncFixedId.TOP_ARENA_SKIP : FuncFixedId.NONE;
+			return fightWayType == (int)FightWayType.TOP_ARENA ? FuncFixedId.TOP_ARENA_SKIP : fightWayType == (int)FightWayType.CHAMPION_ARENA ? FuncFixedId.CHAMPION_ARENA_SKIP : FuncFixedId.NONE;
 		}
 
 		/// <summary>The kind under which the player's choice to skip the way's fights is kept: the way.</summary>

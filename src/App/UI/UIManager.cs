@@ -78,7 +78,7 @@ namespace Dalnoro.App.UI
 			{
 				panel.Init(data, isResume);
 			}
-			else if (own != null)
+			else if (own != null && own.GetMethod("Init") != null)
 			{
 				try
 				{
