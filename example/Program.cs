@@ -89,7 +89,8 @@ namespace Example
 						Frame.Run(0);
 						return Print(words[1]);
 					case "click":
-						return Click(words[1]);
+						// The path may hold spaces ("Scroll View").
+						return Click(line.Trim().Substring(words[0].Length).Trim());
 					case "drag":
 						return Drag(words[1], words.Length > 2 ? words[2] : null);
 					case "wait":
@@ -356,6 +357,12 @@ namespace Example
 			else
 			{
 				PrintTree(sb, module.transform, 0);
+				Dalnoro.App.UI.HotfixItem host = module.GetComponents<Dalnoro.App.UI.HotfixItem>().FirstOrDefault();
+				if (host != null && host.panel == null && module.GetComponents<MonoBehaviour>().All(c => c is Dalnoro.App.UI.HotfixItem || !c.GetType().Namespace.StartsWith("Dalnoro")))
+				{
+					// A blank placeholder module: the data it was opened with.
+					PrintData(sb, UIManager.GetModuleData(moduleName), 1);
+				}
 			}
 			List<string> tips = UIManager.floatTips;
 			for (; _tipsShown < tips.Count; _tipsShown++)
@@ -363,6 +370,30 @@ namespace Example
 				sb.Append("tip: " + tips[_tipsShown] + "\n");
 			}
 			return sb.ToString();
+		}
+
+		// A number or text as it is; a list, its items; another object, its public fields, one level deep.
+		static void PrintData(StringBuilder sb, object data, int depth)
+		{
+			string pad = new string(' ', depth * 2);
+			if (data == null || data is string || data.GetType().IsPrimitive || data is Delegate)
+			{
+				sb.Append(data == null ? "" : pad + data + "\n");
+			}
+			else if (data is System.Collections.IEnumerable)
+			{
+				foreach (object item in (System.Collections.IEnumerable)data)
+				{
+					PrintData(sb, item, depth + 1);
+				}
+			}
+			else
+			{
+				foreach (FieldInfo f in data.GetType().GetFields())
+				{
+					sb.Append(pad + f.Name + "=" + f.GetValue(data) + "\n");
+				}
+			}
 		}
 
 		static void PrintTree(StringBuilder sb, Transform t, int depth)

@@ -19,14 +19,17 @@ namespace Dalnoro.Tests
 	public class FrameworkTests : GameTest
 	{
 		[Fact]
-		public void SidePanelOpensOnlyWithoutPopup()
+		public void SidePanelOpensAtTheStartAndAgainWhenTheConfirmAlertCloses()
 		{
-			PopupManager.isPopup = true;
+			Assert.True(UIManager.IsModuleActiveInHierarchy(ActivityPeripheryHandler.PanelName));
+			UIManager.HideModule(ActivityPeripheryHandler.PanelName);
+
+			// While the alert is open nothing opens; its close opens the side panel again.
+			UIManager.ShowAlert("DefaultConfirmAlertPanel", "?", null);
 			PopupManager.AutoShowNotify();
 			Assert.False(UIManager.IsModuleActiveInHierarchy(ActivityPeripheryHandler.PanelName));
-
-			PopupManager.isPopup = false;
-			PopupManager.AutoShowNotify();
+			Assert.Equal("", new Example.Program().Run("click DefaultConfirmAlertPanel/ConfirmButton"));
+			Assert.False(PopupManager.isPopup);
 			Assert.True(UIManager.IsModuleActiveInHierarchy(ActivityPeripheryHandler.PanelName));
 		}
 

@@ -6,6 +6,7 @@ namespace Dalnoro.App
 	using Dalnoro.App.Gear;
 	using Dalnoro.App.HeroPathPVE;
 	using Dalnoro.App.Net;
+	using Dalnoro.App.Popup;
 	using Dalnoro.App.Property;
 	using Dalnoro.App.SnowZone;
 	using Dalnoro.App.User;
@@ -36,6 +37,7 @@ namespace Dalnoro.App
 			NetManager.Send("login", null, OnLogin);
 			wxb.Hotfix.Install(typeof(GameMain).Assembly);
 			UIManager.Init();
+			PopupManager.AutoShowNotify();
 		}
 
 		static void OnLogin(SpObject reply)

@@ -1,10 +1,11 @@
 namespace Dalnoro.Module
 {
 	using System;
+	using Dalnoro.App.Popup;
 	using Dalnoro.Hotfix;
 	using UnityEngine;
 
-	/// <summary>The confirm alert that UIManager.ShowAlert opens: its text, and ConfirmButton, which closes it and runs the callback.</summary>
+	/// <summary>The confirm alert that UIManager.ShowAlert opens, the game's popup (PopupManager.isPopup while open): its text, and ConfirmButton, which closes it and runs the callback.</summary>
 	public class DefaultConfirmAlertPanel : IGameHotFixPanelInterface
 	{
 		UILabel _textLabel;
@@ -22,6 +23,7 @@ namespace Dalnoro.Module
 			object[] data = (object[])obj;
 			_textLabel.text = (string)data[0];
 			_onConfirm = (Action<object>)data[1];
+			PopupManager.isPopup = true;
 		}
 
 		void OnConfirm(GameObject go)
@@ -33,7 +35,13 @@ namespace Dalnoro.Module
 			}
 		}
 
-		public override void OnClose(GameObject button = null) { }
+		// The game's popup closes: the notices it held back may show.
+		public override void OnClose(GameObject button = null)
+		{
+			PopupManager.isPopup = false;
+			PopupManager.AutoShowNotify();
+		}
+
 		public override void Start() { }
 		public override void OnEnable() { }
 		public override void OnDisable() { }

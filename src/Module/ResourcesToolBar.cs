@@ -12,9 +12,11 @@ namespace Dalnoro.Module
 	/// </summary>
 	public class ResourcesToolBar : IGameHotFixPanelInterface
 	{
+		ResourcesToolBarInfo _info;
+
 		public override void Init(object obj = null, bool isResume = false)
 		{
-			ResourcesToolBarInfo info = (ResourcesToolBarInfo)obj;
+			ResourcesToolBarInfo info = _info = (ResourcesToolBarInfo)obj;
 			transform.SetParent(info.parent.transform, false);
 			for (int i = 0; i < info.infoList.Count; i++)
 			{
@@ -40,8 +42,18 @@ namespace Dalnoro.Module
 
 		public override void Awake() { }
 		public override void Start() { }
-		public override void OnEnable() { }
-		public override void OnDisable() { }
+		// While shown, the counts follow the items'.
+		public override void OnEnable() { ItemManager.OnCountChange += OnCountChange; }
+		public override void OnDisable() { ItemManager.OnCountChange -= OnCountChange; }
+
+		void OnCountChange(uint id, long count)
+		{
+			if (_info != null && _info.infoList.Exists(i => i.itemId == id))
+			{
+				Init(_info);
+			}
+		}
+
 		public override void OnDestory() { }
 		public override void OnClose(GameObject button = null) { }
 	}

@@ -1,5 +1,6 @@
 // Stand-in for the game server's activity requests: a join counts the join, a claim takes the cost,
 // adds the rewards and counts the claim; each pushes the changes ("itemChange", "activityChange").
+// Both are refused before the activity's start time and from its end time on.
 using System.Collections;
 using Qingame.Sproto;
 
@@ -9,6 +10,10 @@ namespace Server
 	{
 		SpObject JoinActivity(SpObject args)
 		{
+			if (!InTime(args))
+			{
+				return Error(5);
+			}
 			SpObject drawn = JoinDraw(args);
 			if (drawn != null)
 			{
@@ -28,6 +33,10 @@ namespace Server
 		// Claims num times (1 when not given); refused (error 3) when the items to pay are short.
 		SpObject GetActivityAward(SpObject args)
 		{
+			if (!InTime(args))
+			{
+				return Error(5);
+			}
 			Hashtable activity;
 			Hashtable offer = FindOffer(args, out activity);
 			if (offer == null)
@@ -43,6 +52,19 @@ namespace Server
 			Count(activity, "getTimes", args["subId"].AsLong(), num);
 			SendPush("activityChange", ToSp(activity));
 			return args;
+		}
+
+		// Whether the activity has begun and not ended; a join or a claim outside it is refused (error 5).
+		bool InTime(SpObject args)
+		{
+			foreach (Hashtable a in (ArrayList)_state["activities"])
+			{
+				if ((long)a["id"] == args["id"].AsLong())
+				{
+					return (long)(a["startTime"] ?? 0L) <= Now && Now < (long)(a["endTime"] ?? long.MaxValue);
+				}
+			}
+			return true;
 		}
 
 		Hashtable FindOffer(SpObject args, out Hashtable activity)

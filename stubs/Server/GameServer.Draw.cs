@@ -1,6 +1,6 @@
 // Stand-in for the game server's draws and picks: a gacha draw, a lucky-wheel spin or a crossroads
 // pick takes its cost and hands out the next results listed in the activity's entries, keeping the
-// player's state as it says; each pushes the changes ("itemChange", "activityChange").
+// player's state as it says; each pushes the changes ("itemChange", "activityChange", "heroAdd").
 using System.Collections;
 using Qingame.Sproto;
 
@@ -54,14 +54,17 @@ namespace Server
 			}
 			ArrayList pool = (ArrayList)draw["heroes"];
 			ArrayList heroes = (ArrayList)_state["heroes"];
-			ArrayList got = new ArrayList();
+			ArrayList got = new ArrayList(), added = new ArrayList();
 			long drawn = (long)(activity["drawn"] ?? 0L);
 			for (long i = 0; i < times; i++, drawn++)
 			{
 				long unitId = (long)pool[(int)(drawn % pool.Count)];
 				got.Add(unitId);
-				heroes.Add(new Hashtable { { "uid", (long)(1000 + heroes.Count) }, { "unitId", unitId }, { "level", 1L }, { "fightPower", 100L } });
+				Hashtable hero = new Hashtable { { "uid", (long)(1000 + heroes.Count) }, { "unitId", unitId }, { "level", 1L }, { "fightPower", 100L } };
+				heroes.Add(hero);
+				added.Add(hero);
 			}
+			SendPush("heroAdd", ToSp(added));
 			activity["drawn"] = drawn;
 			activity["lastHeroIds"] = got;
 			activity["dayCount"] = (long)(activity["dayCount"] ?? 0L) + times;
@@ -126,7 +129,8 @@ namespace Server
 			return true;
 		}
 
-		// Adds num times each entry's count of its item (takes it for a negative num) and pushes the new counts.
+		// Adds num times each entry's count of its item (takes it for a negative num) and pushes the new counts
+		// and the steps of the pile-prize activities that count it.
 		void Give(ArrayList entries, long num)
 		{
 			Hashtable items = (Hashtable)_state["items"];
@@ -134,6 +138,15 @@ namespace Server
 			foreach (Hashtable entry in entries)
 			{
 				changed[entry["id"].ToString()] = items[entry["id"].ToString()] = ItemCount(items, entry) + (long)entry["count"] * num;
+				// A pile-prize activity counts the item it names as given ("stepGot") or as taken ("stepSpent").
+				foreach (Hashtable activity in (ArrayList)_state["activities"])
+				{
+					if (Equals(activity[num > 0 ? "stepGot" : "stepSpent"], entry["id"]))
+					{
+						activity["step"] = (long)(activity["step"] ?? 0L) + System.Math.Abs((long)entry["count"] * num);
+						SendPush("activityChange", ToSp(activity));
+					}
+				}
 			}
 			SendPush("itemChange", ToSp(changed));
 		}

@@ -1,9 +1,10 @@
 namespace Dalnoro.App.Property
 {
 	using System.Collections.Generic;
+	using Dalnoro.App.Net;
 	using Qingame.Sproto;
 
-	/// <summary>The player's heroes, taken from the login reply.</summary>
+	/// <summary>The player's heroes, taken from the login reply, and those the server adds ("heroAdd").</summary>
 	public static class HotfixHeroManager
 	{
 		static List<HeroInfo> _heroes = new List<HeroInfo>();
@@ -11,6 +12,7 @@ namespace Dalnoro.App.Property
 		public static void OnLogin(SpObject reply)
 		{
 			_heroes = HeroInfo.CreateListFromProto(reply["heroes"]);
+			NetManager.AddPushListener("heroAdd", message => _heroes.AddRange(HeroInfo.CreateListFromProto(message)));
 		}
 
 		/// <summary>A new list of the heroes that can go into a fight: all the player's heroes.</summary>

@@ -1,6 +1,7 @@
 namespace Dalnoro.App.UI
 {
 	using Dalnoro.App.Activity;
+	using Dalnoro.App.Property;
 	using Dalnoro.Hotfix;
 	using Dalnoro.UI;
 	using UnityEngine;
@@ -40,6 +41,12 @@ namespace Dalnoro.App.UI
 		void OnConfirm(GameObject go)
 		{
 			UIManager.HideModule(GetType().Name);
+			// Too few items to pay: where to get them, as the shops do; nothing is claimed.
+			if (_info.cost.count * _num > ItemManager.GetItemCount(_info.cost.id))
+			{
+				CostManager.ShowGetPanel(_info.cost.id);
+				return;
+			}
 			_info.CallBack(_num);
 		}
 	}

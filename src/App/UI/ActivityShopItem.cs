@@ -1,11 +1,13 @@
 namespace Dalnoro.App.UI
 {
+	using System.Collections.Generic;
 	using Dalnoro.App.Activity;
+	using Dalnoro.App.Util;
 	using Dalnoro.Defined;
 	using Dalnoro.UI;
 	using UnityEngine;
 
-	/// <summary>A row of an ActivityShopScrollView: the offer's name, what it gives, its price and what is left of its limit.</summary>
+	/// <summary>A row of an ActivityShopScrollView: the offer's name, what it gives, its price, what is left of its limit, and its BuyButton.</summary>
 	public class ActivityShopItem : MonoBehaviour
 	{
 		UILabel _nameLabel;
@@ -13,6 +15,8 @@ namespace Dalnoro.App.UI
 		UILabel _priceLabel;
 		UILabel _timesLabel;
 		GameObject _purchased;
+		// The buy, with the same calls and checks as the other shops' rows.
+		Dalnoro.Module.ActivityOutShopItem _buy;
 
 		void Awake()
 		{
@@ -21,6 +25,7 @@ namespace Dalnoro.App.UI
 			_priceLabel = transform.Find("PriceLabel").GetComponent<UILabel>();
 			_timesLabel = transform.Find("TimesLabel").GetComponent<UILabel>();
 			_purchased = transform.Find("Purchased").gameObject;
+			_buy = transform.GetOrAddHotfixItemComponent<Dalnoro.Module.ActivityOutShopItem>();
 		}
 
 		public void Init(ActivityShopItemInfo info)
@@ -36,6 +41,8 @@ namespace Dalnoro.App.UI
 			_timesLabel.gameObject.SetActive(isLimit);
 			_timesLabel.text = string.Format(LangDefined.GetText("限购:[afff00]{0}[-]"), left);
 			_purchased.SetActive(info.sortFlag);
+			_buy.Init(new HotfixCurrencyLoopBaseInfo { hotfixExtendedDict = new Dictionary<string, object> { { "info", info } } });
+			_buy.RefreshUI();
 		}
 	}
 }

@@ -30,6 +30,7 @@ namespace Dalnoro.App.UI
 			_moduleData.Clear();
 			_listeners.Clear();
 			floatTips.Clear();
+			Dalnoro.App.Popup.PopupManager.isPopup = false;
 			_root = new GameObject("UIRoot");
 		}
 
