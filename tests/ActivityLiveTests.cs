@@ -58,7 +58,9 @@ namespace Dalnoro.Tests
 			const string Count = "ActivityCapsuleToyPanel2/ResourcesToolBar1/ResourcesToolBar/1/Icon/Num";
 			Run("open ActivityCapsuleToyPanel2 5102");
 			Assert.Equal("30", Text(Count));
-			ActivityManager.ReqGetActivityAward(3002, 1);
+			Run("open ActivityOneShopMainPanel 3002");
+			Run("click ActivityOneShopMainPanel/ActivityOneShopPanel/ShopItem/BuyButton");
+			Run("click " + Confirm);
 			Assert.Equal("25", Text(Count));
 		}
 
@@ -112,11 +114,14 @@ namespace Dalnoro.Tests
 			Run("open ActivityGmShopMainPanel");
 			Assert.Equal("250/500", Text("ActivityGmShopMainPanel/Bar/ProLabel"));
 			// The free GM offer gives one GM experience.
-			ActivityManager.ReqGetActivityAward(4001, 3);
+			Run("click ActivityGmShopMainPanel/ActivityGmShopPanel/ScrollView/Grid/2/BuyButton");
 			Assert.Equal("251/500", Text("ActivityGmShopMainPanel/Bar/ProLabel"));
 
+			// A quick-buy spends ten diamonds.
 			Run("open ActivityCarinvalPrizeItem 6103 1");
-			ActivityManager.ReqGetActivityAward(4103, 4);
+			Run("open ActivityDuplicateShopPanel 4103");
+			Run("click ActivityDuplicateShopPanel/DragContainer/BarScrollView/Grid/ActivityBarItem/AddButton");
+			Run("click ActivityShopBuyPanel/ConfirmButton");
 			Assert.Equal("260/500", Text("ActivityCarinvalPrizeItem/Bar/SetpLabel"));
 			Assert.Equal(160, ActivityManager.GetActivityInfo(6102).step);
 		}
