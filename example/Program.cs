@@ -358,7 +358,7 @@ namespace Example
 			{
 				PrintTree(sb, module.transform, 0);
 				Dalnoro.App.UI.HotfixItem host = module.GetComponents<Dalnoro.App.UI.HotfixItem>().FirstOrDefault();
-				if (host != null && host.panel == null && module.GetComponents<MonoBehaviour>().All(c => c is Dalnoro.App.UI.HotfixItem || !c.GetType().Namespace.StartsWith("Dalnoro")))
+				if (host != null && host.panel == null && module.GetComponents<MonoBehaviour>().All(c => c is Dalnoro.App.UI.HotfixItem || !(c.GetType().Namespace ?? "").StartsWith("Dalnoro")))
 				{
 					// A blank placeholder module: the data it was opened with.
 					PrintData(sb, UIManager.GetModuleData(moduleName), 1);

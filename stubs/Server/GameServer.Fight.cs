@@ -8,7 +8,7 @@
 //   the first living unit of the other side for a quarter of its power, and a unit at 0 hp dies; then
 //   each side's pet heals the most hurt living unit of its side for a quarter of its power;
 // - the fight ends when a side has no living unit, or after 20 rounds.
-// The log is a round a entry, each holding its actions, each action the hp changes and deaths it causes.
+// The log is an entry a round, each holding its actions, each action the hp changes and deaths it causes.
 using System;
 using System.Collections;
 using System.Collections.Generic;
