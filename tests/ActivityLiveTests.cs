@@ -82,18 +82,7 @@ namespace Dalnoro.Tests
 			// Paid: handed to the channel, which answers unpaid.
 			StartOn("\"limit\": [3]}], \"getTimes\": {\"1\": 1}}", "\"limit\": [3]}]}");
 			Run("open ActivityDuplicateShopPanel 4103");
-			StringWriter log = new StringWriter();
-			TextWriter stdout = Console.Out;
-			Console.SetOut(log);
-			try
-			{
-				Run("click " + Dup + "0/BuyButton");
-			}
-			finally
-			{
-				Console.SetOut(stdout);
-			}
-			Assert.Contains("unpaid", log.ToString());
+			Assert.Contains("unpaid", Console(() => Run("click " + Dup + "0/BuyButton")));
 		}
 
 		[Fact]

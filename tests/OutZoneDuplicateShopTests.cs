@@ -38,23 +38,6 @@ namespace Dalnoro.Tests
 			Assert.Equal("", _program.Run("click " + path));
 		}
 
-		// What the console got while the action ran.
-		static string Console(Action action, bool errors = false)
-		{
-			StringWriter log = new StringWriter();
-			TextWriter old = errors ? System.Console.Error : System.Console.Out;
-			if (errors) System.Console.SetError(log); else System.Console.SetOut(log);
-			try
-			{
-				action();
-			}
-			finally
-			{
-				if (errors) System.Console.SetError(old); else System.Console.SetOut(old);
-			}
-			return log.ToString();
-		}
-
 		[Fact]
 		public void OutShopShowsItsTextCountdownAndOffersWithTheSoldOutLast()
 		{

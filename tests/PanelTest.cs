@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using Example;
 using UnityEngine;
 
@@ -20,6 +22,23 @@ namespace Dalnoro.Tests
 		protected static bool Shown(string path)
 		{
 			return Find(path).gameObject.activeSelf;
+		}
+
+		/// <summary>What the console got while the action ran (its error stream with errors).</summary>
+		protected static string Console(Action action, bool errors = false)
+		{
+			StringWriter log = new StringWriter();
+			TextWriter old = errors ? System.Console.Error : System.Console.Out;
+			if (errors) System.Console.SetError(log); else System.Console.SetOut(log);
+			try
+			{
+				action();
+			}
+			finally
+			{
+				if (errors) System.Console.SetError(old); else System.Console.SetOut(old);
+			}
+			return log.ToString();
 		}
 
 		/// <summary>The last float tip shown, or null.</summary>

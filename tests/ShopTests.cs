@@ -143,18 +143,7 @@ namespace Dalnoro.Tests
 		public void APaidOfferJoinsThenHandsThePaymentToTheChannelWhichGivesNothing()
 		{
 			Open(Gm);
-			StringWriter log = new StringWriter();
-			TextWriter stdout = Console.Out;
-			Console.SetOut(log);
-			try
-			{
-				Click(Rows + "0/BuyButton");
-			}
-			finally
-			{
-				Console.SetOut(stdout);
-			}
-			Assert.Contains("pay com.dalnoro.gm6: unpaid", log.ToString());
+			Assert.Contains("pay com.dalnoro.gm6: unpaid", Console(() => Click(Rows + "0/BuyButton")));
 			Assert.Equal(50, ItemManager.GetItemCount(1001));
 			Assert.Equal("限购:[afff00]1[-]", Text(Rows + "0/TimesLabel"));
 		}
