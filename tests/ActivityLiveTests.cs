@@ -86,7 +86,7 @@ namespace Dalnoro.Tests
 		}
 
 		[Fact]
-		public void AQuickBuyTooDearOpensTheGetPanelAndClaimsNothing()
+		public void AQuickBuyTooDearOpensTheGetPanelOrGetWayAndClaimsNothing()
 		{
 			StartOn("\"1001\": 50", "\"1001\": 5");
 			Run("open ActivityDuplicateShopPanel 4103");
@@ -94,6 +94,15 @@ namespace Dalnoro.Tests
 			Run("click ActivityShopBuyPanel/ConfirmButton");
 			Assert.True(UIManager.IsModuleActiveInHierarchy("RechargePanel"));
 			Assert.Equal(5, ItemManager.GetItemCount(1001));
+			Assert.Equal(0, ItemManager.GetItemCount(1003));
+
+			// An item without a get panel of its own: where to get it.
+			StartOn("\"id\": 1001, \"count\": 10}], \"getList\": [{\"type\": 5, \"id\": 1003", "\"id\": 1002, \"count\": 40}], \"getList\": [{\"type\": 5, \"id\": 1003");
+			Run("open ActivityDuplicateShopPanel 4103");
+			Run("click ActivityDuplicateShopPanel/DragContainer/BarScrollView/Grid/ActivityBarItem/AddButton");
+			Run("click ActivityShopBuyPanel/ConfirmButton");
+			Assert.Equal(1002u, ((ItemDefinition)((object[])UIManager.GetModuleData("GetWayPanel"))[0]).id);
+			Assert.Equal(30, ItemManager.GetItemCount(1002));
 			Assert.Equal(0, ItemManager.GetItemCount(1003));
 		}
 

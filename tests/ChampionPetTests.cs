@@ -32,12 +32,13 @@ namespace Dalnoro.Tests
 			Assert.False(UIManager.IsModuleActiveInHierarchy("ChampionPetFightSettingPanel"));
 			Assert.Equal("50", Text("ChampionArenaFormationPanel/Container/Item2/FightLabel"));
 
-			// A pet another squad holds is swapped with this squad's.
+			// A pet another squad holds is swapped with this squad's; the total follows.
 			Click("ChampionArenaFormationPanel/Container/Item0/Pet");
 			Assert.True(Shown(Pets + "501/Flag"));
 			Click(Pets + "502");
 			Assert.Equal("1300", Text("ChampionArenaFormationPanel/Container/Item0/FightLabel"));
 			Assert.Equal("1100", Text("ChampionArenaFormationPanel/Container/Item1/FightLabel"));
+			Assert.Equal("2450", Text("ChampionArenaFormationPanel/FightPowerLabel"));
 
 			Click("ChampionArenaFormationPanel/GoButton");
 			Assert.Equal(502, SavedFormation(23)["petUid"].AsLong());
@@ -62,11 +63,19 @@ namespace Dalnoro.Tests
 		}
 
 		[Fact]
-		public void SkipToggleOpensOnTheSavedChoiceAndFlipsOnlyWhenOpen()
+		public void SkipToggleShowsInFightModeKeepsTheChoiceOfAFightAndFlipsOnlyWhenOpen()
 		{
-			PlayerPrefs.SetInt("FightFuncSkip16", 1);
 			try
 			{
+				// Hidden in save mode, shown in fight mode after it; a choice made before a fight is kept.
+				_program.Run("open ChampionArenaFormationPanel 16 save");
+				Assert.False(Shown("ChampionArenaFormationPanel/SkipFightBtn"));
+				Click("ChampionArenaFormationPanel/Title/CloseButton");
+				_program.Run("open ChampionArenaFormationPanel 16");
+				Assert.False(Shown("ChampionArenaFormationPanel/SkipFightBtn/SelectSprite"));
+				Click("ChampionArenaFormationPanel/SkipFightBtn");
+				Click("ChampionArenaFormationPanel/GoButton");
+				Click("ChampionArenaFormationPanel/Title/CloseButton");
 				_program.Run("open ChampionArenaFormationPanel 16");
 				Assert.True(Shown("ChampionArenaFormationPanel/SkipFightBtn/SelectSprite"));
 				Click("ChampionArenaFormationPanel/SkipFightBtn");

@@ -30,17 +30,25 @@ namespace Dalnoro.Tests
 
 			_program.Run("open TopArenaFormationPanel 17");
 			_program.Run("click TopArenaFormationPanel/GoButton");
-			// The recorded team: its recorded power kept, its monster id cleared; the enemy pet shows its own skin.
+			// The recorded team: its recorded power kept, its monster id cleared, a hero without clothes in its own skin; the enemy pet shows its own skin.
 			log = FightManager.fightLogs.Last();
 			Assert.Equal("1300", log.GetUnit(10).heroInfo.passHotData["recordFightPower"]);
 			Assert.Equal(0u, log.GetUnit(10).monsterId);
-			Assert.Equal("Unit0=1011,Unit1=1021,Unit10=1061,Unit11=0,Pet6=7,Pet16=1", Fighters());
+			Assert.Equal("Unit0=1011,Unit1=1021,Unit10=1061,Unit11=103,Pet6=7,Pet16=1", Fighters());
 			Assert.StartsWith("刺客 战力1300", Text("FightStatisticsPanel/Defend/Cell10"));
 
 			_program.Run("open ThroneArenaFormationPanel 50");
 			_program.Run("click ThroneArenaFormationPanel/GoButton");
 			Assert.Equal(3, FightManager.fightLogs.Count);
 			Assert.Equal("Unit0=1011,Unit10=1091,Pet6=7", Fighters());
+
+			// The fair arena's own heroes, without clothes: their own skins.
+			_program.Run("open FightSettingPanel2 5 0 save snowSave");
+			_program.Run("click FightSettingPanel2/HeroList/Hero9001");
+			_program.Run("click FightSettingPanel2/HeroList/Hero9002");
+			_program.Run("click FightSettingPanel2/SaveBtn");
+			Assert.Equal("Unit0=102,Unit1=104,Unit10=2021", Fighters());
+			Assert.Equal("弓手 承受伤害175 治疗0", Text("FightStatisticsPanel/Attack/Cell0"));
 		}
 
 		[Fact]
@@ -48,8 +56,9 @@ namespace Dalnoro.Tests
 		{
 			_program.Run("open FightSettingPanel2 3 snowSave");
 			_program.Run("click FightSettingPanel2/SaveBtn");
-			Assert.Equal("剑士 承受伤害775 治疗200", Text("FightStatisticsPanel/Attack/Cell0"));
-			Assert.Equal("石像鬼 承受伤害1000 治疗0", Text("FightStatisticsPanel/Defend/Cell10"));
+			// The heroes fight with the snow zone's own power (600, 450), not their own (1200, 900).
+			Assert.Equal("剑士 承受伤害386 治疗200", Text("FightStatisticsPanel/Attack/Cell0"));
+			Assert.Equal("石像鬼 承受伤害500 治疗0", Text("FightStatisticsPanel/Defend/Cell10"));
 			Assert.Null(Find("FightStatisticsPanel/Attack/Cell0/Dead"));
 
 			// The archer off: the swordsman alone falls.
@@ -81,6 +90,20 @@ namespace Dalnoro.Tests
 			Assert.Same(first, HotFightStatisticsHandler.GetOtherhandler(first).fightLogInfo);
 			Assert.Null(Find("FightStatisticsPanel/Attack/Cell0/Dead"));
 			Assert.Equal("弓手 承受伤害0 治疗0", Text("FightStatisticsPanel/Attack/Cell1"));
+		}
+
+		[Fact]
+		public void TheBossAndHeroPathFightWithTheirModesOwnHeroes()
+		{
+			_program.Run("open FightSettingPanel2 6 3001 save snowSave");
+			_program.Run("click FightSettingPanel2/SaveBtn");
+			Assert.Equal("Unit0=109,Unit10=2011", Fighters());
+			Assert.Equal("守卫 承受伤害600 治疗0", Text("FightStatisticsPanel/Attack/Cell0"));
+
+			_program.Run("open FightSettingPanel2 8 0 save snowSave");
+			_program.Run("click FightSettingPanel2/HeroList/Hero8001");
+			_program.Run("click FightSettingPanel2/SaveBtn");
+			Assert.Equal("Unit0=105,Unit10=2021", Fighters());
 		}
 
 		[Fact]

@@ -2,7 +2,8 @@
 //
 // A fight is worked out by the stand-in's own plain rule, not the game's:
 // - the attackers are the player's saved formation of the way (or of the formation that the way's enemy
-//   entry names), its heroes on cells 0 to 5 by place and its pet on cell 6; the defenders are the
+//   entry names), its heroes on cells 0 to 5 by place (each as the way's own list of the line-up screen holds it,
+//   else as the player's), and its pet on cell 6; the defenders are the
 //   entry's "monsters" or "players" (a recorded player team), on cells 10 to 15, and its "pet" on 16;
 // - every unit starts with its power as hp; each round, each living hero or monster in cell order hits
 //   the first living unit of the other side for a quarter of its power, and a unit at 0 hp dies; then
@@ -64,7 +65,7 @@ namespace Server
 			ArrayList places = formation["heroes"] as ArrayList ?? new ArrayList();
 			for (int i = 0; i < places.Count; i++)
 			{
-				Hashtable hero = ((ArrayList)_state["heroes"]).Cast<Hashtable>().FirstOrDefault(h => (long)h["uid"] == Convert.ToInt64(((Hashtable)places[i])["uid"]));
+				Hashtable hero = FightHeroes(way).FirstOrDefault(h => (long)h["uid"] == Convert.ToInt64(((Hashtable)places[i])["uid"]));
 				if (hero != null)
 				{
 					units.Append(ToSp(new Hashtable { { "cellIndex", (long)i }, { "heroId", hero["unitId"] }, { "uid", hero["uid"] }, { "userId", _state["userId"] }, { "level", hero["level"] }, { "clothes", hero["clothes"] ?? 0L }, { "skinId", hero["unitId"] } }));
@@ -85,7 +86,7 @@ namespace Server
 			{
 				Hashtable player = (Hashtable)players[i];
 				string g = JsonSerializer.Serialize(new Dictionary<string, object> { { "FightPower", player["fightPower"] } });
-				records.Append(new SpObject(JsonSerializer.Serialize(new Dictionary<string, object> { { "cellIndex", DefendCellStart + i }, { "heroId", player["unitId"] }, { "uid", player["uid"] }, { "userId", enemy["userId"] }, { "level", player["level"] }, { "clothes", player["clothes"] ?? 0L }, { "monsterId", player["unitId"] }, { "g", g } })));
+				records.Append(new SpObject(JsonSerializer.Serialize(new Dictionary<string, object> { { "cellIndex", DefendCellStart + i }, { "heroId", player["unitId"] }, { "uid", player["uid"] }, { "userId", enemy["userId"] }, { "level", player["level"] }, { "clothes", player["clothes"] ?? 0L }, { "skinId", player["unitId"] }, { "monsterId", player["unitId"] }, { "g", g } })));
 				fighters.Add(new Fighter { cell = DefendCellStart + i, power = (long)player["fightPower"] });
 			}
 			AddPet(enemy["pet"] as Hashtable, DefendCellStart + AttackPetCell, pets, fighters);
@@ -96,6 +97,15 @@ namespace Server
 			reply.Insert("pets", pets);
 			reply.Insert("log", Play(fighters.OrderBy(f => f.cell).ToList()));
 			return reply;
+		}
+
+		// The heroes that a way's line-up screen takes from the mode's own list (snow zone 3, fair arena 5, the
+		// bosses 6, hero path PvE 8, hero legend 10), then the player's.
+		IEnumerable<Hashtable> FightHeroes(long way)
+		{
+			object own = way == 3 ? _state["snowZone"] : way == 5 ? _state["fairArena"] : way == 8 ? (_state["heroPathPve"] as Hashtable)?["addHeroes"] : way == 10 ? (_state["heroLegend"] as Hashtable)?["addHeroes"] : null;
+			IEnumerable<Hashtable> bosses = way == 6 ? (_state["timeLimitBoss"] as ArrayList ?? new ArrayList()).Cast<Hashtable>().SelectMany(b => ((ArrayList)b["heroes"]).Cast<Hashtable>()) : Enumerable.Empty<Hashtable>();
+			return ((ArrayList)own ?? new ArrayList()).Cast<Hashtable>().Concat(bosses).Concat(((ArrayList)_state["heroes"]).Cast<Hashtable>());
 		}
 
 		static void AddPet(Hashtable pet, long cell, SpObject pets, List<Fighter> fighters)

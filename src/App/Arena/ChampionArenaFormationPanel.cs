@@ -49,6 +49,8 @@ namespace Dalnoro.App.Arena
 				return;
 			}
 			_fightParam = obj as FightParam;
+			FuncOpenTipsDefinition def = FuncOpenTipsDefined.GetInstance().GetDefinition((uint)_fightParam.SkipFuncId());
+			_skipFightBtn.gameObject.SetActive(def != null && (def.isVisible || LevelOpenVerify.IsOpen(def)));
 			_fightParam.isSkipFight = _skipFightBtn.selected = PrefsManager.GetFightFuncSkip(_fightParam.SkipSaveType());
 			RefreshFormation();
 			_fightLabel.text = ArenaManager.championHandler.GetRealTimeFightPower().ToString();
@@ -136,7 +138,7 @@ namespace Dalnoro.App.Arena
 			RefreshFormation();
 		}
 
-		// Takes the squads being set from what the squads show.
+		// Takes the squads being set from what the squads show, and shows their power.
 		void LoadHeroListFromUI()
 		{
 			ChampionHandler handler = ArenaManager.championHandler;
@@ -149,6 +151,7 @@ namespace Dalnoro.App.Arena
 				}
 				handler.tempPetInfo[i] = _items[i].petInfo;
 			}
+			_fightLabel.text = handler.GetRealTimeFightPower().ToString();
 		}
 
 		bool IsHeroChoose(HeroInfo heroInfo)

@@ -4,6 +4,7 @@ namespace Dalnoro.App.Fight
 	using System.Collections.Generic;
 	using Dalnoro.App.Net;
 	using Dalnoro.App.Pet;
+	using Dalnoro.App.Prefs;
 	using Dalnoro.App.UI;
 	using Dalnoro.App.Unit;
 	using Qingame.Sproto;
@@ -31,11 +32,12 @@ namespace Dalnoro.App.Fight
 
 		/// <summary>
 		/// Fights the param's fight way on the server and plays the reply in one go: its units on the
-		/// scene, then the statistics screen over the fight.
+		/// scene, then the statistics screen over the fight. The choice to skip the way's fights is kept.
 		/// </summary>
 		public static void StartFight(FightParam param)
 		{
 			tempFightParam = param;
+			PrefsManager.SetFightFuncSkip(param.SkipSaveType(), param.isSkipFight);
 			SpObject args = new SpObject();
 			args.Insert("fightWayType", param.fightWayType);
 			NetManager.Send("fight", args, reply =>

@@ -50,6 +50,7 @@ namespace Dalnoro.App.Fight
 				info.heroInfo.userId = Convert.ToUInt64(field("userId") ?? 0);
 				info.heroInfo.level = Convert.ToInt32(field("level") ?? 0);
 				info.heroInfo.showClothes = Convert.ToUInt32(field("clothes") ?? 0);
+				info.heroInfo.skinId = info.skinId;
 			}
 			return info;
 		}

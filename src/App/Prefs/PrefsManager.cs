@@ -10,5 +10,11 @@ namespace Dalnoro.App.Prefs
 		{
 			return PlayerPrefs.GetInt("FightFuncSkip" + type, 0) == 1;
 		}
+
+		/// <summary>Keeps the player's choice to skip the fights of that kind.</summary>
+		public static void SetFightFuncSkip(int type, bool skip)
+		{
+			PlayerPrefs.SetInt("FightFuncSkip" + type, skip ? 1 : 0);
+		}
 	}
 }

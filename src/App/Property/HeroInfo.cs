@@ -21,12 +21,14 @@ namespace Dalnoro.App.Property
 		public ulong userId;
 		/// <summary>The skin of the clothes the hero shows.</summary>
 		public uint showClothes;
+		/// <summary>The hero's own skin, shown when it wears no clothes.</summary>
+		public uint skinId;
 		/// <summary>Values that the hotfix code passes along with the hero.</summary>
 		public Dictionary<string, string> passHotData = new Dictionary<string, string>();
 
 		public uint GetHeroShowClothes()
 		{
-			return showClothes;
+			return showClothes != 0 ? showClothes : skinId;
 		}
 
 		/// <summary>The heroes of a list of hero records (uid, unitId, level, fightPower, and the "hot" values); none for null.</summary>

@@ -2,6 +2,7 @@ namespace Dalnoro.App.UI
 {
 	using Dalnoro.App.Activity;
 	using Dalnoro.App.Property;
+	using Dalnoro.Defined;
 	using Dalnoro.Hotfix;
 	using Dalnoro.UI;
 	using UnityEngine;
@@ -44,7 +45,11 @@ namespace Dalnoro.App.UI
 			// Too few items to pay: where to get them, as the shops do; nothing is claimed.
 			if (_info.cost.count * _num > ItemManager.GetItemCount(_info.cost.id))
 			{
-				CostManager.ShowGetPanel(_info.cost.id);
+				ItemDefinition item = ItemDefined.GetInstance().GetItemDefinition(_info.cost.id);
+				if (!CostManager.ShowGetPanel(_info.cost.id) && item != null)
+				{
+					UIManager.ShowModule("GetWayPanel", new object[] { item, false, false });
+				}
 				return;
 			}
 			_info.CallBack(_num);
