@@ -42,6 +42,12 @@ namespace Dalnoro.Tests
 			Assert.Empty(camp.GetComponents<TabBarAnimation>());
 			// Hero 1 and the saved pet 501.
 			Assert.Equal("1400", Text(panel, "FightPower"));
+
+			// Opened without a FightParam: an ordinary fight's line-up.
+			Assert.StartsWith(Panel, new Example.Program().Run("open " + Panel));
+			Assert.Equal("1,2,3,4", HeroList(panel));
+			Assert.Equal("普通战斗", Text(panel, "ExtendGrid/TitleShowExtend"));
+			Assert.False(panel.Find("Extend/ListTabBar").gameObject.activeSelf);
 		}
 
 		[Fact]

@@ -88,6 +88,12 @@ namespace Dalnoro.Tests
 			info = FightUnitInfo.CreateFromTable(data);
 			Assert.Equal("0", info.heroInfo.passHotData["recordFightPower"]);
 			Assert.Equal(900u, info.monsterId);
+
+			// A monster with extras keeps its own skin.
+			data.Remove("heroId");
+			info = FightUnitInfo.CreateFromTable(data);
+			Assert.Null(info.heroInfo);
+			Assert.Equal(1u, info.skinId);
 		}
 
 		[Fact]

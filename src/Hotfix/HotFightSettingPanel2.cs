@@ -163,7 +163,7 @@ namespace Dalnoro.Hotfix
 		public static void Init(FightSettingPanel2 source, object obj = null, bool isResume = false) {
 			__Hotfix_Init.Invoke(source, obj, isResume);
 
-			FightParam param = obj as FightParam;
+			FightParam param = ClassPrivateTool.GetPrivateField(source, "_fightParam") as FightParam;
 			// Fixed boss-activity heroes are put into their set slots after the base Init, so the
 			// player cannot leave them out.
 			if (param != null && param.fightWayType == (uint)FightWayType.TIME_LIMIT_BOSS) {
@@ -176,8 +176,6 @@ namespace Dalnoro.Hotfix
 				}
 			} 
 
-			// Reads param.fightWayType even when obj is not a FightParam, so Init needs a
-			// FightParam to be passed.
 			source.transform.Find("ExtendGrid").SetFightSettingTitleAndHonor(source.transform.Find("ExtendGrid/TitleShowExtend"), source.transform.Find("ExtendGrid/HonorShowExtend"), param.fightWayType);
 
 			_extend.Init(param);

@@ -15,7 +15,7 @@ namespace Dalnoro.Hotfix
 			FightUnitInfo info = __Hotfix_CreateFromTable.Invoke(null, data) as FightUnitInfo;
 			// A "g" field holds JSON extras. Its FightPower is stored as recordFightPower, or "0"
 			// when missing, and the skin comes from the hero's shown clothes.
-			if (data ["g"] != null) {
+			if (data ["g"] != null && info.heroInfo != null) {
 				info.skinId = info.heroInfo.GetHeroShowClothes();
 				Hashtable table = Qingame.Utils.JsonUtil.jsonDecode((string)data["g"]) as Hashtable;
 				if (info.heroInfo.passHotData == null) {

@@ -49,7 +49,7 @@ namespace Dalnoro.App.Fight
 			UIEventListener.Get(transform.Find("CloseBtn").gameObject).onClick = go => UIManager.HideModule(gameObject.name);
 		}
 
-		/// <summary>Shows the fight way's heroes and its saved line-up.</summary>
+		/// <summary>Shows the fight way's heroes and its saved line-up; without a FightParam, an ordinary fight's.</summary>
 		public void Init(object obj = null, bool isResume = false)
 		{
 			object result;
@@ -57,7 +57,7 @@ namespace Dalnoro.App.Fight
 			{
 				return;
 			}
-			_fightParam = obj as FightParam;
+			_fightParam = obj as FightParam ?? new FightParam { fightWayType = (int)FightWayType.NORMAL };
 			deathList.Clear();
 			FightManager.fightSetting.Load(_fightParam.fightWayType, RefreshHeroList());
 			RefreshPositions();
