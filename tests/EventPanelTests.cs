@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Threading;
 using Dalnoro.App.Activity;
 using Dalnoro.App.Property;
 using Dalnoro.Defined;
@@ -23,6 +24,9 @@ namespace Dalnoro.Tests
 
 		void Open(string module, uint id) => _example.Run("open " + module + " " + id);
 		void Click(string path) => _example.Run("click " + path);
+
+		// The wheel takes a draw 2 seconds of real time after the one before at the soonest.
+		static void AfterDrawThrottle() => Thread.Sleep(2100);
 
 		[Fact]
 		public void GachaDrawsFreeThenTenWithItemsAndShowsTheHeroes()
@@ -113,6 +117,7 @@ namespace Dalnoro.Tests
 
 			// With skip on, the second spin lands on the second prize (90 degrees back) at once.
 			Click(Wheel + "/BeforeEffectPanel/SkipBtn");
+			AfterDrawThrottle();
 			Click(Wheel + Draw);
 			Frame.Run(0);
 			Assert.Equal(270f, turntable.localRotation.eulerAngles.z, 2);
@@ -125,11 +130,18 @@ namespace Dalnoro.Tests
 			Open(Wheel, 5103);
 			Click(Wheel + "/BeforeEffectPanel/SkipBtn");
 			Click(Wheel + Draw);
+			// A tap soon after a draw sends nothing.
 			Click(Wheel + Draw);
+			Assert.Equal("点击太频繁", LastTip());
+			Assert.Equal(7, ItemManager.GetItemCount(1007));
+			AfterDrawThrottle();
+			Click(Wheel + Draw);
+			AfterDrawThrottle();
 			Click(Wheel + Draw);
 			Assert.Equal("转盘券不足", LastTip());
 			Assert.Equal(2, ItemManager.GetItemCount(1007));
 
+			AfterDrawThrottle();
 			Frame.Run(Days4);
 			Assert.True(Shown(Wheel + "/LuckDrawMask/CloseMask"));
 			Click(Wheel + Draw);
@@ -172,6 +184,12 @@ namespace Dalnoro.Tests
 			// The first tab's entry shows on open.
 			Assert.Equal("攻击宝石互换", Text(Gem + "/Group/DesLabel"));
 			Assert.Equal("剩余时间:3天05:30:00", Text(Gem + "/TimeLabel"));
+			// The countdown stops while the panel is closed.
+			UIManager.HideModule(Gem);
+			Frame.Run(1);
+			Assert.Equal("剩余时间:3天05:30:00", Text(Gem + "/TimeLabel"));
+			UIManager.ShowModule(Gem, ActivityManager.GetActivityInfo(5105));
+			Assert.Equal("剩余时间:3天05:29:59", Text(Gem + "/TimeLabel"));
 			Assert.Equal("item_1008", Find(Gem + "/ResourcesBar/ResourcesToolBar/0/Icon").GetComponent<UISprite>().spriteName);
 			Click(Gem + "/TabBar/Item1");
 			Assert.Equal("防御宝石互换", Text(Gem + "/Group/DesLabel"));

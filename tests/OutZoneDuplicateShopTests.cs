@@ -83,6 +83,9 @@ namespace Dalnoro.Tests
 			Assert.Equal("5", Text(ZoneRows + "1/BuyButton/ItemCost/PriceLabel"));
 			Assert.Equal("item_1004", Find(ZoneRows + "1/ScrollView/Grid/CommonIcon").GetComponent<UISprite>().spriteName);
 			Assert.Equal("免费", Text(ZoneRows + "2/BuyButton/Free"));
+			// An award with no product on sale is bought with its cost item.
+			Assert.False(Shown(ZoneRows + "3/BuyButton/MoneyCost"));
+			Assert.Equal("5", Text(ZoneRows + "3/BuyButton/ItemCost/PriceLabel"));
 			// Listed vertically: each row below the one before.
 			Assert.True(Find(ZoneRows + "2").localPosition.y < Find(ZoneRows + "1").localPosition.y);
 			Assert.Equal(Find(ZoneRows + "1").localPosition.x, Find(ZoneRows + "2").localPosition.x);
@@ -138,6 +141,8 @@ namespace Dalnoro.Tests
 			Assert.Contains("pay com.dalnoro.gm30: unpaid", log);
 			Assert.Equal(50, ItemManager.GetItemCount(1001));
 			Assert.Equal("限购:[afff00]1[-]", Text(OutRows + "0/TimesLabel"));
+			// The join answered the click: another join of the offer sends no payment.
+			Assert.DoesNotContain("pay", Console(() => ActivityManager.ReqJoinActivity(4101, 1, null, 1)));
 
 			// A join of the Out shop refused by the server, while its paid row waits.
 			ActivityManager.ReqJoinActivity(4101, 99, null, 1);

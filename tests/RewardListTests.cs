@@ -67,6 +67,10 @@ namespace Dalnoro.Tests
 
 			Run("click " + Pay + "/HelpButton");
 			Assert.Same(TextDefined.GetInstance().GetDefinition("ActivitySharkPayPrize"), UIManager.GetModuleData("DesPanel"));
+
+			// A row not given its step yet lets a change of the activity pass.
+			Run("open ActivityPayPrizeStandItem");
+			Assert.Equal("", _example.Run("click " + PayRows + "0/GetAwardBtn"));
 		}
 
 		[Fact]

@@ -166,6 +166,12 @@ namespace Dalnoro.Tests
 			Click(Rows + "2/BuyButton");
 			Assert.Equal("活动已结束", LastTip());
 			Assert.Equal(0, ItemManager.GetItemCount(1003));
+
+			// Both shops closed: opened again, no tab is left.
+			Frame.Run(86400);
+			Open(Gm);
+			Assert.False(Shown(Gm + "/TabScrollView/Grid/ActivityGmShopMainTab"));
+			Assert.False(Shown(Gm + "/TabScrollView/Grid/ActivityGmShopMainTab#1"));
 		}
 
 		[Fact]

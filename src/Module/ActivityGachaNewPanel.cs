@@ -282,6 +282,10 @@ namespace Dalnoro.Module
 
         public void OnClickDetail(GameObject button)
         {
+            if (_data == null)
+            {
+                return;
+            }
             string drawType = string.Empty;
             uint drawGroupId = 0; // 规则公告的ID，用来展示不同的规则公告
             // The "group" entry of the hot data picks which rule notice to show; with no entry the

@@ -151,6 +151,8 @@ namespace Dalnoro.Module
         {
             UIEventListener.Get(_helpButton).onClick -= OnHelpClick;
             _bar.OnSelectChanged -= OnSelectChanged;
+            // The countdown stops while the panel is closed; Init starts it again when it opens.
+            Tick.RemoveSecondsInvoke(RefreshTime);
             // Resetting to -1 makes the next selection of 0 count as a change, so the first tab
             // reloads on reopen.
             _bar.SelectIndex = -1;

@@ -173,9 +173,9 @@ namespace Dalnoro.Module
         {
             //看有没有awardId
             AwardDefinition awardDef = AwardDefined.GetInstance().GetAwardDefinition(Info.activityDef.awardId);
-            // Price source order: a real award id means real-money pricing, else the first cost
-            // entry is the item price, else the bundle is free.
-            if (awardDef != null)
+            // Price source order: a real award id with a pay definition means real-money pricing,
+            // else the first cost entry is the item price, else the bundle is free.
+            if (awardDef != null && PayDefined.GetInstance().GetPayDefinitionByAwardId(Info.activityDef.awardId) != null)
             {
                 _butButton.Init(awardDef, "");
             }
@@ -302,6 +302,11 @@ namespace Dalnoro.Module
             //看是不是充值购买,就直接充值了
             if (awardId > 0 && PayDefined.GetInstance().GetPayDefinitionByAwardId(awardId) != null)
             {
+                // A tap while its join is unanswered sends no other.
+                if (_isWaitPay && _lastClickTime != DateTime.MinValue)
+                {
+                    return;
+                }
                 _lastClickTime = DateTime.Now;
                 _isWaitPay = true;
                 ActivityManager.ReqJoinActivity(Info.activityDef.id, Info.activityDef.subId, null, 1);
@@ -454,9 +459,11 @@ namespace Dalnoro.Module
         /// </summary>
         private void OnJoinActivity(uint id, uint subId, string type, int? param)
         {
-            // Only a row that started a real-money purchase reacts to the join confirmation.
-            if (_isWaitPay && Info.activityDef.id == id && Info.activityDef.subId == subId)
+            // Only a row that started a real-money purchase reacts to the join confirmation, once:
+            // the click time is cleared, so a later matching join sends no other payment.
+            if (_isWaitPay && _lastClickTime != DateTime.MinValue && Info.activityDef.id == id && Info.activityDef.subId == subId)
             {
+                _lastClickTime = DateTime.MinValue;
                 //发送充值
 
                 //解决  不支持任何支付方式 的问题

@@ -88,6 +88,11 @@ namespace Dalnoro.Module
                     index++;
                 }
             }
+            // Tabs left over from a longer list are hidden.
+            for (int i = index; i < _tabList.Count; i++)
+            {
+                _tabList[i].gameObject.SetActive(false);
+            }
 
             if (_selectItem != null)
             {

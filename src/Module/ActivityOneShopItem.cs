@@ -130,7 +130,7 @@ namespace Dalnoro.Module
         {
 
             AwardDefinition awardDef = AwardDefined.GetInstance().GetAwardDefinition(activityDef.awardId);
-            if (awardDef != null)
+            if (awardDef != null && PayDefined.GetInstance().GetPayDefinitionByAwardId(activityDef.awardId) != null)
             {
                 _butButton.Init(awardDef, "");
             }
@@ -220,6 +220,11 @@ namespace Dalnoro.Module
             PayDefinition payDef = awardId > 0 ? PayDefined.GetInstance().GetPayDefinitionByAwardId(awardId) : null;
             if (payDef != null)
             {
+                // A tap while its join is unanswered sends no other.
+                if (_isWaitPay && _lastClickTime != DateTime.MinValue)
+                {
+                    return;
+                }
                 _lastClickTime = DateTime.Now;
                 // Pay is a two-step flow. The join request is sent first, and OnJoinActivity calls
                 // PaySend only while this flag is set.
@@ -356,8 +361,11 @@ namespace Dalnoro.Module
 
         private void OnJoinActivity(uint id, uint subId, string type, int? param)
         {
-            if (_isWaitPay && activityDef.id == id && activityDef.subId == subId)
+            // The join answers the click once: the click time is cleared, so a later matching join
+            // sends no other payment.
+            if (_isWaitPay && _lastClickTime != DateTime.MinValue && activityDef.id == id && activityDef.subId == subId)
             {
+                _lastClickTime = DateTime.MinValue;
                 //点击以后满足充值条件，才实际调用充值，否则无反应
                 uint awardId = activityDef.awardId;
                 if (awardId > 0)

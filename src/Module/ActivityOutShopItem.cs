@@ -145,14 +145,14 @@ namespace Dalnoro.Module
         }
 
         /// <summary>
-        /// The price source is chosen in order: an award definition means real-money payment, then
-        /// the first item cost, otherwise the goods are free. Only costList[0] is shown; later
-        /// costs are ignored.
+        /// The price source is chosen in order: an award definition with a pay definition means
+        /// real-money payment, then the first item cost, otherwise the goods are free. Only
+        /// costList[0] is shown; later costs are ignored.
         /// </summary>
         private void RefreshPrice()
         {
             var awardDef = Defined.AwardDefined.GetInstance().GetAwardDefinition(Info.activityDef.awardId);
-            if (awardDef != null)
+            if (awardDef != null && PayDefined.GetInstance().GetPayDefinitionByAwardId(Info.activityDef.awardId) != null)
             {
                 _butButton.Init(awardDef, "");
             }
@@ -240,7 +240,11 @@ namespace Dalnoro.Module
             if (costAwardId > 0 && PayDefined.GetInstance().GetPayDefinitionByAwardId(costAwardId) != null)
             {
                 // _isWaitPay marks that this entry started the join, so join results from other
-                // entries are not acted on here.
+                // entries are not acted on here. A tap while its join is unanswered sends no other.
+                if (_isWaitPay && _lastClickTime != DateTime.MinValue)
+                {
+                    return;
+                }
                 _lastClickTime = DateTime.Now;
                 _isWaitPay = true;
                 ActivityManager.ReqJoinActivity(Info.activityDef.id, Info.activityDef.subId, null, 1);
@@ -376,10 +380,11 @@ namespace Dalnoro.Module
 
         void OnJoinActivity(uint id, uint subId, string type, int? param)
         {
-            // _isWaitPay is never cleared on success, so a later matching join for this entry also
-            // sends a payment.
-            if (_isWaitPay && Info.activityDef.id == id && Info.activityDef.subId == subId)
+            // The join answers the click once: the click time is cleared, so a later matching join
+            // sends no other payment.
+            if (_isWaitPay && _lastClickTime != DateTime.MinValue && Info.activityDef.id == id && Info.activityDef.subId == subId)
             {
+                _lastClickTime = DateTime.MinValue;
                 /// 可以购买商品
                 uint costAwardId = Info.activityDef.awardId;
                 if (costAwardId > 0)

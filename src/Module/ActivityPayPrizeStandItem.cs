@@ -96,8 +96,7 @@ namespace Dalnoro.Module
 
         void OnServicePushActivityChange(uint id, bool flag)
         {
-            // Unlike the other handlers this one does not check _info for null first.
-            if (id == _info.info.id)
+            if (_info != null && id == _info.info.id)
             {
                 Refresh();
             }

@@ -138,10 +138,10 @@ namespace Dalnoro.Module
 
         private void RefreshPrice()
         {
-            // The price shown matches the branches in OnItemClick: an award definition means a
-            // money price, then the first cost item, then free.
+            // The price shown matches the branches in OnItemClick: an award definition with a pay
+            // definition means a money price, then the first cost item, then free.
             AwardDefinition awardDef = AwardDefined.GetInstance().GetAwardDefinition(Info.activityDef.awardId);
-            if (awardDef != null)
+            if (awardDef != null && PayDefined.GetInstance().GetPayDefinitionByAwardId(Info.activityDef.awardId) != null)
             {
                 _butButton.Init(awardDef);
             }
@@ -226,6 +226,11 @@ namespace Dalnoro.Module
             // request.
             if (payId > 0 && PayDefined.GetInstance().GetPayDefinitionByAwardId(payId) != null)
             {
+                // A tap while its join is unanswered sends no other.
+                if (_isWaitPay && _lastClickTime != DateTime.MinValue)
+                {
+                    return;
+                }
                 _lastClickTime = DateTime.Now;
                 _isWaitPay = true;
                 ActivityManager.ReqJoinActivity(Info.activityDef.id, Info.activityDef.subId, null, 1);
@@ -365,10 +370,11 @@ namespace Dalnoro.Module
 
         private void OnJoinActivity(uint id, uint subId, string type, int? param)
         {
-            // Only this item's own pending payment goes on to the channel; join events for other
-            // bundles or without a wait state are ignored.
-            if (_isWaitPay && Info.activityDef.id == id && Info.activityDef.subId == subId)
+            // Only this item's own pending payment goes on to the channel, once: the click time is
+            // cleared; join events for other bundles, without a wait state or answered are ignored.
+            if (_isWaitPay && _lastClickTime != DateTime.MinValue && Info.activityDef.id == id && Info.activityDef.subId == subId)
             {
+                _lastClickTime = DateTime.MinValue;
                 uint awardId = Info.activityDef.awardId;
                 if (awardId > 0)
                 {

@@ -463,7 +463,7 @@ namespace Dalnoro.Module
             // Rejects a click that comes less than 2 seconds after _lastClickTime.
             if ((DateTime.Now - _lastClickTime).TotalSeconds > 2)
             {
-
+                _lastClickTime = DateTime.Now;
             }
             else
             {
