@@ -396,11 +396,11 @@ namespace Dalnoro.Module
 
                     // Type 5 entries are looked up as items; undefined items and section 34 ones
                     // are skipped and take no icon slot.
-                    if (award.type == 5)
+                    if (award.type == (byte)AwardType.Item)
                     {
                         //为34为隐藏道具
                         var itemDef = ItemDefined.GetInstance().GetItemDefinition(award.id);
-                        if (itemDef == null || itemDef.section == 34)
+                        if (itemDef == null || itemDef.section == (uint)EItemSection.SECTION_34)
                             continue;
                     }
 
@@ -430,12 +430,12 @@ namespace Dalnoro.Module
                 }
 
                 //多余的格子隐藏
-                var liat = _iconList.GetList();
+                var iconList = _iconList.GetList();
                 // Icons beyond this refresh's count stay pooled but hidden, so a shorter reward
                 // list leaves no stale icons.
-                for (int i = index; i < liat.Count; i++)
+                for (int i = index; i < iconList.Count; i++)
                 {
-                    var icon = liat[i];
+                    var icon = iconList[i];
                     if (icon != null && icon.gameObject != null)
                     {
                         icon.gameObject.SetActive(false);
