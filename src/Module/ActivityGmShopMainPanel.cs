@@ -20,7 +20,7 @@ namespace Dalnoro.Module
         private HotfixActivityUsualPanel _panel;
 
         private List<ActivityGmShopMainTab> _tabList = new List<ActivityGmShopMainTab>();
-        private GameObject ActivityGmShopTab;
+        private GameObject _tabPrefab;
         private PrefabMount _prefabMount;
         private UIScrollView _sv;
         private UIGrid _grid;
@@ -41,7 +41,7 @@ namespace Dalnoro.Module
             _prefabMount = transform.GetComponent<PrefabMount>();
             _sv = transform.Find("TabScrollView").GetComponent<UIScrollView>();
             _grid = _sv.transform.Find("Grid").GetComponent<UIGrid>();
-            ActivityGmShopTab = _prefabMount.GetGameObject("ActivityGmShopMainTab");
+            _tabPrefab = _prefabMount.GetGameObject("ActivityGmShopMainTab");
             _lvLabel = transform.Find("LevelLabel").GetComponent<UILabel>();
             _bar = transform.Find("Bar").GetComponent<UIProgressBar>();
             _proLabel = _bar.transform.Find("ProLabel").GetComponent<UILabel>();
@@ -78,10 +78,10 @@ namespace Dalnoro.Module
                         uint[] ids = ActivityShopDefinitionUtil.GetRelationId(info.definition.childList[0] as ActivityShopDefinition);
                         if (ids != null && ids.Length >= 2)
                         {
-                            var tempInfo = ActivityManager.GetActivityInfo(ids[0]);
-                            if (tempInfo != null && tempInfo.definition.type == "pilePrize")
+                            var relationInfo = ActivityManager.GetActivityInfo(ids[0]);
+                            if (relationInfo != null && relationInfo.definition.type == "pilePrize")
                             {
-                                this._pilePrizeInfo = tempInfo;
+                                this._pilePrizeInfo = relationInfo;
                             }
                         }
                     }
@@ -126,10 +126,10 @@ namespace Dalnoro.Module
                     if (_pilePrizeInfos[i].IsStepComplete)
                     {
                         lv = i + 1;
-                        int tempIndex = i + 1;
-                        if (tempIndex < _pilePrizeInfos.Count)
+                        int nextIndex = i + 1;
+                        if (nextIndex < _pilePrizeInfos.Count)
                         {
-                            nextInfo = _pilePrizeInfos[tempIndex];
+                            nextInfo = _pilePrizeInfos[nextIndex];
                         }
                         else
                         {
@@ -189,7 +189,7 @@ namespace Dalnoro.Module
             }
             else
             {
-                var item = NGUITools.AddChild(_grid.gameObject, ActivityGmShopTab).transform
+                var item = NGUITools.AddChild(_grid.gameObject, _tabPrefab).transform
                     .GetOrAddHotfixItemComponent<ActivityGmShopMainTab>();
                 UIEventListener.Get(item.gameObject).onClick += OnTabClick;
                 _tabList.Add(item);
