@@ -12,8 +12,8 @@ namespace Dalnoro.Module
 {
     internal class ActivityGmShopMainTab : IGameHotFixItemInterface
     {
-        private UILabel _nameLabel1;
-        private UILabel _nameLabel2;
+        private UILabel _selectNameLabel;
+        private UILabel _normalNameLabel;
         private ToggleButton _toggle;
         public ActivityInfo activityInfo;
 
@@ -22,23 +22,23 @@ namespace Dalnoro.Module
             _toggle = transform.GetComponent<ToggleButton>();
             // The labels are optional in the prefab; missing children leave them null and Init
             // skips them.
-            _nameLabel1 = transform.Find("SelectSprite/NameLabel")?.GetComponent<UILabel>();
-            _nameLabel2 = transform.Find("NormalSprite/NameLabel")?.GetComponent<UILabel>();
+            _selectNameLabel = transform.Find("SelectSprite/NameLabel")?.GetComponent<UILabel>();
+            _normalNameLabel = transform.Find("NormalSprite/NameLabel")?.GetComponent<UILabel>();
         }
 
         public void Init(ActivityInfo info)
         {
             this.activityInfo = info;
-            if (_nameLabel1 != null)
+            if (_selectNameLabel != null)
             {
                 // Both selected and normal states show the same activity name, so switching state
                 // never changes the text.
-                _nameLabel1.text = activityInfo.definition.name;
+                _selectNameLabel.text = activityInfo.definition.name;
             }
 
-            if (_nameLabel2 != null)
+            if (_normalNameLabel != null)
             {
-                _nameLabel2.text = activityInfo.definition.name;
+                _normalNameLabel.text = activityInfo.definition.name;
             }
         }
 
