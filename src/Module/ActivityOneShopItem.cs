@@ -151,9 +151,9 @@ namespace Dalnoro.Module
 
         private void RefreshLimit()
         {
-            bool isInLimit = false;
-            int leftTiems = ActivityManager.GetAwardLeftTimes(activityInfo, activityDef, out isInLimit);
-            if (isInLimit)
+            bool hasLimit = false;
+            int leftTimes = ActivityManager.GetAwardLeftTimes(activityInfo, activityDef, out hasLimit);
+            if (hasLimit)
             {
                 // When the limit is exactly one purchase, the remaining-count label is hidden,
                 // because the Purchased mark alone says enough.
@@ -164,11 +164,11 @@ namespace Dalnoro.Module
                 else
                 {
                     _limitLabel.gameObject.SetActive(true);
-                    _limitLabel.text = leftTiems.ToString();
+                    _limitLabel.text = leftTimes.ToString();
                 }
 
                 // A count of zero or less swaps the buy button for the Purchased mark.
-                if (leftTiems <= 0)
+                if (leftTimes <= 0)
                 {
                     _allBuyed.SetActive(true);
                     _butButton.gameObject.SetActive(false);
@@ -280,7 +280,7 @@ namespace Dalnoro.Module
 
         private void RefreshList()
         {
-            List<AwardInfoDefinition> _getList = null;
+            List<AwardInfoDefinition> awardList = null;
             // Pay offers list their rewards from the award definition. Other offers use getList,
             // so an award id that does not resolve shows no icons.
             if (activityDef.awardId > 0)
@@ -288,23 +288,23 @@ namespace Dalnoro.Module
                 var awardDef = AwardDefined.GetInstance().GetAwardDefinition(activityDef.awardId);
                 if (awardDef != null)
                 {
-                    _getList = awardDef.reward;
+                    awardList = awardDef.reward;
                 }
             }
             else
             {
-                _getList = activityDef.getList.list;
+                awardList = activityDef.getList.list;
             }
 
 
-            if (_getList != null)
+            if (awardList != null)
             {
                 int count = 0;
-                for (int i = 0; i < _getList.Count; i++)
+                for (int i = 0; i < awardList.Count; i++)
                 {
-                    AwardInfoDefinition award = _getList[i];
+                    AwardInfoDefinition award = awardList[i];
 
-                    if (award.type == 5)
+                    if (award.type == (byte)AwardType.Item)
                     {
                         ItemDefinition def = ItemDefined.GetInstance().GetItemDefinition(award.id);
                         // Item-type rewards with no definition, or whose section is SECTION_34,
