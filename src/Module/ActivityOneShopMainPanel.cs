@@ -61,11 +61,11 @@ namespace Dalnoro.Module
                     // leaves the close button shown.
                     if (def.awardId == 0 && def.costList.list.Count <= 0)
                     {
-                        bool isFinished;
-                        int left = ActivityManager.GetAwardLeftTimes(_activityInfo, def, out isFinished);
+                        bool hasLimit;
+                        int left = ActivityManager.GetAwardLeftTimes(_activityInfo, def, out hasLimit);
                         // The hold applies only when exactly one claim is left, so the window can
                         // be closed once the reward is taken.
-                        if (isFinished && left == 1)
+                        if (hasLimit && left == 1)
                         {
                             _closeButton.SetActive(false);
                             _oneDef = def;
