@@ -178,13 +178,13 @@ namespace Dalnoro.Module
         /// </summary>
         private void RefreshLimit()
         {
-            bool isLimit = false;
-            int times = ActivityManager.GetAwardLeftTimes(Info.activityInfo, Info.activityDef, out isLimit);
-            if (isLimit)
+            bool hasLimit = false;
+            int leftTimes = ActivityManager.GetAwardLeftTimes(Info.activityInfo, Info.activityDef, out hasLimit);
+            if (hasLimit)
             {
                 _limitLabel.gameObject.SetActive(true);
-                _limitLabel.text = string.Format(LangDefined.GetText("限购:[afff00]{0}[-]"), times.ToString());
-                if (times <= 0)
+                _limitLabel.text = string.Format(LangDefined.GetText("限购:[afff00]{0}[-]"), leftTimes.ToString());
+                if (leftTimes <= 0)
                 {
                     _allBuyed.SetActive(true);
                     _butButton.gameObject.SetActive(false);
@@ -329,10 +329,10 @@ namespace Dalnoro.Module
                     //[莫名其妙下值为34的物品还在一直推送， 所以必须加此处处理]
                     if (award.type == (int)ItemType.Item)
                     {
-                        ItemDefinition itemDef = ItemDefined.GetInstance().GetItemDefinition((uint)award.id);
+                        ItemDefinition itemDef = ItemDefined.GetInstance().GetItemDefinition(award.id);
                         // Items without a definition are skipped too, so showCount can be smaller
                         // than awardList.Count.
-                        if (itemDef == null || (int)itemDef.section == (int)ItemSectionType.Section_34)
+                        if (itemDef == null || itemDef.section == (uint)ItemSectionType.Section_34)
                         {
                             continue;
                         }
