@@ -98,9 +98,9 @@ namespace Dalnoro.Module
                     item.hotfixExtendedDict = new Dictionary<string, object>();
                     item.hotfixExtendedDict["info"] = itemInfo;
                     item.uid = shopDef.subId;
-                    bool isLimit;
-                    int times = ActivityManager.GetAwardLeftTimes(activityInfo, shopDef, out isLimit);
-                    if (isLimit && times <= 0)
+                    bool hasLimit;
+                    int leftTimes = ActivityManager.GetAwardLeftTimes(activityInfo, shopDef, out hasLimit);
+                    if (hasLimit && leftTimes <= 0)
                     {
                         // sort 1 puts sold-out limited goods after the others, which keep the
                         // default value. Unlimited goods never get sort 1.
