@@ -165,11 +165,11 @@ namespace Dalnoro.Module
         /// </summary>
         private void RefreshLimit()
         {
-            bool limit;
+            bool hasLimit;
             // The count shown is the left-over purchase count; when there is no limit, the label
             // is hidden and the button always shows.
-            int left = ActivityManager.GetAwardLeftTimes(Info.activityInfo, Info.activityDef, out limit);
-            if (limit)
+            int left = ActivityManager.GetAwardLeftTimes(Info.activityInfo, Info.activityDef, out hasLimit);
+            if (hasLimit)
             {
                 _limitLabel.gameObject.SetActive(true);
                 _limitLabel.text = string.Format(LangDefined.GetText("限购:[afff00]{0}[-]"), left.ToString());
@@ -312,7 +312,7 @@ namespace Dalnoro.Module
                         ItemDefinition itemDef = ItemDefined.GetInstance().GetItemDefinition(pair.id);
                         // Items in section 34, and items with no definition, are skipped and take
                         // no icon slot, so poolCount can end below awardList.Count.
-                        if (itemDef == null || itemDef.section == 34)
+                        if (itemDef == null || itemDef.section == (uint)EItemSection.SECTION_34)
                         {
                             //扭蛋协议不需要
                             continue;
@@ -326,9 +326,8 @@ namespace Dalnoro.Module
                     }
                     else
                     {
-                        var temp = GameObjectPoolManager.iconCache.AddComponent(this._iconGrid.gameObject);
-                        _iconList.Add(temp);
-                        commonItem = temp;
+                        commonItem = GameObjectPoolManager.iconCache.AddComponent(this._iconGrid.gameObject);
+                        _iconList.Add(commonItem);
                     }
 
                     // TwoDragScrollView is added once per pooled icon and kept when the icon is
