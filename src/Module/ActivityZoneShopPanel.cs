@@ -94,11 +94,11 @@ namespace Dalnoro.Module
                     baseInfo.uid = childActivity.subId;
                     
                     //处理排序问题
-                    bool limitTime = false;
-                    int limit = Dalnoro.App.Activity.ActivityManager.GetAwardLeftTimes(activityInfo, childActivity, out limitTime);
+                    bool hasLimit = false;
+                    int leftTimes = Dalnoro.App.Activity.ActivityManager.GetAwardLeftTimes(activityInfo, childActivity, out hasLimit);
                     // Only limited bundles with none left get sort 1, so with the rest at their
                     // default sort they move after the available ones.
-                    if (limitTime && limit <= 0)
+                    if (hasLimit && leftTimes <= 0)
                     {
                         baseInfo.sort = 1;
                     }
