@@ -68,8 +68,8 @@ namespace Dalnoro.Module
         public override void Init(ActivityInfo info)
         {
             ActivityManager.activityShopHandler.InitHeroSelect();
-            List<ActivityShopDefinition> def = this.InitInfo(info);
-            this.SetTitleInfo(info, def);
+            List<ActivityShopDefinition> barDefs = this.InitInfo(info);
+            this.SetTitleInfo(info, barDefs);
             this.SetBarItemList();
             RefreshUI();
             RefreshTime();
@@ -89,18 +89,18 @@ namespace Dalnoro.Module
                     {
                         // The loop bound uses relationInfo's child list but indexes info's child
                         // list, so both lists must have the same length and order.
-                        ActivityShopDefinition tmpDef = info.definition.childList[i] as ActivityShopDefinition;
+                        ActivityShopDefinition shopDef = info.definition.childList[i] as ActivityShopDefinition;
                         // This is the same test OnBarItemCallBack uses; an offer matching it is
                         // sold from the top bar rather than the list.
-                        if (tmpDef.flagShow && tmpDef.heroNums == null && tmpDef.getList.list.Count == 1 && tmpDef.costList.list.Count == 1)
+                        if (shopDef.flagShow && shopDef.heroNums == null && shopDef.getList.list.Count == 1 && shopDef.costList.list.Count == 1)
                         {
-                            result.Add(tmpDef);
+                            result.Add(shopDef);
                         }
                         else
                         {
                             ActivityShopItemInfo item = new ActivityShopItemInfo();
                             item.activityInfo = info;
-                            item.activityDef = tmpDef;
+                            item.activityDef = shopDef;
                             // sortFlag marks offers whose awards are used up; InfoSort moves those
                             // after the available ones.
                             item.sortFlag = ActivityManager.IsGetAwardOver(info, item.activityDef);
@@ -218,11 +218,11 @@ namespace Dalnoro.Module
                 ActivityShopDefinition def = item.def as ActivityShopDefinition;
                 if (def != null && def.flagShow && def.heroNums == null && def.getList.list.Count == 1 && def.costList.list.Count == 1)
                 {
-                    bool isLimitTime;
+                    bool hasLimit;
                     // A left count of zero or less blocks the purchase only when the offer is
-                    // time-limited; an unlimited offer passes a null limit to the buy panel.
-                    var left = ActivityManager.GetAwardLeftTimes(def, out isLimitTime);
-                    if (left <= 0 && isLimitTime)
+                    // limited; an unlimited offer passes a null limit to the buy panel.
+                    var left = ActivityManager.GetAwardLeftTimes(def, out hasLimit);
+                    if (left <= 0 && hasLimit)
                     {
                         UIManager.ShowFloatTips(LangDefined.GetText("购买次数已达上限"), 1f);
                         return;
@@ -232,7 +232,7 @@ namespace Dalnoro.Module
                     buyInfo.cost = def.costList.list[0];
                     buyInfo.callBackObj = def;
                     buyInfo.limit = left;
-                    if (!isLimitTime) { buyInfo.limit = null; }
+                    if (!hasLimit) { buyInfo.limit = null; }
                     buyInfo.onCallBack += OnBuyCallBack;
                     UIManager.ShowModule("ActivityShopBuyPanel", buyInfo);
                 }
