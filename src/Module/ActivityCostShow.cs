@@ -80,14 +80,14 @@ namespace Dalnoro.Module
         {
             if (awardDef.cost.Count > 0)
             {
-                var temp = awardDef.cost[0];
-                switch (temp.type)
+                var firstCost = awardDef.cost[0];
+                switch (firstCost.type)
                 {
                     case 10:
                         InitMoneyCost(awardDef, old);
                         break;
                     default:
-                        InitItemCost(temp, old);
+                        InitItemCost(firstCost, old);
                         break;
                 }
             }
@@ -148,11 +148,11 @@ namespace Dalnoro.Module
             {
                 if (def.type == (byte)AwardType.Item)
                 {
-                    InitItemCost(def.id, (long)def.count, old);
+                    InitItemCost(def.id, def.count, old);
                 }
                 else
                 {
-                    InitItemCost(0, (long)def.count, old);
+                    InitItemCost(0, def.count, old);
                 }
             }
             else
