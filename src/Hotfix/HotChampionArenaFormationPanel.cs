@@ -61,7 +61,7 @@ namespace Dalnoro.Hotfix
 			FightParam fightParam = ClassPrivateTool.GetPrivateField(panel, "_fightParam") as FightParam;
 			if (fightParam != null)
 			{
-				HotfixUIUtil.SetFightSettingTitle(panel.transform.Find("TitleShowExtend"), fightParam.fightWayType, 4);
+				HotfixUIUtil.SetFightSettingTitle(panel.transform.Find("TitleShowExtend"), fightParam.fightWayType, (int)Dalnoro.Enums.HotfixEnum.FightWayType.Arena);
 			}
 			Dalnoro.Mount.ToggleButton _skipFightBtn = ClassPrivateTool.GetPrivateField(panel, "_skipFightBtn") as Dalnoro.Mount.ToggleButton;
 			// In save mode no fight follows, so the skip toggle is hidden.
@@ -72,7 +72,7 @@ namespace Dalnoro.Hotfix
 
 			HeroSelectPassInfo heroSelectPassInfo = new HeroSelectPassInfo();
 			heroSelectPassInfo.heroList = HotfixHeroManager.GetCanFightHeroList();
-			heroSelectPassInfo.sortComparison = new Comparison<HeroInfo>(UnitSortUtil.HeroSort_Lv_Rank_Camp_Id_Uid);
+			heroSelectPassInfo.sortComparison = UnitSortUtil.HeroSort_Lv_Rank_Camp_Id_Uid;
 			// Picker callbacks are bound to the panel's private OnHeroChoose and IsHeroChoose, so
 			// choices go through the replaced OnHeroChoose below.
 			heroSelectPassInfo.OnHeroChoose = ClassPrivateTool.GetDelegate(typeof(Action<HeroInfo>), "OnHeroChoose", panel.GetType(), panel) as Action<HeroInfo>;
@@ -177,7 +177,7 @@ namespace Dalnoro.Hotfix
 			List<ArenaChampionFormationItem> _items = ClassPrivateTool.GetPrivateField(source, "_items") as List<ArenaChampionFormationItem>;
 			// Flat slot to squad: slot 13 / 6 = squad 2. Both the destination squad and the squad
 			// the hero left are refreshed.
-			int index = cellIndex / 6;
+			int index = cellIndex / ChampionHandler.TeamSize;
 			if (index < _items.Count && index != -1)
 			{
 				HotArenaChampionFormationItem.HotfixRefresh(_items[index], index);
@@ -185,7 +185,7 @@ namespace Dalnoro.Hotfix
 
 			// -1 / 6 is 0 in C#, so a hero new to the lineup also refreshes squad 0; the -1 check
 			// only catches a -6 to -1 result, which this never gives.
-			index = oldIndex / 6;
+			index = oldIndex / ChampionHandler.TeamSize;
 			if (index < _items.Count && index != -1)
 			{
 				HotArenaChampionFormationItem.HotfixRefresh(_items[index], index);
@@ -203,7 +203,7 @@ namespace Dalnoro.Hotfix
 			UILabel _fightLabel = ClassPrivateTool.GetPrivateField(source, "_fightLabel") as UILabel;
 			_fightLabel.text = ArenaManager.championHandler.GetRealTimeFightPower().ToString();
 
-			index = index / 6;
+			index = index / ChampionHandler.TeamSize;
 			List<ArenaChampionFormationItem> _items = ClassPrivateTool.GetPrivateField(source, "_items") as List<ArenaChampionFormationItem>;
 			if (index < _items.Count && index != -1)
 			{
@@ -295,7 +295,7 @@ namespace Dalnoro.Hotfix
 				{
 					return false;
 				}
-			};
+			}
 			return true;
 		}
 
@@ -439,7 +439,7 @@ namespace Dalnoro.Hotfix
 				{
 					// Squad index and icon position become a flat slot: squad 1, icon 4 gives 1 *
 					// 6 + 4 = 10.
-					return i * 6 + num;
+					return i * ChampionHandler.TeamSize + num;
 				}
 			}
 			return -1;
