@@ -28,7 +28,7 @@ namespace Dalnoro.Hotfix
 		/// Panel currently enabled; set in OnEnable and cleared in OnDisable, so the pet-drag
 		/// handler only works while the panel is shown.
 		/// </summary>
-		private static ChampionArenaFormationPanel Source;
+		private static ChampionArenaFormationPanel _panel;
 
 		private static wxb.Hotfix __Hotfix_Init;
 		private static wxb.Hotfix __Hotfix_OnPetClose;
@@ -99,11 +99,11 @@ namespace Dalnoro.Hotfix
 		[ReplaceFunction]
 		public static void OnDisable(ChampionArenaFormationPanel source)
 		{
-			Source = null;
+			_panel = null;
 			__Hotfix_OnDisable.Invoke(source);
 			// Must undo the subscription from OnEnable, or each reopening adds another handler and
 			// a swap runs twice.
-			HotArenaChampionFormationItem.OnDragPetReplacing -= OnDragPetReplaceing;
+			HotArenaChampionFormationItem.OnDragPetReplacing -= OnDragPetReplacing;
 
 			HeroChooseListItemRepeatHandle.itemRepeatHandle = null;
 		}
@@ -111,9 +111,9 @@ namespace Dalnoro.Hotfix
 		[ReplaceFunction]
 		public static void OnEnable(ChampionArenaFormationPanel source)
 		{
-			Source = source;
+			_panel = source;
 			__Hotfix_OnEnable.Invoke(source);
-			HotArenaChampionFormationItem.OnDragPetReplacing += OnDragPetReplaceing;
+			HotArenaChampionFormationItem.OnDragPetReplacing += OnDragPetReplacing;
 		}
 
 		/// <summary>
@@ -121,7 +121,7 @@ namespace Dalnoro.Hotfix
 		/// Nothing happens when the dragged slot has no pet; an empty target just clears the source
 		/// icon.
 		/// </summary>
-		private static void OnDragPetReplaceing(ArenaPetIconItem sourceItem, ArenaPetIconItem targetItem)
+		private static void OnDragPetReplacing(ArenaPetIconItem sourceItem, ArenaPetIconItem targetItem)
 		{
 			PetInfo sourcePetInfo = HotChampionHandler.GetPetInfoByPetNewInfo(PetNewManager.GetPetInfoByUid(sourceItem.uid));
 			if (sourcePetInfo != null)
@@ -139,7 +139,7 @@ namespace Dalnoro.Hotfix
 					sourceItem.Clear();
 				}
 
-				List<ArenaChampionFormationItem> _items = ClassPrivateTool.GetPrivateField(Source, "_items") as List<ArenaChampionFormationItem>;
+				List<ArenaChampionFormationItem> _items = ClassPrivateTool.GetPrivateField(_panel, "_items") as List<ArenaChampionFormationItem>;
 				ArenaManager.championHandler.tempPetInfo[targetItem.index] = sourcePetInfo;
 				ArenaManager.championHandler.tempPetInfo[sourceItem.index] = targetPetInfo;
 				ClassPrivateTool.SetPrivateField(_items[targetItem.index], "_petInfo", sourcePetInfo);
@@ -158,7 +158,7 @@ namespace Dalnoro.Hotfix
 					HotfixUIUtil.AddPetDependExpendOld(targetExpend, sourcePetInfo, UIWidget.Pivot.Center);
 				}
 
-				UILabel _fightLabel = ClassPrivateTool.GetPrivateField(Source, "_fightLabel") as UILabel;
+				UILabel _fightLabel = ClassPrivateTool.GetPrivateField(_panel, "_fightLabel") as UILabel;
 				_fightLabel.text = ArenaManager.championHandler.GetRealTimeFightPower().ToString();
 				HotArenaChampionFormationItem.HotfixRefresh(_items[targetItem.index], targetItem.index);
 				HotArenaChampionFormationItem.HotfixRefresh(_items[sourceItem.index], sourceItem.index);
@@ -231,11 +231,11 @@ namespace Dalnoro.Hotfix
 			_items[2].Init(formation3, 3);
 		}
 
-		private static void RemoveFetterHero(FightSettingInfo info1)
+		private static void RemoveFetterHero(FightSettingInfo formation)
 		{
-			if (info1 != null && info1.list != null)
+			if (formation != null && formation.list != null)
 			{
-				foreach (var item in info1.list)
+				foreach (var item in formation.list)
 				{
 					if (item.uid != 0)
 					{
@@ -313,8 +313,8 @@ namespace Dalnoro.Hotfix
 				{
 					break;
 				}
-				HeroInfo heroInfo2 = ArenaManager.championHandler.tempHeroList[i];
-				if (heroInfo2 == null)
+				HeroInfo placedHero = ArenaManager.championHandler.tempHeroList[i];
+				if (placedHero == null)
 				{
 					// Only the first empty slot is kept; scanning goes on so a repeat later in the
 					// same squad still gives -2.
@@ -324,7 +324,7 @@ namespace Dalnoro.Hotfix
 					}
 					continue;
 				}
-				else if (HotFightSettingPanel2.IsRepeatAndNotAdd(heroInfo2, heroInfo))
+				else if (HotFightSettingPanel2.IsRepeatAndNotAdd(placedHero, heroInfo))
 				{
 					index = -2;
 					break;
@@ -343,8 +343,8 @@ namespace Dalnoro.Hotfix
 				{
 					break;
 				}
-				HeroInfo heroInfo2 = ArenaManager.championHandler.tempHeroList[i];
-				if (heroInfo2 == null)
+				HeroInfo placedHero = ArenaManager.championHandler.tempHeroList[i];
+				if (placedHero == null)
 				{
 					if (index < 0)
 					{
@@ -352,7 +352,7 @@ namespace Dalnoro.Hotfix
 					}
 					continue;
 				}
-				else if (HotFightSettingPanel2.IsRepeatAndNotAdd(heroInfo2, heroInfo))
+				else if (HotFightSettingPanel2.IsRepeatAndNotAdd(placedHero, heroInfo))
 				{
 					index = -2;
 					break;
@@ -369,8 +369,8 @@ namespace Dalnoro.Hotfix
 				{
 					break;
 				}
-				HeroInfo heroInfo2 = ArenaManager.championHandler.tempHeroList[i];
-				if (heroInfo2 == null)
+				HeroInfo placedHero = ArenaManager.championHandler.tempHeroList[i];
+				if (placedHero == null)
 				{
 					if (index < 0)
 					{
@@ -378,7 +378,7 @@ namespace Dalnoro.Hotfix
 					}
 					continue;
 				}
-				else if (HotFightSettingPanel2.IsRepeatAndNotAdd(heroInfo2, heroInfo))
+				else if (HotFightSettingPanel2.IsRepeatAndNotAdd(placedHero, heroInfo))
 				{
 					index = -2;
 					break;
@@ -434,12 +434,12 @@ namespace Dalnoro.Hotfix
 			for (int i = 0; i < _items.Count; i++)
 			{
 				ArenaChampionFormationItem item = _items[i];
-				int num = item.GetIcons().IndexOf(icon);
-				if (num != -1)
+				int iconPosition = item.GetIcons().IndexOf(icon);
+				if (iconPosition != -1)
 				{
 					// Squad index and icon position become a flat slot: squad 1, icon 4 gives 1 *
 					// 6 + 4 = 10.
-					return i * ChampionHandler.TeamSize + num;
+					return i * ChampionHandler.TeamSize + iconPosition;
 				}
 			}
 			return -1;
@@ -459,8 +459,8 @@ namespace Dalnoro.Hotfix
 					{
 						continue;
 					}
-					HeroInfo heroInfo2 = ArenaManager.championHandler.tempHeroList[i];
-					if (HotFightSettingPanel2.IsRepeatAndNotAdd(heroInfo2, heroInfo))
+					HeroInfo placedHero = ArenaManager.championHandler.tempHeroList[i];
+					if (HotFightSettingPanel2.IsRepeatAndNotAdd(placedHero, heroInfo))
 					{
 						return false;
 					}
@@ -475,8 +475,8 @@ namespace Dalnoro.Hotfix
 					{
 						continue;
 					}
-					HeroInfo heroInfo2 = ArenaManager.championHandler.tempHeroList[i];
-					if (HotFightSettingPanel2.IsRepeatAndNotAdd(heroInfo2, heroInfo))
+					HeroInfo placedHero = ArenaManager.championHandler.tempHeroList[i];
+					if (HotFightSettingPanel2.IsRepeatAndNotAdd(placedHero, heroInfo))
 					{
 						return false;
 					}
@@ -490,8 +490,8 @@ namespace Dalnoro.Hotfix
 					{
 						continue;
 					}
-					HeroInfo heroInfo2 = ArenaManager.championHandler.tempHeroList[i];
-					if (HotFightSettingPanel2.IsRepeatAndNotAdd(heroInfo2, heroInfo))
+					HeroInfo placedHero = ArenaManager.championHandler.tempHeroList[i];
+					if (HotFightSettingPanel2.IsRepeatAndNotAdd(placedHero, heroInfo))
 					{
 						return false;
 					}
