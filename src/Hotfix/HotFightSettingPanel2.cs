@@ -77,8 +77,7 @@ namespace Dalnoro.Hotfix
 				return FairArenaManager.heroList;
 			} else if (p.fightWayType == (uint)FightWayType.TIME_LIMIT_BOSS) {
 				ActivityInfo info = p.extraInfo as ActivityInfo;
-				PetNewInfo p2;
-				return HotfixActivityManager.activityTimeLimitBossHandler.GetHeroList(info.id, out p2);
+				return HotfixActivityManager.activityTimeLimitBossHandler.GetHeroList(info.id, out _);
 			}  else if (p.fightWayType == (uint)FightWayType.HERO_PATH) {
 				// Dead hero-path heroes are added to the panel's deathList but stay in the
 				// returned list, so the panel can show them as dead.
@@ -137,23 +136,23 @@ namespace Dalnoro.Hotfix
 				list.Sort(FairArenaManager.HeroSort);
 			} else if (p.fightWayType == (uint)FightWayType.HERO_LEGEND && _extend._listTabBar.SelectIndex == 1) {
 				__Hotfix_HeroSort.Invoke(source, list, p);
-				List<HeroInfo> list1 = new List<HeroInfo>();
-				List<HeroInfo> list2 = new List<HeroInfo>();
+				List<HeroInfo> otherHeroes = new List<HeroInfo>();
+				List<HeroInfo> usedFriendHeroes = new List<HeroInfo>();
 				for (int i = 0; i < list.Count; i++)
 				{
 					uint roleId = list[i].GetHeroLegendRoleId();
 					// A role id of 0 means no legend friend is linked, so that hero always stays
 					// in the first group.
 					if (roleId != 0 && HeroLegendManager.helpHeroData.usedFirend.Contains(roleId)) {
-						list2.Add(list[i]);
+						usedFriendHeroes.Add(list[i]);
 					}
 					else {
-						list1.Add(list[i]);
+						otherHeroes.Add(list[i]);
 					}
 				}
 				list.Clear();
-				list.AddRange(list1);
-				list.AddRange(list2);
+				list.AddRange(otherHeroes);
+				list.AddRange(usedFriendHeroes);
 			} else {
 				__Hotfix_HeroSort.Invoke(source, list, p);
 			}
@@ -168,8 +167,7 @@ namespace Dalnoro.Hotfix
 			// player cannot leave them out.
 			if (param != null && param.fightWayType == (uint)FightWayType.TIME_LIMIT_BOSS) {
 				ActivityInfo info = param.extraInfo as ActivityInfo;
-				PetNewInfo p;
-				foreach (var v in HotfixActivityManager.activityTimeLimitBossHandler.GetHeroList(info.id, out p)) {
+				foreach (var v in HotfixActivityManager.activityTimeLimitBossHandler.GetHeroList(info.id, out _)) {
 					if (v.IsActivityFix()) {
 						FightManager.fightSetting.InsertUnit((uint)FightWayType.TIME_LIMIT_BOSS, v.GetActivityFixPos(), v);
 					}
@@ -219,7 +217,7 @@ namespace Dalnoro.Hotfix
 			// Subscribes on enable and unsubscribes in OnDisable with the same handlers, so a
 			// hidden panel gets no refresh calls.
 			FightManager.formationHandler.OnFormationSave += OnSaveSuccess;
-			ImmortalArrayManager.OnReqSaveFormation += OnSaveSuccess2;
+			ImmortalArrayManager.OnReqSaveFormation += OnImmortalArraySave;
 			
 			HotPetFightSettingHandler.OnPetSaveLoad += OnPetSaveLoad;
 		}
@@ -228,7 +226,7 @@ namespace Dalnoro.Hotfix
 		/// Matches the parameterless formation-save event to the handler that takes a
 		/// FightSettingInfo.
 		/// </summary>
-		static void OnSaveSuccess2() {
+		static void OnImmortalArraySave() {
 			OnSaveSuccess(null);
 		}
 
@@ -239,7 +237,7 @@ namespace Dalnoro.Hotfix
 			_panel = null;
 			__Hotfix_OnDisable.Invoke(source);
 			FightManager.formationHandler.OnFormationSave -= OnSaveSuccess;
-			ImmortalArrayManager.OnReqSaveFormation -= OnSaveSuccess2;
+			ImmortalArrayManager.OnReqSaveFormation -= OnImmortalArraySave;
 			HotPetFightSettingHandler.OnPetSaveLoad -= OnPetSaveLoad;
 			if (OnFightSettingPanel2Close != null) {
 				OnFightSettingPanel2Close();
@@ -260,10 +258,10 @@ namespace Dalnoro.Hotfix
         {
         	__Hotfix_OnSaveButtonClick.Invoke(source, go);
 			FightParam _fightParam = ClassPrivateTool.GetPrivateField(source ,"_fightParam") as FightParam;
-			string str = null;
+			string snowSave = null;
 			// After the normal save, a "snowSave" flag of "1" also runs the mode's go callback
 			// with the same param.
-			if (_fightParam.passHotData.TryGetValue("snowSave", out str) && str == "1") {
+			if (_fightParam.passHotData.TryGetValue("snowSave", out snowSave) && snowSave == "1") {
 				if (_fightParam.goCallBack != null) {
 					_fightParam.goCallBack(_fightParam);
 				}
