@@ -98,17 +98,17 @@ namespace Dalnoro.Hotfix
 					}
 				}
 				Dictionary<string, Dictionary<byte, UnitFightStatistics>> tagMap = ClassPrivateTool.GetPrivateField(handler, "_tagMap") as Dictionary<string, Dictionary<byte, UnitFightStatistics>>;
-				foreach (KeyValuePair<string, Dictionary<byte, UnitFightStatistics>> keyValuePair in tagMap) {
-					foreach (KeyValuePair<byte, UnitFightStatistics> keyValuePair2 in keyValuePair.Value) {
-						if (keyValuePair2.Value.emptyHotObject == null)
+				foreach (KeyValuePair<string, Dictionary<byte, UnitFightStatistics>> tagPair in tagMap) {
+					foreach (KeyValuePair<byte, UnitFightStatistics> unitPair in tagPair.Value) {
+						if (unitPair.Value.emptyHotObject == null)
 						{
-							keyValuePair2.Value.emptyHotObject = new Dictionary<string, object>();
+							unitPair.Value.emptyHotObject = new Dictionary<string, object>();
 						}
 						// Each entry gets its handler stored, and the private flag is reset so the
 						// hero info is fetched again.
-						keyValuePair2.Value.emptyHotObject["Handler"] = handler;
+						unitPair.Value.emptyHotObject["Handler"] = handler;
 						//使从新获取heroInfo
-						ClassPrivateTool.SetPrivateField(keyValuePair2.Value, "_isGetInfo", false);
+						ClassPrivateTool.SetPrivateField(unitPair.Value, "_isGetInfo", false);
 					}
 				}
 
@@ -132,8 +132,8 @@ namespace Dalnoro.Hotfix
 
 				Dictionary<string, Dictionary<byte, UnitFightStatistics>> tagMap = ClassPrivateTool.GetPrivateField(handler, "_tagMap") as Dictionary<string, Dictionary<byte, UnitFightStatistics>>;
 				Dictionary<string, Dictionary<byte, UnitFightStatistics>> newTagMap = ClassPrivateTool.GetPrivateField(newHandler, "_tagMap") as Dictionary<string, Dictionary<byte, UnitFightStatistics>>;
-				foreach (KeyValuePair<string, Dictionary<byte, UnitFightStatistics>> keyValuePair in tagMap) {
-					newTagMap[keyValuePair.Key] = keyValuePair.Value;
+				foreach (KeyValuePair<string, Dictionary<byte, UnitFightStatistics>> tagPair in tagMap) {
+					newTagMap[tagPair.Key] = tagPair.Value;
 				}
 				lastList.Add(newHandler);
 			}
@@ -150,8 +150,8 @@ namespace Dalnoro.Hotfix
 				lastList.Add(newHandler);
 			}
 		}
-		static UnitFightStatistics HotfixGetUnitFightStatistics(FightStatisticsHandler handler, byte unit, bool isGet) {
-			return ClassPrivateTool.CallPrivateMethod(handler, "GetUnitFightStatistics", new object[] { unit, isGet }) as UnitFightStatistics;
+		static UnitFightStatistics HotfixGetUnitFightStatistics(FightStatisticsHandler handler, byte cellIndex, bool isGet) {
+			return ClassPrivateTool.CallPrivateMethod(handler, "GetUnitFightStatistics", new object[] { cellIndex, isGet }) as UnitFightStatistics;
 		}
 		/// <summary>
 		/// An unknown log returns a new empty map, never null.
@@ -176,9 +176,9 @@ namespace Dalnoro.Hotfix
 	}
 
 	public static class HotFightStatisticsHandlerUtil {
-		public static void SetHeroFightDie(this HeroInfo heroInfo, bool flag) {
+		public static void SetHeroFightDie(this HeroInfo heroInfo, bool isDie) {
 			// The flag is kept as "1" or an empty string, and only "1" reads back as dead.
-			heroInfo.passHotData["HeroFightDie"] = flag ? "1" : string.Empty;
+			heroInfo.passHotData["HeroFightDie"] = isDie ? "1" : string.Empty;
 		}
 		public static bool GetHeroFightDie(this HeroInfo heroInfo) {
 			string heroFightDie;
