@@ -25,10 +25,10 @@ namespace Dalnoro.Hotfix
 
             if (unit is FightPetMobile)
             {
-                FightPetMobile target = unit as FightPetMobile;
-                if (target != null && target.petInfo != null && target.petInfo.showId != 0)
+                FightPetMobile pet = unit as FightPetMobile;
+                if (pet != null && pet.petInfo != null && pet.petInfo.showId != 0)
                 {
-                    return target.petInfo.showId;
+                    return pet.petInfo.showId;
                 }
             }
             return unit.skinId;
