@@ -28,7 +28,7 @@ namespace Dalnoro.Hotfix
 		/// Panel currently enabled; set in OnEnable and cleared in OnDisable, so the pet-drag
 		/// handler only works while the panel is shown.
 		/// </summary>
-		private static ChampionArenaFormationPanel Source;
+		private static ChampionArenaFormationPanel _panel;
 
 		private static wxb.Hotfix __Hotfix_Init;
 		private static wxb.Hotfix __Hotfix_OnPetClose;
@@ -61,7 +61,7 @@ namespace Dalnoro.Hotfix
 			FightParam fightParam = ClassPrivateTool.GetPrivateField(panel, "_fightParam") as FightParam;
 			if (fightParam != null)
 			{
-				HotfixUIUtil.SetFightSettingTitle(panel.transform.Find("TitleShowExtend"), fightParam.fightWayType, 4);
+				HotfixUIUtil.SetFightSettingTitle(panel.transform.Find("TitleShowExtend"), fightParam.fightWayType, (int)Dalnoro.Enums.HotfixEnum.FightWayType.Arena);
 			}
 			Dalnoro.Mount.ToggleButton _skipFightBtn = ClassPrivateTool.GetPrivateField(panel, "_skipFightBtn") as Dalnoro.Mount.ToggleButton;
 			// In save mode no fight follows, so the skip toggle is hidden.
@@ -72,7 +72,7 @@ namespace Dalnoro.Hotfix
 
 			HeroSelectPassInfo heroSelectPassInfo = new HeroSelectPassInfo();
 			heroSelectPassInfo.heroList = HotfixHeroManager.GetCanFightHeroList();
-			heroSelectPassInfo.sortComparison = new Comparison<HeroInfo>(UnitSortUtil.HeroSort_Lv_Rank_Camp_Id_Uid);
+			heroSelectPassInfo.sortComparison = UnitSortUtil.HeroSort_Lv_Rank_Camp_Id_Uid;
 			// Picker callbacks are bound to the panel's private OnHeroChoose and IsHeroChoose, so
 			// choices go through the replaced OnHeroChoose below.
 			heroSelectPassInfo.OnHeroChoose = ClassPrivateTool.GetDelegate(typeof(Action<HeroInfo>), "OnHeroChoose", panel.GetType(), panel) as Action<HeroInfo>;
@@ -99,11 +99,11 @@ namespace Dalnoro.Hotfix
 		[ReplaceFunction]
 		public static void OnDisable(ChampionArenaFormationPanel source)
 		{
-			Source = null;
+			_panel = null;
 			__Hotfix_OnDisable.Invoke(source);
 			// Must undo the subscription from OnEnable, or each reopening adds another handler and
 			// a swap runs twice.
-			HotArenaChampionFormationItem.OnDragPetReplacing -= OnDragPetReplaceing;
+			HotArenaChampionFormationItem.OnDragPetReplacing -= OnDragPetReplacing;
 
 			HeroChooseListItemRepeatHandle.itemRepeatHandle = null;
 		}
@@ -111,9 +111,9 @@ namespace Dalnoro.Hotfix
 		[ReplaceFunction]
 		public static void OnEnable(ChampionArenaFormationPanel source)
 		{
-			Source = source;
+			_panel = source;
 			__Hotfix_OnEnable.Invoke(source);
-			HotArenaChampionFormationItem.OnDragPetReplacing += OnDragPetReplaceing;
+			HotArenaChampionFormationItem.OnDragPetReplacing += OnDragPetReplacing;
 		}
 
 		/// <summary>
@@ -121,7 +121,7 @@ namespace Dalnoro.Hotfix
 		/// Nothing happens when the dragged slot has no pet; an empty target just clears the source
 		/// icon.
 		/// </summary>
-		private static void OnDragPetReplaceing(ArenaPetIconItem sourceItem, ArenaPetIconItem targetItem)
+		private static void OnDragPetReplacing(ArenaPetIconItem sourceItem, ArenaPetIconItem targetItem)
 		{
 			PetInfo sourcePetInfo = HotChampionHandler.GetPetInfoByPetNewInfo(PetNewManager.GetPetInfoByUid(sourceItem.uid));
 			if (sourcePetInfo != null)
@@ -139,7 +139,7 @@ namespace Dalnoro.Hotfix
 					sourceItem.Clear();
 				}
 
-				List<ArenaChampionFormationItem> _items = ClassPrivateTool.GetPrivateField(Source, "_items") as List<ArenaChampionFormationItem>;
+				List<ArenaChampionFormationItem> _items = ClassPrivateTool.GetPrivateField(_panel, "_items") as List<ArenaChampionFormationItem>;
 				ArenaManager.championHandler.tempPetInfo[targetItem.index] = sourcePetInfo;
 				ArenaManager.championHandler.tempPetInfo[sourceItem.index] = targetPetInfo;
 				ClassPrivateTool.SetPrivateField(_items[targetItem.index], "_petInfo", sourcePetInfo);
@@ -158,7 +158,7 @@ namespace Dalnoro.Hotfix
 					HotfixUIUtil.AddPetDependExpendOld(targetExpend, sourcePetInfo, UIWidget.Pivot.Center);
 				}
 
-				UILabel _fightLabel = ClassPrivateTool.GetPrivateField(Source, "_fightLabel") as UILabel;
+				UILabel _fightLabel = ClassPrivateTool.GetPrivateField(_panel, "_fightLabel") as UILabel;
 				_fightLabel.text = ArenaManager.championHandler.GetRealTimeFightPower().ToString();
 				HotArenaChampionFormationItem.HotfixRefresh(_items[targetItem.index], targetItem.index);
 				HotArenaChampionFormationItem.HotfixRefresh(_items[sourceItem.index], sourceItem.index);
@@ -177,7 +177,7 @@ namespace Dalnoro.Hotfix
 			List<ArenaChampionFormationItem> _items = ClassPrivateTool.GetPrivateField(source, "_items") as List<ArenaChampionFormationItem>;
 			// Flat slot to squad: slot 13 / 6 = squad 2. Both the destination squad and the squad
 			// the hero left are refreshed.
-			int index = cellIndex / 6;
+			int index = cellIndex / ChampionHandler.TeamSize;
 			if (index < _items.Count && index != -1)
 			{
 				HotArenaChampionFormationItem.HotfixRefresh(_items[index], index);
@@ -185,7 +185,7 @@ namespace Dalnoro.Hotfix
 
 			// -1 / 6 is 0 in C#, so a hero new to the lineup also refreshes squad 0; the -1 check
 			// only catches a -6 to -1 result, which this never gives.
-			index = oldIndex / 6;
+			index = oldIndex / ChampionHandler.TeamSize;
 			if (index < _items.Count && index != -1)
 			{
 				HotArenaChampionFormationItem.HotfixRefresh(_items[index], index);
@@ -203,7 +203,7 @@ namespace Dalnoro.Hotfix
 			UILabel _fightLabel = ClassPrivateTool.GetPrivateField(source, "_fightLabel") as UILabel;
 			_fightLabel.text = ArenaManager.championHandler.GetRealTimeFightPower().ToString();
 
-			index = index / 6;
+			index = index / ChampionHandler.TeamSize;
 			List<ArenaChampionFormationItem> _items = ClassPrivateTool.GetPrivateField(source, "_items") as List<ArenaChampionFormationItem>;
 			if (index < _items.Count && index != -1)
 			{
@@ -231,11 +231,11 @@ namespace Dalnoro.Hotfix
 			_items[2].Init(formation3, 3);
 		}
 
-		private static void RemoveFetterHero(FightSettingInfo info1)
+		private static void RemoveFetterHero(FightSettingInfo formation)
 		{
-			if (info1 != null && info1.list != null)
+			if (formation != null && formation.list != null)
 			{
-				foreach (var item in info1.list)
+				foreach (var item in formation.list)
 				{
 					if (item.uid != 0)
 					{
@@ -295,7 +295,7 @@ namespace Dalnoro.Hotfix
 				{
 					return false;
 				}
-			};
+			}
 			return true;
 		}
 
@@ -313,8 +313,8 @@ namespace Dalnoro.Hotfix
 				{
 					break;
 				}
-				HeroInfo heroInfo2 = ArenaManager.championHandler.tempHeroList[i];
-				if (heroInfo2 == null)
+				HeroInfo placedHero = ArenaManager.championHandler.tempHeroList[i];
+				if (placedHero == null)
 				{
 					// Only the first empty slot is kept; scanning goes on so a repeat later in the
 					// same squad still gives -2.
@@ -324,7 +324,7 @@ namespace Dalnoro.Hotfix
 					}
 					continue;
 				}
-				else if (HotFightSettingPanel2.IsRepeatAndNotAdd(heroInfo2, heroInfo))
+				else if (HotFightSettingPanel2.IsRepeatAndNotAdd(placedHero, heroInfo))
 				{
 					index = -2;
 					break;
@@ -343,8 +343,8 @@ namespace Dalnoro.Hotfix
 				{
 					break;
 				}
-				HeroInfo heroInfo2 = ArenaManager.championHandler.tempHeroList[i];
-				if (heroInfo2 == null)
+				HeroInfo placedHero = ArenaManager.championHandler.tempHeroList[i];
+				if (placedHero == null)
 				{
 					if (index < 0)
 					{
@@ -352,7 +352,7 @@ namespace Dalnoro.Hotfix
 					}
 					continue;
 				}
-				else if (HotFightSettingPanel2.IsRepeatAndNotAdd(heroInfo2, heroInfo))
+				else if (HotFightSettingPanel2.IsRepeatAndNotAdd(placedHero, heroInfo))
 				{
 					index = -2;
 					break;
@@ -369,8 +369,8 @@ namespace Dalnoro.Hotfix
 				{
 					break;
 				}
-				HeroInfo heroInfo2 = ArenaManager.championHandler.tempHeroList[i];
-				if (heroInfo2 == null)
+				HeroInfo placedHero = ArenaManager.championHandler.tempHeroList[i];
+				if (placedHero == null)
 				{
 					if (index < 0)
 					{
@@ -378,7 +378,7 @@ namespace Dalnoro.Hotfix
 					}
 					continue;
 				}
-				else if (HotFightSettingPanel2.IsRepeatAndNotAdd(heroInfo2, heroInfo))
+				else if (HotFightSettingPanel2.IsRepeatAndNotAdd(placedHero, heroInfo))
 				{
 					index = -2;
 					break;
@@ -434,12 +434,12 @@ namespace Dalnoro.Hotfix
 			for (int i = 0; i < _items.Count; i++)
 			{
 				ArenaChampionFormationItem item = _items[i];
-				int num = item.GetIcons().IndexOf(icon);
-				if (num != -1)
+				int iconPosition = item.GetIcons().IndexOf(icon);
+				if (iconPosition != -1)
 				{
 					// Squad index and icon position become a flat slot: squad 1, icon 4 gives 1 *
 					// 6 + 4 = 10.
-					return i * 6 + num;
+					return i * ChampionHandler.TeamSize + iconPosition;
 				}
 			}
 			return -1;
@@ -459,8 +459,8 @@ namespace Dalnoro.Hotfix
 					{
 						continue;
 					}
-					HeroInfo heroInfo2 = ArenaManager.championHandler.tempHeroList[i];
-					if (HotFightSettingPanel2.IsRepeatAndNotAdd(heroInfo2, heroInfo))
+					HeroInfo placedHero = ArenaManager.championHandler.tempHeroList[i];
+					if (HotFightSettingPanel2.IsRepeatAndNotAdd(placedHero, heroInfo))
 					{
 						return false;
 					}
@@ -475,8 +475,8 @@ namespace Dalnoro.Hotfix
 					{
 						continue;
 					}
-					HeroInfo heroInfo2 = ArenaManager.championHandler.tempHeroList[i];
-					if (HotFightSettingPanel2.IsRepeatAndNotAdd(heroInfo2, heroInfo))
+					HeroInfo placedHero = ArenaManager.championHandler.tempHeroList[i];
+					if (HotFightSettingPanel2.IsRepeatAndNotAdd(placedHero, heroInfo))
 					{
 						return false;
 					}
@@ -490,8 +490,8 @@ namespace Dalnoro.Hotfix
 					{
 						continue;
 					}
-					HeroInfo heroInfo2 = ArenaManager.championHandler.tempHeroList[i];
-					if (HotFightSettingPanel2.IsRepeatAndNotAdd(heroInfo2, heroInfo))
+					HeroInfo placedHero = ArenaManager.championHandler.tempHeroList[i];
+					if (HotFightSettingPanel2.IsRepeatAndNotAdd(placedHero, heroInfo))
 					{
 						return false;
 					}
