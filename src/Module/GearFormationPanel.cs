@@ -117,7 +117,7 @@ namespace Dalnoro.Module
                 _uIDynamic.Init("Dynamic/Bg", _fightParam.sceneDef.bgPanelId);
             }
             
-            ((Component)_skipFightBtn).gameObject.SetActive(false);
+            _skipFightBtn.gameObject.SetActive(false);
 
 
             FightSettingInfo fsi1 = FightManager.formationHandler.GetFormation(81);
@@ -416,20 +416,20 @@ namespace Dalnoro.Module
                     int fromIndex = _items.IndexOf(_changeItem);
                     if (fromIndex != -1)
                     {
-                        GearFormationItem mirroItem = _items[toIndex];
+                        GearFormationItem targetItem = _items[toIndex];
                         int tempType = _changeItem.fightType;
                         
                         _items[toIndex] = _changeItem;
                         _changeItem.index = toIndex + 1;
-                        _changeItem.fightType = mirroItem.fightType; ;
+                        _changeItem.fightType = targetItem.fightType;
                         
-                        _items[fromIndex] = mirroItem;
-                        mirroItem.index = fromIndex + 1;
-                        mirroItem.fightType = tempType;
+                        _items[fromIndex] = targetItem;
+                        targetItem.index = fromIndex + 1;
+                        targetItem.fightType = tempType;
 
-                        if (mirroItem.isShare)
+                        if (targetItem.isShare)
                         {
-                            shareType = mirroItem.fightType;
+                            shareType = targetItem.fightType;
                         }
                         else if (_changeItem.isShare)
                         {
@@ -567,12 +567,12 @@ namespace Dalnoro.Module
             HeroInfo heroInfo = icon1.heroInfo;
             //获得目标所在的icon位置
             int index = GetIconIndex(icon2);
-            HeroInfo heroInfoIndex = GearManager.tempHeroList[index];
+            HeroInfo targetHeroInfo = GearManager.tempHeroList[index];
             
-            if (heroInfoIndex == null || heroInfo.unitId != heroInfoIndex.unitId)
+            if (targetHeroInfo == null || heroInfo.unitId != targetHeroInfo.unitId)
             {
                 if (!IsCanAdd(heroInfo, index)) return 0;
-                if (heroInfoIndex != null && !IsCanAdd(heroInfoIndex, GetIconIndex(icon1)))
+                if (targetHeroInfo != null && !IsCanAdd(targetHeroInfo, GetIconIndex(icon1)))
                 {
                     return 0;
                 }
