@@ -264,8 +264,7 @@ namespace Dalnoro.Module
         /// </summary>
         bool IsHeroChoose(HeroInfo heroInfo)
         {
-            int type;
-            var info = GetIndexByHeroInfo(heroInfo, out type);
+            var info = GetIndexByHeroInfo(heroInfo, out _);
             return info != null;
         }
 
@@ -428,17 +427,17 @@ namespace Dalnoro.Module
             {
                 type = i;
                 var fightInfo = dataSource[i];
-                bool _hasRepeat = false;
+                bool teamHasRepeat = false;
                 for (int j = 0; j < fightInfo.list.Count; j++)
                 {
                     if (HotFightSettingPanel2.IsRepeatAndNotAdd(fightInfo.list[j], heroInfo))
                     {
-                        _hasRepeat = true;
+                        teamHasRepeat = true;
                         hasRepeat = true;
                         break;
                     }
                 }
-                if (!_hasRepeat)
+                if (!teamHasRepeat)
                 {
                     for (int j = 0; j < fightInfo.list.Count; j++)
                     {
@@ -522,7 +521,7 @@ namespace Dalnoro.Module
 
             // Clears the pending save flag, so a save callback after closing only refreshes the
             // formation.
-            _isThis = false;
+            _isGoClicked = false;
             // Removed here because OnPositionClick adds it, not OnEnable.
             _containerBar.OnSelectChanged -= OnSelectChanged;
             Hotfix.HeroChooseListItemRepeatHandle.itemRepeatHandle = null;
@@ -558,15 +557,15 @@ namespace Dalnoro.Module
                 {
                     if (toIndex < _items.Count)
                     {
-                        var beIndex = _items.IndexOf(_changeItem);
-                        if (beIndex != -1)
+                        var fromIndex = _items.IndexOf(_changeItem);
+                        if (fromIndex != -1)
                         {
-                            var item2 = _items[toIndex];
+                            var targetItem = _items[toIndex];
                             _items[toIndex] = _changeItem;
                             _changeItem.index = (toIndex + 1);
 
-                            _items[beIndex] = item2;
-                            item2.index = (beIndex + 1);
+                            _items[fromIndex] = targetItem;
+                            targetItem.index = (fromIndex + 1);
 
                             LoadHeroListFromUI();
 
@@ -576,7 +575,7 @@ namespace Dalnoro.Module
                             {
                                 var key1 = (int)HotfixEnum.PrefsKeyEnum.ATTACK_INDEX + toIndex;
                                 var atkIndex = HotfixPlayerPrefsUtil.GetImmortalFightIndex(key1);
-                                var key2 = (int)HotfixEnum.PrefsKeyEnum.ATTACK_INDEX + beIndex;
+                                var key2 = (int)HotfixEnum.PrefsKeyEnum.ATTACK_INDEX + fromIndex;
                                 var backAtkIndex = HotfixPlayerPrefsUtil.GetImmortalFightIndex(key2);
                                 HotfixPlayerPrefsUtil.SetImmortalFightIndex(key1, backAtkIndex);
                                 HotfixPlayerPrefsUtil.SetImmortalFightIndex(key2, atkIndex);
@@ -666,17 +665,17 @@ namespace Dalnoro.Module
             }
         }
 
-        bool _isThis = false;
+        bool _isGoClicked = false;
         FormationsSettingOpenParm _setting;
 
 
         /// <summary>
-        /// Saving goes through the owner's callback, which calls OnSaveFormationCallBack. _isThis
+        /// Saving goes through the owner's callback, which calls OnSaveFormationCallBack. _isGoClicked
         /// marks that the save started from this button.
         /// </summary>
         void OnGoButtonClick(GameObject go)
         {
-            _isThis = true;
+            _isGoClicked = true;
             _setting.onClickSave?.Invoke();
         }
 
@@ -684,9 +683,9 @@ namespace Dalnoro.Module
         {
             // A callback not started here, for example by another save, only reloads the formation
             // from settings.
-            if (_isThis)
+            if (_isGoClicked)
             {
-                _isThis = false;
+                _isGoClicked = false;
                 FightManager.tempFightParam = _fightParam;
                 _fightParam.goCallBack?.Invoke(_fightParam);
                 if (_fightParam.isSaveMode)
@@ -778,9 +777,9 @@ namespace Dalnoro.Module
             type = 0;
             for (int j = 0; j < _items.Count; j++)
             {
-                List<ArenaChampionFormationHeroIcon> sData = _items[j].GetIcons();
+                List<ArenaChampionFormationHeroIcon> icons = _items[j].GetIcons();
                 type = j;
-                int index = sData.IndexOf(icon);
+                int index = icons.IndexOf(icon);
                 if (index != -1)
                 {
                     return UnitFightPlace.GetCellIndexByUIIndex(index);
