@@ -18,8 +18,7 @@ namespace Dalnoro.Module
 
 		public override bool IsHeroRepeat(HeroInfo heroInfo)
 		{
-			int type;
-			return heroInfo != null && _panel.GetIndexByHeroInfo(heroInfo, out type) == null && _panel.GetFreeHeroIndex(heroInfo, out type) == -2;
+			return heroInfo != null && _panel.GetIndexByHeroInfo(heroInfo, out _) == null && _panel.GetFreeHeroIndex(heroInfo, out _) == -2;
 		}
 	}
 }
