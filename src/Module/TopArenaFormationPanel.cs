@@ -141,9 +141,9 @@ namespace Dalnoro.Module
                 if (def.isVisible || LevelOpenVerify.IsOpen(def))
                 {
                     _skipFightBtn.gameObject.SetActive(!_fightParam.isSaveMode);
-                    var b = PrefsManager.GetFightFuncSkip(_fightParam.SkipSaveType());
-                    _fightParam.isSkipFight = b;
-                    _skipFightBtn.selected  = b;
+                    var skip = PrefsManager.GetFightFuncSkip(_fightParam.SkipSaveType());
+                    _fightParam.isSkipFight = skip;
+                    _skipFightBtn.selected  = skip;
                 }
             }
 
@@ -195,7 +195,7 @@ namespace Dalnoro.Module
             }
 
             //标题更新
-            HotfixUIUtil.SetFightSettingTitle(transform.Find("TitleShowExtend"),_fightParam.fightWayType, 4);
+            HotfixUIUtil.SetFightSettingTitle(transform.Find("TitleShowExtend"),_fightParam.fightWayType, (int)HotfixEnum.FightWayType.Arena);
         }
         /// <summary>
         /// Re-inits the three team items in list order with numbers 1-3 for the current mode's
@@ -288,15 +288,15 @@ namespace Dalnoro.Module
         {
             // Whatever is in the target cell (possibly null) moves to the hero's old cell, so a
             // placed hero is swapped rather than copied.
-            var def = HotfixArenaManager.topArenaHandler.tempHeroList[cellIndex];
+            var targetHeroInfo = HotfixArenaManager.topArenaHandler.tempHeroList[cellIndex];
             bool isSaveMode = _fightParam.isSaveMode;
 
             //如果已存在此英雄
             var index = HotfixArenaManager.topArenaHandler.GetHeroInfoIndex(heroInfo, isSaveMode);
             if (index != -1)
             {
-                HotfixArenaManager.topArenaHandler.tempHeroList[index] = def;
-                if (needRefresh) GetFormationHeroIcon(index).Init(def);
+                HotfixArenaManager.topArenaHandler.tempHeroList[index] = targetHeroInfo;
+                if (needRefresh) GetFormationHeroIcon(index).Init(targetHeroInfo);
             }
             //插入英雄
             HotfixArenaManager.topArenaHandler.tempHeroList[cellIndex] = heroInfo;
@@ -335,11 +335,11 @@ namespace Dalnoro.Module
         public int GetFreeHeroIndex(HeroInfo heroInfo)
         {
             int offset = _fightParam.isSaveMode ? 18 : 0;
-            // When a team already holds a clashing hero, num becomes -2 and the scan moves on. A
-            // free cell in a later team replaces the -2, because the check is num < 0. So -2
+            // When a team already holds a clashing hero, freeIndex becomes -2 and the scan moves on. A
+            // free cell in a later team replaces the -2, because the check is freeIndex < 0. So -2
             // survives only if no later team offers a cell. A free cell found earlier in the
             // clashing team is also dropped.
-            int num = -1;
+            int freeIndex = -1;
             //队伍1
             for (int i = HotChampionArenaFormationPanel.ChampionArena1[0]; i <= HotChampionArenaFormationPanel.ChampionArena1[1]; i++)
             {
@@ -350,17 +350,17 @@ namespace Dalnoro.Module
                     HeroInfo otherInfo = HotfixArenaManager.topArenaHandler.tempHeroList[ni];
                     if (otherInfo == null)
                     {
-                        if (num < 0) num = ni;
+                        if (freeIndex < 0) freeIndex = ni;
                         continue;
                     }
                     else if (HotFightSettingPanel2.IsRepeatAndNotAdd(otherInfo, heroInfo))
                     {
-                        num = -2;
+                        freeIndex = -2;
                         break;
                     }
                 }
             }
-            if (num >= 0) return num;
+            if (freeIndex >= 0) return freeIndex;
             //队伍2
             for (int i = HotChampionArenaFormationPanel.ChampionArena2[0]; i <= HotChampionArenaFormationPanel.ChampionArena2[1]; i++)
             {
@@ -370,17 +370,17 @@ namespace Dalnoro.Module
                     HeroInfo otherInfo = HotfixArenaManager.topArenaHandler.tempHeroList[ni];
                     if (otherInfo == null)
                     {
-                        if (num < 0) num = ni;
+                        if (freeIndex < 0) freeIndex = ni;
                         continue;
                     }
                     else if (HotFightSettingPanel2.IsRepeatAndNotAdd(otherInfo, heroInfo))
                     {
-                        num = -2;
+                        freeIndex = -2;
                         break;
                     }
                 }
             }
-            if (num >= 0) return num;
+            if (freeIndex >= 0) return freeIndex;
             //队伍3
             for (int i = HotChampionArenaFormationPanel.ChampionArena3[0]; i <= HotChampionArenaFormationPanel.ChampionArena3[1]; i++)
             {
@@ -390,17 +390,17 @@ namespace Dalnoro.Module
                     HeroInfo otherInfo = HotfixArenaManager.topArenaHandler.tempHeroList[ni];
                     if (otherInfo == null)
                     {
-                        if (num < 0) num = ni;
+                        if (freeIndex < 0) freeIndex = ni;
                         continue;
                     }
                     else if (HotFightSettingPanel2.IsRepeatAndNotAdd(otherInfo, heroInfo))
                     {
-                        num = -2;
+                        freeIndex = -2;
                         break;
                     }
                 }
             }
-            return num;
+            return freeIndex;
         }
         /// <summary>
         /// 清除英雄
