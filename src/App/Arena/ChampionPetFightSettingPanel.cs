@@ -25,7 +25,7 @@ namespace Dalnoro.App.Arena
 			}
 			foreach (PetNewInfo pet in PetNewManager.GetPetList())
 			{
-				GameObject go = (GameObject)Instantiate(Resources.Load<GameObject>("UI/ChampionPetFightSettingListItem"), grid);
+				GameObject go = Instantiate(Resources.Load<GameObject>("UI/ChampionPetFightSettingListItem"), grid);
 				go.name = "Pet" + pet.uid;
 				ChampionPetFightSettingListItem row = go.AddComponent<ChampionPetFightSettingListItem>();
 				row.Info = HotChampionHandler.GetPetInfoByPetNewInfo(pet);

@@ -19,7 +19,7 @@ namespace Dalnoro.App.Fight
 			{
 				Object.Destroy(_res);
 			}
-			_res = (GameObject)Object.Instantiate(Resources.Load<GameObject>(resPath), transform);
+			_res = Object.Instantiate(Resources.Load<GameObject>(resPath), transform);
 			Debug.Log("FightScene: resources refreshed from " + resPath);
 		}
 

@@ -56,7 +56,7 @@ namespace Dalnoro.App.UI
 			Type own = hotfix == null ? FindGameModuleType(name) : null;
 			if (!isResume)
 			{
-				go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/" + name), _root.transform);
+				go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/" + name), _root.transform);
 				go.name = name;
 				go.SetActive(false);
 				_modules[name] = go;
@@ -170,7 +170,7 @@ namespace Dalnoro.App.UI
 			GameObject go;
 			if (!_widgets.TryGetValue(key, out go) || !go)
 			{
-				go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/" + widget), _root.transform);
+				go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/" + widget), _root.transform);
 				go.name = widget;
 				_widgets[key] = go;
 				go.AddComponent<HotfixItem>().InitWithHotfixName(widget);
