@@ -84,8 +84,7 @@ namespace Dalnoro.App.Fight
 				{
 					new GameObject("Dead").transform.SetParent(item.transform, false);
 				}
-				HeroInfo info = hero;
-				UIEventListener.Get(item).onClick = go => HeroListPanel_OnItemSelect(info);
+				UIEventListener.Get(item).onClick = go => HeroListPanel_OnItemSelect(hero);
 			}
 			return list;
 		}
