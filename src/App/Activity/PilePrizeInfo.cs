@@ -40,9 +40,9 @@ namespace Dalnoro.App.Activity
 		{
 			get
 			{
-				int n;
-				activityInfo.getTimes.TryGetValue(subId, out n);
-				return n;
+				int times;
+				activityInfo.getTimes.TryGetValue(subId, out times);
+				return times;
 			}
 		}
 	}
