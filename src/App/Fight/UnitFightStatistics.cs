@@ -12,7 +12,7 @@ namespace Dalnoro.App.Fight
 		public Dictionary<string, object> emptyHotObject;
 
 		readonly FightLogInfo _log;
-		FightUnitInfo _heroInfo;
+		FightUnitInfo _unit;
 		bool _isGetInfo;
 
 		public UnitFightStatistics(FightLogInfo log, byte cellIndex)
@@ -28,10 +28,10 @@ namespace Dalnoro.App.Fight
 			{
 				if (!_isGetInfo)
 				{
-					_heroInfo = _log.GetUnit(cellIndex);
+					_unit = _log.GetUnit(cellIndex);
 					_isGetInfo = true;
 				}
-				return _heroInfo;
+				return _unit;
 			}
 		}
 	}
