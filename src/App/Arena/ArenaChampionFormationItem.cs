@@ -35,7 +35,7 @@ namespace Dalnoro.App.Arena
 			for (int j = 0; j < ChampionHandler.TeamSize; j++)
 			{
 				ArenaChampionFormationHeroIcon icon = transform.Find("Hero" + j).GetComponent<ArenaChampionFormationHeroIcon>();
-				icon.onDragOut = i => OnDragModelOut?.Invoke(i);
+				icon.onDragOut = slot => OnDragModelOut?.Invoke(slot);
 				icon.onDrop = (s, t) => OnDragReplacing?.Invoke(s, t);
 				_icons.Add(icon);
 			}
