@@ -76,7 +76,7 @@ namespace Example
 				{
 					case "open":
 						object data = ModuleData(words);
-						if (data is ActivityInfo && typeof(IGameHotFixActivityPanelInterface).IsAssignableFrom(Dalnoro.App.UI.HotfixItem.FindHotfixType(words[1])))
+						if (data is ActivityInfo && typeof(IGameHotFixActivityPanelInterface).IsAssignableFrom(HotfixItem.FindHotfixType(words[1])))
 						{
 							Host(words[1], (ActivityInfo)data);
 						}
@@ -159,12 +159,12 @@ namespace Example
 			GameObject go;
 			if (!_hosted.TryGetValue(panel, out go))
 			{
-				go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/" + panel));
+				go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/" + panel));
 				go.name = panel;
 				_hosted[panel] = go;
-				go.AddComponent<Dalnoro.App.UI.HotfixActivityUsualPanel>();
+				go.AddComponent<HotfixActivityUsualPanel>();
 			}
-			go.GetComponent<Dalnoro.App.UI.HotfixActivityUsualPanel>().Init(info);
+			go.GetComponent<HotfixActivityUsualPanel>().Init(info);
 			return go;
 		}
 
@@ -223,7 +223,7 @@ namespace Example
 		static void InitHosted(string[] words)
 		{
 			uint id;
-			Dalnoro.App.UI.HotfixItem host = UIManager.GetModule(words[1]).GetComponent<Dalnoro.App.UI.HotfixItem>();
+			HotfixItem host = UIManager.GetModule(words[1]).GetComponent<HotfixItem>();
 			if (host == null || words.Length < 3 || !uint.TryParse(words[2], out id))
 			{
 				return;
@@ -250,7 +250,7 @@ namespace Example
 			}
 			else if (host.panel is ActivityGoldenEggsAwardItem)
 			{
-				Dalnoro.App.UI.HotfixCurrencyLoopBaseInfo info = new Dalnoro.App.UI.HotfixCurrencyLoopBaseInfo { hotfixExtendedDict = new Dictionary<string, object>() };
+				HotfixCurrencyLoopBaseInfo info = new HotfixCurrencyLoopBaseInfo { hotfixExtendedDict = new Dictionary<string, object>() };
 				info.hotfixExtendedDict["geDef"] = AwardDefined.GetInstance().GetAwardDefinition(id).reward;
 				((ActivityGoldenEggsAwardItem)host.panel).Init(info);
 			}
@@ -357,8 +357,8 @@ namespace Example
 			else
 			{
 				PrintTree(sb, module.transform, 0);
-				Dalnoro.App.UI.HotfixItem host = module.GetComponents<Dalnoro.App.UI.HotfixItem>().FirstOrDefault();
-				if (host != null && host.panel == null && module.GetComponents<MonoBehaviour>().All(c => c is Dalnoro.App.UI.HotfixItem || !(c.GetType().Namespace ?? "").StartsWith("Dalnoro")))
+				HotfixItem host = module.GetComponents<HotfixItem>().FirstOrDefault();
+				if (host != null && host.panel == null && module.GetComponents<MonoBehaviour>().All(c => c is HotfixItem || !(c.GetType().Namespace ?? "").StartsWith("Dalnoro")))
 				{
 					// A blank placeholder module: the data it was opened with.
 					PrintData(sb, UIManager.GetModuleData(moduleName), 1);
