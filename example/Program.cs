@@ -13,6 +13,7 @@ using Dalnoro.App.Property;
 using Dalnoro.App.UI;
 using Dalnoro.App.Util;
 using Dalnoro.Defined;
+using Dalnoro.Enums;
 using Dalnoro.Hotfix;
 using Dalnoro.Module;
 using UnityEngine;
@@ -138,7 +139,7 @@ namespace Example
 			{
 				// A fight way, and "save" for the save mode (a throne arena's teams fixed with "locked"); the mode's screen goes on to the fight.
 				FightParam fight = new FightParam { fightWayType = int.Parse(words[2]), isSaveMode = words.Contains("save"), goCallBack = words.Contains("save") ? null : (Action<FightParam>)FightManager.StartFight };
-				return words[1] == "ThroneArenaFormationPanel" ? ThroneArenaSetting(fight, !words.Contains("locked")) : fight;
+				return words[1] == HotfixUIModuleName.ThroneArenaFormationPanel ? ThroneArenaSetting(fight, !words.Contains("locked")) : fight;
 			}
 			if (words[1] == "FightStatisticsPanel")
 			{
@@ -276,7 +277,7 @@ namespace Example
 				fightWayType = team.fightWayType,
 				petUid = team.petList.Count > 0 ? team.petList[0].uid : 0,
 				list = team.list.ConvertAll(p => new FightPositionInfo { uid = p.uid, unitId = p.unitId }),
-			}), () => ((ThroneArenaFormationPanel)UIManager.GetModule("ThroneArenaFormationPanel").GetComponent<HotfixItem>().panel).OnSaveFormationCallBack());
+			}), () => ((ThroneArenaFormationPanel)UIManager.GetModule(HotfixUIModuleName.ThroneArenaFormationPanel).GetComponent<HotfixItem>().panel).OnSaveFormationCallBack());
 			return setting;
 		}
 
