@@ -1,4 +1,4 @@
-// Namespaces that the first commit's files import but use no type of.
+// Namespaces that the hotfix and module files import but use no type of.
 namespace Dalnoro.App.Audio { }
 namespace Dalnoro.App.EasyCamera { }
 namespace Dalnoro.App.EasyDropDown { }
