@@ -31,7 +31,7 @@ namespace Server
 			Hashtable formation = (Hashtable)FromSp(args);
 			for (int i = formations.Count - 1; i >= 0; i--)
 			{
-				if (System.Convert.ToInt64(((Hashtable)formations[i])["fightWayType"]) == args["fightWayType"].AsLong())
+				if (Convert.ToInt64(((Hashtable)formations[i])["fightWayType"]) == args["fightWayType"].AsLong())
 				{
 					formations.RemoveAt(i);
 				}
@@ -85,8 +85,8 @@ namespace Server
 			for (int i = 0; i < players.Count; i++)
 			{
 				Hashtable player = (Hashtable)players[i];
-				string g = JsonSerializer.Serialize(new Dictionary<string, object> { { "FightPower", player["fightPower"] } });
-				records.Append(new SpObject(JsonSerializer.Serialize(new Dictionary<string, object> { { "cellIndex", DefendCellStart + i }, { "heroId", player["unitId"] }, { "uid", player["uid"] }, { "userId", enemy["userId"] }, { "level", player["level"] }, { "clothes", player["clothes"] ?? 0L }, { "skinId", player["unitId"] }, { "monsterId", player["unitId"] }, { "g", g } })));
+				string extras = JsonSerializer.Serialize(new Dictionary<string, object> { { "FightPower", player["fightPower"] } });
+				records.Append(new SpObject(JsonSerializer.Serialize(new Dictionary<string, object> { { "cellIndex", DefendCellStart + i }, { "heroId", player["unitId"] }, { "uid", player["uid"] }, { "userId", enemy["userId"] }, { "level", player["level"] }, { "clothes", player["clothes"] ?? 0L }, { "skinId", player["unitId"] }, { "monsterId", player["unitId"] }, { "g", extras } })));
 				fighters.Add(new Fighter { cell = DefendCellStart + i, power = (long)player["fightPower"] });
 			}
 			AddPet(enemy["pet"] as Hashtable, DefendCellStart + AttackPetCell, pets, fighters);
