@@ -13,6 +13,7 @@ using Dalnoro.App.Property;
 using Dalnoro.App.UI;
 using Dalnoro.App.Util;
 using Dalnoro.Defined;
+using Dalnoro.Enums;
 using Dalnoro.Hotfix;
 using Dalnoro.Module;
 using UnityEngine;
@@ -76,7 +77,7 @@ namespace Example
 				{
 					case "open":
 						object data = ModuleData(words);
-						if (data is ActivityInfo && typeof(IGameHotFixActivityPanelInterface).IsAssignableFrom(Dalnoro.App.UI.HotfixItem.FindHotfixType(words[1])))
+						if (data is ActivityInfo && typeof(IGameHotFixActivityPanelInterface).IsAssignableFrom(HotfixItem.FindHotfixType(words[1])))
 						{
 							Host(words[1], (ActivityInfo)data);
 						}
@@ -138,7 +139,7 @@ namespace Example
 			{
 				// A fight way, and "save" for the save mode (a throne arena's teams fixed with "locked"); the mode's screen goes on to the fight.
 				FightParam fight = new FightParam { fightWayType = int.Parse(words[2]), isSaveMode = words.Contains("save"), goCallBack = words.Contains("save") ? null : (Action<FightParam>)FightManager.StartFight };
-				return words[1] == "ThroneArenaFormationPanel" ? ThroneArenaSetting(fight, !words.Contains("locked")) : fight;
+				return words[1] == HotfixUIModuleName.ThroneArenaFormationPanel ? ThroneArenaSetting(fight, !words.Contains("locked")) : fight;
 			}
 			if (words[1] == "FightStatisticsPanel")
 			{
@@ -159,12 +160,12 @@ namespace Example
 			GameObject go;
 			if (!_hosted.TryGetValue(panel, out go))
 			{
-				go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/" + panel));
+				go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/" + panel));
 				go.name = panel;
 				_hosted[panel] = go;
-				go.AddComponent<Dalnoro.App.UI.HotfixActivityUsualPanel>();
+				go.AddComponent<HotfixActivityUsualPanel>();
 			}
-			go.GetComponent<Dalnoro.App.UI.HotfixActivityUsualPanel>().Init(info);
+			go.GetComponent<HotfixActivityUsualPanel>().Init(info);
 			return go;
 		}
 
@@ -223,7 +224,7 @@ namespace Example
 		static void InitHosted(string[] words)
 		{
 			uint id;
-			Dalnoro.App.UI.HotfixItem host = UIManager.GetModule(words[1]).GetComponent<Dalnoro.App.UI.HotfixItem>();
+			HotfixItem host = UIManager.GetModule(words[1]).GetComponent<HotfixItem>();
 			if (host == null || words.Length < 3 || !uint.TryParse(words[2], out id))
 			{
 				return;
@@ -250,7 +251,7 @@ namespace Example
 			}
 			else if (host.panel is ActivityGoldenEggsAwardItem)
 			{
-				Dalnoro.App.UI.HotfixCurrencyLoopBaseInfo info = new Dalnoro.App.UI.HotfixCurrencyLoopBaseInfo { hotfixExtendedDict = new Dictionary<string, object>() };
+				HotfixCurrencyLoopBaseInfo info = new HotfixCurrencyLoopBaseInfo { hotfixExtendedDict = new Dictionary<string, object>() };
 				info.hotfixExtendedDict["geDef"] = AwardDefined.GetInstance().GetAwardDefinition(id).reward;
 				((ActivityGoldenEggsAwardItem)host.panel).Init(info);
 			}
@@ -276,7 +277,7 @@ namespace Example
 				fightWayType = team.fightWayType,
 				petUid = team.petList.Count > 0 ? team.petList[0].uid : 0,
 				list = team.list.ConvertAll(p => new FightPositionInfo { uid = p.uid, unitId = p.unitId }),
-			}), () => ((ThroneArenaFormationPanel)UIManager.GetModule("ThroneArenaFormationPanel").GetComponent<HotfixItem>().panel).OnSaveFormationCallBack());
+			}), () => ((ThroneArenaFormationPanel)UIManager.GetModule(HotfixUIModuleName.ThroneArenaFormationPanel).GetComponent<HotfixItem>().panel).OnSaveFormationCallBack());
 			return setting;
 		}
 
@@ -357,8 +358,8 @@ namespace Example
 			else
 			{
 				PrintTree(sb, module.transform, 0);
-				Dalnoro.App.UI.HotfixItem host = module.GetComponents<Dalnoro.App.UI.HotfixItem>().FirstOrDefault();
-				if (host != null && host.panel == null && module.GetComponents<MonoBehaviour>().All(c => c is Dalnoro.App.UI.HotfixItem || !(c.GetType().Namespace ?? "").StartsWith("Dalnoro")))
+				HotfixItem host = module.GetComponents<HotfixItem>().FirstOrDefault();
+				if (host != null && host.panel == null && module.GetComponents<MonoBehaviour>().All(c => c is HotfixItem || !(c.GetType().Namespace ?? "").StartsWith("Dalnoro")))
 				{
 					// A blank placeholder module: the data it was opened with.
 					PrintData(sb, UIManager.GetModuleData(moduleName), 1);
