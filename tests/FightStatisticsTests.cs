@@ -21,25 +21,25 @@ namespace Dalnoro.Tests
 		[Fact]
 		public void CalculationMarksTheDeadAndTheRevived()
 		{
-			FightUnitInfo a = Unit(1), b = Unit(2), c = Unit(11);
+			FightUnitInfo revived = Unit(1), dead = Unit(2), healed = Unit(11);
 			BaseFightInfo round = new BaseFightInfo { subList = new List<BaseFightInfo> { Hp(1, -50), new FightDieInfo { cellIndex = 1 }, new FightDieInfo { cellIndex = 2 }, Hp(1, 30), Hp(11, 20) } };
 			FightStatisticsHandler handler = new FightStatisticsHandler();
-			handler.fightLogInfo = new FightLogInfo { fightUnitList = new List<FightUnitInfo> { a, b, c }, fightPetList = new List<FightUnitInfo>(), startInfoList = new List<BaseFightInfo>(), fightRoundList = new List<BaseFightInfo> { round } };
+			handler.fightLogInfo = new FightLogInfo { fightUnitList = new List<FightUnitInfo> { revived, dead, healed }, fightPetList = new List<FightUnitInfo>(), startInfoList = new List<BaseFightInfo>(), fightRoundList = new List<BaseFightInfo> { round } };
 			handler.Calculation();
-			Assert.False(a.heroInfo.GetHeroFightDie());
-			Assert.True(b.heroInfo.GetHeroFightDie());
+			Assert.False(revived.heroInfo.GetHeroFightDie());
+			Assert.True(dead.heroInfo.GetHeroFightDie());
 			// A heal of a living unit leaves it alone.
-			Assert.False(c.heroInfo.passHotData.ContainsKey("HeroFightDie"));
+			Assert.False(healed.heroInfo.passHotData.ContainsKey("HeroFightDie"));
 			UnitFightStatistics statistics = handler.GetUnitFightStatistics("Attack")[1];
 			Assert.Same(handler, statistics.emptyHotObject["Handler"]);
 			Assert.Equal(50, statistics.hurt);
 			Assert.Equal(30, statistics.heal);
-			Assert.Same(c, handler.GetUnitFightStatistics("Defend")[11].heroInfo);
+			Assert.Same(healed, handler.GetUnitFightStatistics("Defend")[11].heroInfo);
 
 			// Calculated already: no replay again.
-			b.heroInfo.SetHeroFightDie(false);
+			dead.heroInfo.SetHeroFightDie(false);
 			handler.Calculation();
-			Assert.False(b.heroInfo.GetHeroFightDie());
+			Assert.False(dead.heroInfo.GetHeroFightDie());
 		}
 
 		[Fact]
