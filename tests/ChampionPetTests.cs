@@ -1,5 +1,6 @@
 using Dalnoro.App.Fight;
 using Dalnoro.App.User;
+using Dalnoro.Defined;
 using UnityEngine;
 using Xunit;
 
@@ -57,7 +58,7 @@ namespace Dalnoro.Tests
 		{
 			_program.Run("open ChampionArenaFormationPanel 16");
 			Click("ChampionArenaFormationPanel/GoButton");
-			Assert.Equal(16, FightManager.tempFightParam.fightWayType);
+			Assert.Equal((int)FightWayType.CHAMPION_ARENA, FightManager.tempFightParam.fightWayType);
 			Assert.Single(FightManager.fightLogs);
 			Assert.True(Shown("FightStatisticsPanel/CloseBtn"));
 		}

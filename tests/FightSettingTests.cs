@@ -138,7 +138,7 @@ namespace Dalnoro.Tests
 			Assert.Equal(0, gone);
 			// The saved formation has no pet now: the power follows.
 			Assert.Equal("2100", Text(panel, "FightPower"));
-			SpObject normal = SavedFormation(1);
+			SpObject normal = SavedFormation((int)FightWayType.NORMAL);
 			Assert.Equal(2, normal["heroes"].Count);
 			Assert.Equal(2, normal["heroes"][1]["uid"].AsInt());
 			Assert.Equal(0, normal["petUid"].AsInt());

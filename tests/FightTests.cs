@@ -1,5 +1,6 @@
 using System.Linq;
 using Dalnoro.App.Fight;
+using Dalnoro.Defined;
 using Dalnoro.Hotfix;
 using UnityEngine;
 using Xunit;
@@ -109,7 +110,7 @@ namespace Dalnoro.Tests
 		[Fact]
 		public void AWayWithoutAnEnemyTeamPlaysNoFight()
 		{
-			FightManager.StartFight(new FightParam { fightWayType = 1 });
+			FightManager.StartFight(new FightParam { fightWayType = (int)FightWayType.NORMAL });
 			Assert.Empty(FightManager.fightLogs);
 			Assert.Null(UIManager.GetModule("FightStatisticsPanel"));
 		}
