@@ -202,8 +202,8 @@ namespace Dalnoro.Tests
 		public void AGoldenEggShowsTheFirstAwardOfItsList()
 		{
 			Open("ActivityGoldenEggsAwardItem", 101);
-			Assert.Equal("item_1001", Find("ActivityGoldenEggsAwardItem" + "/CommonIcon").GetComponent<UISprite>().spriteName);
-			Assert.Equal("60", Find("ActivityGoldenEggsAwardItem" + "/CommonIcon/Num").GetComponent<UILabel>().text);
+			Assert.Equal("item_1001", Find("ActivityGoldenEggsAwardItem/CommonIcon").GetComponent<UISprite>().spriteName);
+			Assert.Equal("60", Find("ActivityGoldenEggsAwardItem/CommonIcon/Num").GetComponent<UILabel>().text);
 		}
 	}
 }

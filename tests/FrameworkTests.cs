@@ -113,7 +113,7 @@ namespace Dalnoro.Tests
 		[Fact]
 		public void ChampionPetRowShowsPetAndNewerRecord()
 		{
-			ChampionPetFightSettingListItem row = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/ChampionPetFightSettingListItem"), null)).AddComponent<ChampionPetFightSettingListItem>();
+			ChampionPetFightSettingListItem row = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/ChampionPetFightSettingListItem"), null).AddComponent<ChampionPetFightSettingListItem>();
 			row.Info = new PetInfo { uid = 501, petId = 1, level = 20 };
 			row.RefreshUI();
 			Assert.Equal("火焰幼龙", row.transform.Find("Name").GetComponent<UILabel>().text);
@@ -133,7 +133,7 @@ namespace Dalnoro.Tests
 		[Fact]
 		public void ThroneSwitchButtonHoldsItsLabels()
 		{
-			GameObject go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/SwithThroneBtn"), null);
+			GameObject go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/SwithThroneBtn"), null);
 			HotfixItem item = go.AddComponent<HotfixItem>();
 			item.InitWithHotfixName("SwithThroneBtn");
 			SwithThroneBtn btn = item.panel as SwithThroneBtn;
