@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Dalnoro.App.Activity;
-using Dalnoro.App.Quest;
 using Dalnoro.App.UI;
 using Dalnoro.Defined;
 using Dalnoro.Hotfix;
@@ -41,9 +40,9 @@ namespace Dalnoro.Module
         public void Init(ActivityPilePrizeItemInfo info)
         {
             this.Info = info;
-            var flag = IsGetAward();
-            RefreshStep(flag);
-            RefreshList(flag);
+            var isGet = IsGetAward();
+            RefreshStep(isGet);
+            RefreshList(isGet);
         }
 
         /// <summary>
@@ -57,17 +56,17 @@ namespace Dalnoro.Module
             long stepMax = 0L;
             ActivityManager.activityPilePrizeHandler.GetActivityStep(Info.pInfo, ref step, ref stepMax);
             this._setpLabel.text = step + "/" + stepMax;
-            this._bar.value = (float)step / (float)stepMax;
+            this._bar.value = (float)step / stepMax;
             if (!Info.activityDef.isRound)
             {
                 int[] limit = Info.activityDef.GetLimit();
-                int num = limit[0];
-                int num2 = limit[1];
+                int limitTimes = limit[0];
+                int limitType = limit[1];
                 // A reward count is appended only when the limit is once per cycle with more than
                 // one cycle, for example "(reward: 1/3)".
-                if (num2 == 1 && num > 1)
+                if (limitType == 1 && limitTimes > 1)
                 {
-                    this._desLabel.text += string.Format(LangDefined.GetText("(奖励:{0}/{1})"), Info.pInfo.getTimes, num);
+                    this._desLabel.text += string.Format(LangDefined.GetText("(奖励:{0}/{1})"), Info.pInfo.getTimes, limitTimes);
                 }
             }
             else
@@ -94,27 +93,27 @@ namespace Dalnoro.Module
         private bool IsGetAward()
         {
             int[] limit = Info.activityDef.GetLimit();
-            int num = limit[0];
-            bool flag = limit[1] == 1;
-            bool flag2 = false;
+            int limitTimes = limit[0];
+            bool isOncePerCycle = limit[1] == 1;
+            bool isClaimed = false;
             int getTimes = this.Info.pInfo.getTimes;
-            if (flag && getTimes >= num)
+            if (isOncePerCycle && getTimes >= limitTimes)
             {
-                flag2 = true;
+                isClaimed = true;
             }
             else if (Info.activityDef.additional != 0)
             {
-                long num2 = ((QuestInfo)this.Info.pInfo).CurrentStep / (long)this.Info.activityDef.additional + 1L;
-                if (getTimes >= num2)
+                long rounds = this.Info.pInfo.CurrentStep / this.Info.activityDef.additional + 1;
+                if (getTimes >= rounds)
                 {
-                    flag2 = true;
+                    isClaimed = true;
                 }
                 else
                 {
-                    flag2 = false;
+                    isClaimed = false;
                 }
             }
-            return flag2;
+            return isClaimed;
         }
 
         /// <summary>
@@ -166,7 +165,7 @@ namespace Dalnoro.Module
         /// The activity push is shared by all rows, so only the row whose definition id matches
         /// rebuilds itself.
         /// </summary>
-        private void OnServicePushActivityChange(uint id, bool arg2)
+        private void OnServicePushActivityChange(uint id, bool isNew)
         {
             if (id == Info.activityDef.id)
             {
