@@ -63,7 +63,7 @@ namespace Dalnoro.Module
 
         public override void RefreshUI()
         {
-            UIUtil.UpdateIconShow(this.icon, this.Info.award.id, this.Info.award.type, Info.award.count, false, this.icon.gameObject, TipsTriggerType.Click, 2);
+            UIUtil.UpdateIconShow(this.icon, this.Info.award.id, this.Info.award.type, Info.award.count, false, this.icon.gameObject, TipsTriggerType.Click, CommonIcon.ICON_TYPE_2);
             this.icon.isTrigger = true;
             this._label.text = string.Format(LangDefined.GetText("累计{0}天获得"), this.Info.def.day);
         }
