@@ -235,25 +235,24 @@ namespace Dalnoro.Module
             {
                 if (_data.lastHeroIdList.Count > 0)
                 {
-                    string drawType = string.Empty;
-                    _data.def.passHotData.TryGetValue("type", out drawType);
+                    _data.def.passHotData.TryGetValue("type", out _);
 
 
                     // The result panel gets a copy of the costs with diamond prices at 0, so
                     // "again" buttons in the result view charge items only and loop back through
                     // the same click checks.
-                    GachaDefinition tempDef = new GachaDefinition();
-                    tempDef.againBtnDes10 = _data.def.againBtnDes10;   // 再来10次
-                    tempDef.costItem = _data.def.costItem;  // 相对应的免费次数购买需要的道具
-                    tempDef.costNum1 = _data.def.costNum1;  // 相对应的免费次数购买一次需要的道具数量
-                    tempDef.costNum10 = _data.def.costNum10; // 相对应的免费次数购买十次需要的道具数量
-                    tempDef.diamondNum1 = 0;   //  再来一次需要的钻石
-                    tempDef.diamondNum10 = 0;  // 再来10次需要的钻石
+                    GachaDefinition againDef = new GachaDefinition();
+                    againDef.againBtnDes10 = _data.def.againBtnDes10;   // 再来10次
+                    againDef.costItem = _data.def.costItem;  // 相对应的免费次数购买需要的道具
+                    againDef.costNum1 = _data.def.costNum1;  // 相对应的免费次数购买一次需要的道具数量
+                    againDef.costNum10 = _data.def.costNum10; // 相对应的免费次数购买十次需要的道具数量
+                    againDef.diamondNum1 = 0;   //  再来一次需要的钻石
+                    againDef.diamondNum10 = 0;  // 再来10次需要的钻石
 
                     Action gotoOnceFun = () => { OnClickGacha1(null); };
                     Action gotoTenceFun = () => { OnClickGacha10(null); };
 
-                    UIManager.ShowModule("GachaResultPanel", new object[] { _data.lastHeroIdList, tempDef, gotoOnceFun, gotoTenceFun });
+                    UIManager.ShowModule("GachaResultPanel", new object[] { _data.lastHeroIdList, againDef, gotoOnceFun, gotoTenceFun });
                 }
                 // Reopens the hero-get popups suppressed before the request, whether or not any
                 // heroes came back.
@@ -286,15 +285,15 @@ namespace Dalnoro.Module
             {
                 return;
             }
-            string drawType = string.Empty;
+            string drawGroup = string.Empty;
             uint drawGroupId = 0; // 规则公告的ID，用来展示不同的规则公告
             // The "group" entry of the hot data picks which rule notice to show; with no entry the
             // click does nothing.
-            _data.def.passHotData.TryGetValue("group", out drawType);
+            _data.def.passHotData.TryGetValue("group", out drawGroup);
 
-            if (!string.IsNullOrEmpty(drawType))
+            if (!string.IsNullOrEmpty(drawGroup))
             {
-                drawGroupId = drawType.ToUInt32();
+                drawGroupId = drawGroup.ToUInt32();
                 UIManager.ShowModule("GachaRatioPanel", drawGroupId);
             }
         }
@@ -315,7 +314,7 @@ namespace Dalnoro.Module
                     // Remaining seconds = last free draw time + cooldown − server time, e.g. 1000
                     // + 3600 − 4000 = 600; values below 0 clamp to 0, meaning a free draw is
                     // ready.
-                    leftSecond = (long)_data.freeTime + _data.def.freeTime - TimeManager.serverLocalTimestamp;
+                    leftSecond = _data.freeTime + _data.def.freeTime - TimeManager.serverLocalTimestamp;
                 }
                 if (leftSecond < 0)
                 {
