@@ -82,13 +82,13 @@ namespace Dalnoro.Module
                 {
                     // Every child is assumed to be a gem-swap definition; a child of another type
                     // adds null and breaks the tab name lookup.
-                    var temp = this._info.definition.childList[i] as ActivityGemReplaceDefinition;
-                    this._defList.Add(temp);
+                    var childDef = this._info.definition.childList[i] as ActivityGemReplaceDefinition;
+                    this._defList.Add(childDef);
                     // Cost currencies are collected once each, skipping 0, so the resource bar
                     // shows each currency a single time even when several tabs share it.
-                    if (temp.costId != 0 && !ids.Contains(temp.costId))
+                    if (childDef.costId != 0 && !ids.Contains(childDef.costId))
                     {
-                        ids.Add(temp.costId);
+                        ids.Add(childDef.costId);
                     }
                 }
 
@@ -96,7 +96,7 @@ namespace Dalnoro.Module
 
                 for (var i = 0; i < _bar.items.Count; i++)
                 {
-                    var item = (TabBar.TabButton)this._bar.items[i];
+                    var item = this._bar.items[i];
                     // Tab buttons come from the prefab; those past the definition count are hidden
                     // instead of created, so the tab count is capped by the prefab.
                     if (i < this._defList.Count)
@@ -105,18 +105,18 @@ namespace Dalnoro.Module
                         item.target.gameObject.SetActive(true);
                         if (item.normalTarget != null)
                         {
-                            var text = item.normalTarget.GetComponentInChildren<UILabel>();
-                            if (text != null)
+                            var label = item.normalTarget.GetComponentInChildren<UILabel>();
+                            if (label != null)
                             {
-                                text.text = def.name;
+                                label.text = def.name;
                             }
                         }
                         if (item.selectTarget != null)
                         {
-                            var text = item.selectTarget.GetComponentInChildren<UILabel>();
-                            if (text != null)
+                            var label = item.selectTarget.GetComponentInChildren<UILabel>();
+                            if (label != null)
                             {
-                                text.text = def.name;
+                                label.text = def.name;
                             }
                         }
                     }
@@ -168,8 +168,7 @@ namespace Dalnoro.Module
         {
             if (index >= 0 && index < this._defList.Count)
             {
-                var group = this._defList[index];
-                this._group.Init(_info, group);
+                this._group.Init(_info, this._defList[index]);
             }
         }
 
