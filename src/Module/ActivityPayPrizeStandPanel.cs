@@ -57,23 +57,23 @@ namespace Dalnoro.Module
                 for (int i = 0; i < _info.definition.childList.Count; i++)
                 {
                     ActivityPayPrizeDefinition def = _info.definition.childList[i] as ActivityPayPrizeDefinition;
-                    ActivityPayPrizeItemInfo tmpInfo = new ActivityPayPrizeItemInfo();
-                    tmpInfo.Init(_info, def);
+                    ActivityPayPrizeItemInfo itemInfo = new ActivityPayPrizeItemInfo();
+                    itemInfo.Init(_info, def);
                     HotfixCurrencyLoopBaseInfo baseInfo = new HotfixCurrencyLoopBaseInfo();
                     baseInfo.hotfixExtendedDict = new Dictionary<string, object>();
-                    baseInfo.hotfixExtendedDict["info"] = tmpInfo;
-                    if (ActivityManager.IsGetAwardOver(tmpInfo.info, tmpInfo.def))
+                    baseInfo.hotfixExtendedDict["info"] = itemInfo;
+                    if (ActivityManager.IsGetAwardOver(itemInfo.info, itemInfo.def))
                     {
                         overList.Add(baseInfo);
                     }
                     else
                     {
-                        string extend;
+                        string showNum;
                         // A reward with a showNum value stays hidden until the top-up total
                         // reaches it; one without showNum always shows.
-                        if (def.passHotData.TryGetValue("showNum", out extend))
+                        if (def.passHotData.TryGetValue("showNum", out showNum))
                         {
-                            if (extend.ToInt32() <= _info.step)
+                            if (showNum.ToInt32() <= _info.step)
                             {
                                 list.Add(baseInfo);
                             }
@@ -107,8 +107,7 @@ namespace Dalnoro.Module
         /// </summary>
         void RefreshTime()
         {
-            string tmp1;
-            ActivityManager.GetActivityTimeDes(out tmp1, _info);
+            ActivityManager.GetActivityTimeDes(out _, _info);
         }
 
         public override void OnClose(GameObject button = null) { }
