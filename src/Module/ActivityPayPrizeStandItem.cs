@@ -94,7 +94,7 @@ namespace Dalnoro.Module
             }
         }
 
-        void OnServicePushActivityChange(uint id, bool flag)
+        void OnServicePushActivityChange(uint id, bool isNew)
         {
             if (_info != null && id == _info.info.id)
             {
