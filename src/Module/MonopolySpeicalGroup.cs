@@ -34,19 +34,19 @@ namespace Dalnoro.Module
         }
         public override void OnDisable()
         {
-            UIEventListener.Get(this._closeBtn).onClick -= new UIEventListener.VoidDelegate(this.OnCloseClick);
+            UIEventListener.Get(this._closeBtn).onClick -= this.OnCloseClick;
             for (int i = 0; i < this._lat.transform.childCount; i++)
             {
-                UIEventListener.Get(this._lat.transform.GetChild(i)).onClick -= new UIEventListener.VoidDelegate(this.OnSpeicalClick);
+                UIEventListener.Get(this._lat.transform.GetChild(i)).onClick -= this.OnSpeicalClick;
             }
-            Dalnoro.App.Loader.AssetManager.iconLoader.CancelLoad(new System.Action<UnityEngine.Texture2D>(this.OnComplete), null);
+            Dalnoro.App.Loader.AssetManager.iconLoader.CancelLoad(this.OnComplete, null);
         }
         public override void OnEnable()
         {
-            UIEventListener.Get(this._closeBtn).onClick += new UIEventListener.VoidDelegate(this.OnCloseClick);
+            UIEventListener.Get(this._closeBtn).onClick += this.OnCloseClick;
             for (int i = 0; i < this._lat.transform.childCount; i++)
             {
-                UIEventListener.Get(this._lat.transform.GetChild(i)).onClick += new UIEventListener.VoidDelegate(this.OnSpeicalClick);
+                UIEventListener.Get(this._lat.transform.GetChild(i)).onClick += this.OnSpeicalClick;
             }
             this.Reset();
         }
@@ -65,8 +65,8 @@ namespace Dalnoro.Module
                 component.enabled = true;
                 // Play must come before setting the time so that the state is active when Sample
                 // applies frame zero.
-                AnimationState animationState = component["FanZhuan"];
-                component.Play("FanZhuan");
+                AnimationState animationState = component[FanZhuanAniName];
+                component.Play(FanZhuanAniName);
                 animationState.time = 0f;
                 component.Sample();
                 component.enabled = false;
@@ -79,8 +79,8 @@ namespace Dalnoro.Module
         public void ShowSpeicalCard()
         {
             this.Reset();
-            CorssRoadsDefinition corssRoadsDefById = CorssRoadsDefined.GetInstance().GetCorssRoadDefById(this._data.lastForkingId);
-            if (corssRoadsDefById == null)
+            CorssRoadsDefinition crossRoadsDef = CorssRoadsDefined.GetInstance().GetCorssRoadDefById(this._data.lastForkingId);
+            if (crossRoadsDef == null)
             {
                 return;
             }
@@ -91,13 +91,13 @@ namespace Dalnoro.Module
                 this._speicalGo = this._lat.GetChild(1).gameObject;
             }
             this._speicalGo.transform.Find("Direction");
-            Transform transform = this._speicalGo.transform.Find("Des");
-            transform.Find("NameLabel").GetComponent<UILabel>().text = corssRoadsDefById.name;
-            transform.Find("DesLabel").GetComponent<UILabel>().text = corssRoadsDefById.des;
+            Transform desTrans = this._speicalGo.transform.Find("Des");
+            desTrans.Find("NameLabel").GetComponent<UILabel>().text = crossRoadsDef.name;
+            desTrans.Find("DesLabel").GetComponent<UILabel>().text = crossRoadsDef.des;
             // Cancels any earlier icon request first, so a slow earlier load cannot overwrite this
             // event's icon in OnComplete.
-            Dalnoro.App.Loader.AssetManager.iconLoader.CancelLoad(new System.Action<UnityEngine.Texture2D>(this.OnComplete), null);
-            Dalnoro.App.Loader.AssetManager.iconLoader.Load(HotfixAssetChildPath.DragonBoatIcon, corssRoadsDefById.icon, new System.Action<UnityEngine.Texture2D>(this.OnComplete), null, null, true);
+            Dalnoro.App.Loader.AssetManager.iconLoader.CancelLoad(this.OnComplete, null);
+            Dalnoro.App.Loader.AssetManager.iconLoader.Load(HotfixAssetChildPath.DragonBoatIcon, crossRoadsDef.icon, this.OnComplete, null, null, true);
             this._speicalGo.GetComponent<Animation>().enabled = true;
             this._speicalGo.GetComponent<Animation>().Play();
         }
@@ -145,7 +145,7 @@ namespace Dalnoro.Module
             Dalnoro.App.Property.PropertyManager.OpenGet();
             // The join request carries 3 as its optional argument; the result is shown later
             // through ShowSpeicalCard.
-            ActivityManager.ReqJoinActivity(this._data.info.definition.id, 0u, new int?(3), null, false, null);
+            ActivityManager.ReqJoinActivity(this._data.info.definition.id, 0, 3, null, false, null);
         }
 
         public override void Start()
