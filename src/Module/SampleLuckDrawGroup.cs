@@ -30,7 +30,7 @@ namespace Dalnoro.Module
         private float _startAngle = -0f;
         private List<ActivityLuckDrawTurnItem2> _turntableItmeList = new List<ActivityLuckDrawTurnItem2>();
         /// <summary>
-        /// Degrees between adjacent wheel items, set by ReposiotnItem; the target angle of item i
+        /// Degrees between adjacent wheel items, set by RepositionItem; the target angle of item i
         /// is i * step.
         /// </summary>
         private float step = 1f;
@@ -87,28 +87,28 @@ namespace Dalnoro.Module
         /// Reuses existing wheel items and only instantiates the missing ones, so repeated Init
         /// calls never duplicate items. Extra items beyond count are left as they are.
         /// </summary>
-        private void ReposiotnItem(int count)
+        private void RepositionItem(int count)
         {
 
 
-            GameObject tunernItemPrefab = gameObject.GetComponent<PrefabMount>().GetGameObject("ActivityLuckDrawTurnItem2");
+            GameObject turnItemPrefab = gameObject.GetComponent<PrefabMount>().GetGameObject("ActivityLuckDrawTurnItem2");
 
             // With 8 prizes each item sits 45 degrees apart. A count of zero makes step infinite,
             // but the loop then creates nothing.
-            step = 360.0f / (float)count;
+            step = 360.0f / count;
 
             for (int i = 0; i < count; i++)
             {
                 if (i < _turntableItmeList.Count)
                 {
                     _turntableItmeList[i].gameObject.transform.localRotation =
-                        Quaternion.Euler(0.0f, 0.0f, (float)i * step);
+                        Quaternion.Euler(0.0f, 0.0f, i * step);
                 }
                 else
                 {
-                    GameObject itemObj = GameObject.Instantiate(tunernItemPrefab, _turntable);
+                    GameObject itemObj = GameObject.Instantiate(turnItemPrefab, _turntable);
 
-                    itemObj.transform.localRotation = Quaternion.Euler(0.0f, 0.0f, (float)i * step);
+                    itemObj.transform.localRotation = Quaternion.Euler(0.0f, 0.0f, i * step);
 
                     HotfixItem hotfixItem = itemObj.GetComponent<HotfixItem>();
                     if (hotfixItem == null)
@@ -134,7 +134,7 @@ namespace Dalnoro.Module
             }
             // Separate running indices for small and big prizes, so each group is numbered from
             // zero in definition order.
-            int littelCount = 0;
+            int smallCount = 0;
             int bigCount = 0;
 
             ActivityInfo info = ActivityManager.GetActivityInfo(activityId);
@@ -165,7 +165,7 @@ namespace Dalnoro.Module
                     }
                 }
 
-                ReposiotnItem(itemCount);
+                RepositionItem(itemCount);
 
                 for (int i = 0; i < _def.childList.Count; i++)
                 {
@@ -173,8 +173,8 @@ namespace Dalnoro.Module
 
                     if (def.group == ActivityLuckDrawPanel.GroupSmall)
                     {
-                        InitTurnTableItem(def, littelCount);
-                        littelCount++;
+                        InitTurnTableItem(def, smallCount);
+                        smallCount++;
                     }
                     else if (def.group == ActivityLuckDrawPanel.GroupBig)
                     {
@@ -445,7 +445,7 @@ namespace Dalnoro.Module
                     {
                         if (_turntableItmeList[i].Def.subId == subId)
                         {
-                            _targetAngle = (float)i * this.step;
+                            _targetAngle = i * this.step;
                             break;
                         }
                     }
