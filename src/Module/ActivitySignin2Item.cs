@@ -17,7 +17,7 @@ namespace Dalnoro.Module
     public class ActivitySignin2Item : IGameHotFixItemInterface
     {
         private UILabel desLabel;
-        private UIGrid gird;
+        private UIGrid grid;
         private UIScrollView sv;
         public GameObject signBtn; // 标记为公有字段，使其可以在外部访问
         private ListCache<CommonIcon> itemList = new ListCache<CommonIcon>();
@@ -30,7 +30,7 @@ namespace Dalnoro.Module
             // Raises the scroll view panel's order so the clipped icons draw above the surrounding
             // activity panel.
             Dalnoro.App.UI.UIUtil.UpdatePanelOrder(sv.GetComponent<UIPanel>(), 5);
-            gird = transform.Find("ScrollView/Grid").GetComponent<UIGrid>();
+            grid = transform.Find("ScrollView/Grid").GetComponent<UIGrid>();
             signBtn = transform.Find("signBtn").gameObject;
         }
         public void Init(Dalnoro.App.Activity.ActivityInfo info, Dalnoro.Defined.ActivityLoginDayDefinition def)
@@ -73,7 +73,7 @@ namespace Dalnoro.Module
                     }
                 }
             }
-            gird.Reposition();
+            grid.Reposition();
             sv.ResetPosition();
         }
 
@@ -89,7 +89,7 @@ namespace Dalnoro.Module
             }
             else
             {
-                var icon = Dalnoro.App.Cache.GameObjectPoolManager.iconCache.AddComponent(gird.gameObject);
+                var icon = Dalnoro.App.Cache.GameObjectPoolManager.iconCache.AddComponent(grid.gameObject);
                 icon.SetSize(100, 100, false);
                 itemList.Add(icon);
                 return icon;
