@@ -235,9 +235,6 @@ namespace Dalnoro.Module
             {
                 if (_data.lastHeroIdList.Count > 0)
                 {
-                    _data.def.passHotData.TryGetValue("type", out _);
-
-
                     // The result panel gets a copy of the costs with diamond prices at 0, so
                     // "again" buttons in the result view charge items only and loop back through
                     // the same click checks.

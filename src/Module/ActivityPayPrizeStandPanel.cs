@@ -107,7 +107,8 @@ namespace Dalnoro.Module
         /// </summary>
         void RefreshTime()
         {
-            ActivityManager.GetActivityTimeDes(out _, _info);
+            string tmp1;
+            ActivityManager.GetActivityTimeDes(out tmp1, _info);
         }
 
         public override void OnClose(GameObject button = null) { }
