@@ -77,7 +77,7 @@ namespace Dalnoro.Module
                 List<ArenaChampionFormationHeroIcon>  icons = _items[i].GetIcons();
                 for (int j = 0; j < icons.Count; j++)
                 {
-                    GearManager.SetTempHeroListInfo(icons[j].heroInfo, i * 6 + j);
+                    GearManager.SetTempHeroListInfo(icons[j].heroInfo, i * TeamFormationHandler<PetNewInfo>.TeamSize + j);
                 }
                 GearManager.SetTempPetListInfo(_items[i].petInfo, i);
             }
@@ -235,7 +235,7 @@ namespace Dalnoro.Module
         
         private int GetIndex(int index)
         {
-            return index/6%3;
+            return index/TeamFormationHandler<PetNewInfo>.TeamSize%3;
         }
 
         //根据英雄信息获得队伍中有空缺的位置
@@ -331,9 +331,9 @@ namespace Dalnoro.Module
         
         private ArenaChampionFormationHeroIcon GetFormationHeroIcon(int cellIndex)
         {
-            int positionIndex = cellIndex / 6;
+            int positionIndex = cellIndex / TeamFormationHandler<PetNewInfo>.TeamSize;
             positionIndex %= 3;
-            int iconIndex = cellIndex % 6;
+            int iconIndex = cellIndex % TeamFormationHandler<PetNewInfo>.TeamSize;
             return _items[positionIndex].GetItem(iconIndex);
         }
         
@@ -631,7 +631,7 @@ namespace Dalnoro.Module
                 int index = _items[i].GetIcons().IndexOf(icon);
                 if (index != -1)
                 {
-                    return i*6+index;
+                    return i*TeamFormationHandler<PetNewInfo>.TeamSize+index;
                 }
             }
             return -1;

@@ -90,7 +90,7 @@ namespace Dalnoro.Module
                 var icons = _items[i].GetIcons();
                 for (int j = 0; j < icons.Count; j++)
                 {
-                    HotfixArenaManager.topArenaHandler.SetTempHeroListInfo(icons[j].heroInfo, i * 6 + j, _fightParam.isSaveMode);
+                    HotfixArenaManager.topArenaHandler.SetTempHeroListInfo(icons[j].heroInfo, i * TopArenaHandler.TeamSize + j, _fightParam.isSaveMode);
                 }
                 HotfixArenaManager.topArenaHandler.SetTempPetListInfo(_items[i].petInfo, i, _fightParam.isSaveMode);
             }
@@ -325,7 +325,7 @@ namespace Dalnoro.Module
         /// </summary>
         private int GetIndex(int index)
         {
-            return index / 6 % 3;
+            return index / TopArenaHandler.TeamSize % 3;
         }
         /// <summary>
         /// 获取可用的位置
@@ -432,9 +432,9 @@ namespace Dalnoro.Module
         {
             // Cell to icon: team = cell / 6 % 3 and slot = cell % 6. Example: cell 20 gives team 0
             // (20/6 = 3, 3 % 3 = 0) and slot 2.
-            int index = cellIndex / 6;
+            int index = cellIndex / TopArenaHandler.TeamSize;
             index = index % 3;
-            int i = cellIndex % 6;
+            int i = cellIndex % TopArenaHandler.TeamSize;
             return _items[index].GetItem(i);
         }
 
@@ -779,7 +779,7 @@ namespace Dalnoro.Module
                 if (itemIndex != -1)
                 {
                     if (_fightParam.isSaveMode) itemIndex += 18;
-                    return (i * 6) + itemIndex;
+                    return (i * TopArenaHandler.TeamSize) + itemIndex;
                 }
             }
             return -1;
