@@ -258,7 +258,7 @@ namespace Dalnoro.Module
         /// Ignores changes to other items and updates only while active, because OnDisable has
         /// already unhooked this listener.
         /// </summary>
-        private void OnCountChange(uint id, long arg2)
+        private void OnCountChange(uint id, long count)
         {
             if (gameObject.activeSelf && this._itemPriceLabel != null)
             {

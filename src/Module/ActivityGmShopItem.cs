@@ -356,7 +356,7 @@ namespace Dalnoro.Module
             ActivityManager.ReqGetActivityAward(Info.activityDef.id, Info.activityDef.subId);
         }
 
-        private void OnGetActivityAwardEvent(uint id, uint subId, string arg3)
+        private void OnGetActivityAwardEvent(uint id, uint subId, string type)
         {
             // Award events arrive for every activity, so only the matching id and sub id refresh
             // this row.

@@ -270,7 +270,7 @@ namespace Dalnoro.Module
             }
         }
 
-        private void OnGetActivityAwardEvent(uint id, uint subId, string arg3)
+        private void OnGetActivityAwardEvent(uint id, uint subId, string type)
         {
             if (activityDef != null && activityDef.id == id && activityDef.subId == subId)
             {

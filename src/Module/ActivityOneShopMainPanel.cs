@@ -86,7 +86,7 @@ namespace Dalnoro.Module
                 _closeButton.SetActive(true);
             }
         }
-        void OnGetActivityAwardEvent(uint id, uint subId, string arg3)
+        void OnGetActivityAwardEvent(uint id, uint subId, string type)
         {
             // A successful claim of the held reward closes the window itself, since the close
             // button is hidden.

@@ -289,7 +289,7 @@ namespace Dalnoro.Module
             }
         }
 
-        private void OnGetActivityAwardEvent(uint id, uint subId, string arg3)
+        private void OnGetActivityAwardEvent(uint id, uint subId, string type)
         {
             // The award event is broadcast to every entry, so only the one whose id and subId both
             // match refreshes.

@@ -134,7 +134,7 @@ namespace Dalnoro.Module
             RefreshTime();
         }
 
-        private void OnServicePushActivityChange(uint arg1, bool arg2)
+        private void OnServicePushActivityChange(uint id, bool isNew)
         {
             RefreshTime();
         }

@@ -147,7 +147,7 @@ namespace Dalnoro.Module
             Dalnoro.App.Activity.ActivityManager.OnGetActivityAwardEvent -= OnGetActivityAwardEvent;
         }
 
-        private void OnGetActivityAwardEvent(uint id, uint subid, string tips)
+        private void OnGetActivityAwardEvent(uint id, uint subid, string type)
         {
             // Award events from other activities are ignored; any award of this activity refreshes
             // the row, whatever its sub id.

@@ -273,7 +273,7 @@ namespace Dalnoro.Module
             }
         }
         
-        private void OnGetActivityAwardEvent(uint id,uint subId,string tips)
+        private void OnGetActivityAwardEvent(uint id,uint subId,string type)
         {
             if (Info != null && Info.activityDef.id == id && Info.activityDef.subId == subId)
             {
