@@ -52,7 +52,7 @@ namespace Dalnoro.Tests
 			Assert.Empty(handler.GetUnitFightStatistics("Attack"));
 			Assert.Equal(10, HotFightStatisticsHandler.GetOtherStatistics("Attack", log)[1].hurt);
 			Assert.Empty(HotFightStatisticsHandler.GetOtherStatistics("Attack", new FightLogInfo()));
-			Assert.Null(HotFightStatisticsHandler.GetOtherhandler(null));
+			Assert.Null(HotFightStatisticsHandler.GetOtherHandler(null));
 		}
 	}
 }

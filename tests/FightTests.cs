@@ -88,7 +88,7 @@ namespace Dalnoro.Tests
 			_program.Run("click FightSettingPanel2/SaveBtn");
 			_program.Run("click FightStatisticsPanel/CloseBtn");
 			_program.Run("open FightStatisticsPanel 1");
-			Assert.Same(first, HotFightStatisticsHandler.GetOtherhandler(first).fightLogInfo);
+			Assert.Same(first, HotFightStatisticsHandler.GetOtherHandler(first).fightLogInfo);
 			Assert.Null(Find("FightStatisticsPanel/Attack/Cell0/Dead"));
 			Assert.Equal("弓手 承受伤害0 治疗0", Text("FightStatisticsPanel/Attack/Cell1"));
 		}

@@ -6,6 +6,6 @@ namespace Dalnoro.App
 	public class HeroLegendHelpHeroData
 	{
 		/// <summary>The role ids of the friends whose heroes have been used.</summary>
-		public List<uint> usedFirend = new List<uint>();
+		public List<uint> usedFriend = new List<uint>();
 	}
 }

@@ -19,7 +19,7 @@ namespace Dalnoro.App
 			helpHeroData = new HeroLegendHelpHeroData();
 			for (int i = 0; mode["usedFriends"] != null && i < mode["usedFriends"].Count; i++)
 			{
-				helpHeroData.usedFirend.Add(mode["usedFriends"][i].AsUInt());
+				helpHeroData.usedFriend.Add(mode["usedFriends"][i].AsUInt());
 			}
 		}
 

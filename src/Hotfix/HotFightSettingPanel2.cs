@@ -143,7 +143,7 @@ namespace Dalnoro.Hotfix
 					uint roleId = list[i].GetHeroLegendRoleId();
 					// A role id of 0 means no legend friend is linked, so that hero always stays
 					// in the first group.
-					if (roleId != 0 && HeroLegendManager.helpHeroData.usedFirend.Contains(roleId)) {
+					if (roleId != 0 && HeroLegendManager.helpHeroData.usedFriend.Contains(roleId)) {
 						usedFriendHeroes.Add(list[i]);
 					}
 					else {

@@ -157,14 +157,14 @@ namespace Dalnoro.Hotfix
 		/// An unknown log returns a new empty map, never null.
 		/// </summary>
 		public static Dictionary<byte, UnitFightStatistics> GetOtherStatistics(String tag, FightLogInfo fightLogInfo) {
-			FightStatisticsHandler handler = GetOtherhandler (fightLogInfo);
+			FightStatisticsHandler handler = GetOtherHandler (fightLogInfo);
 			if (handler != null) {
 				return handler.GetUnitFightStatistics(tag);
 			}
 			return new Dictionary<byte, UnitFightStatistics>();
 		}
 
-		public static FightStatisticsHandler GetOtherhandler(FightLogInfo fightLogInfo) {
+		public static FightStatisticsHandler GetOtherHandler(FightLogInfo fightLogInfo) {
 			for (int i = 0; i < lastList.Count; i++) {
 				// Matched by reference, so only the same FightLogInfo instance is found.
 				if (lastList[i].fightLogInfo == fightLogInfo) {

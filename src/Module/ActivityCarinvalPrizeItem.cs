@@ -15,7 +15,7 @@ namespace Dalnoro.Module
     internal class ActivityCarinvalPrizeItem : IGameHotFixItemInterface
     {
         private UIProgressBar _bar;
-        private UILabel _setpLabel;
+        private UILabel _stepLabel;
         private UILabel _desLabel;
         private UIGrid _grid;
         private UIScrollView _uiSv;
@@ -29,7 +29,7 @@ namespace Dalnoro.Module
             this._iconList = new List<ActivityCarnivalIcon>();
             this._desLabel = this.transform.Find("DesLabel").GetComponent<UILabel>();
             this._bar = this.transform.Find("Bar").GetComponent<UIProgressBar>();
-            this._setpLabel = this._bar.transform.Find("SetpLabel").GetComponent<UILabel>();
+            this._stepLabel = this._bar.transform.Find("SetpLabel").GetComponent<UILabel>();
             this._uiSv = this.transform.Find("ScrollView").GetComponent<UIScrollView>();
             this._grid = this.transform.Find("ScrollView/Grid").GetComponent<UIGrid>();
             this._completeSprite = this.transform.Find("CompleteSprite").gameObject;
@@ -55,7 +55,7 @@ namespace Dalnoro.Module
             long step = 0L;
             long stepMax = 0L;
             ActivityManager.activityPilePrizeHandler.GetActivityStep(Info.pInfo, ref step, ref stepMax);
-            this._setpLabel.text = step + "/" + stepMax;
+            this._stepLabel.text = step + "/" + stepMax;
             this._bar.value = (float)step / stepMax;
             if (!Info.activityDef.isRound)
             {
@@ -77,7 +77,7 @@ namespace Dalnoro.Module
                 {
                     if (isGet)
                     {
-                        this._setpLabel.text = this.Info.activityDef.stepMax + "/" + this.Info.activityDef.stepMax;
+                        this._stepLabel.text = this.Info.activityDef.stepMax + "/" + this.Info.activityDef.stepMax;
                         this._bar.value = 1;
                     }
                 }

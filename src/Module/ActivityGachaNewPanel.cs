@@ -117,7 +117,7 @@ namespace Dalnoro.Module
 
             // Must mirror the registrations in OnEnable, or each re-enable would add another
             // handler and fire clicks and ticks twice.
-            Tick.RemoveSecondsInvoke(OnSecendUpdate);
+            Tick.RemoveSecondsInvoke(OnSecondUpdate);
         }
 
         public override void OnEnable()
@@ -130,7 +130,7 @@ namespace Dalnoro.Module
 
             
 
-            Tick.AddSecondsInvoke(OnSecendUpdate);
+            Tick.AddSecondsInvoke(OnSecondUpdate);
         }
 
         public override void Start() { }
@@ -247,9 +247,9 @@ namespace Dalnoro.Module
                     againDef.diamondNum10 = 0;  // 再来10次需要的钻石
 
                     Action gotoOnceFun = () => { OnClickGacha1(null); };
-                    Action gotoTenceFun = () => { OnClickGacha10(null); };
+                    Action gotoTenFun = () => { OnClickGacha10(null); };
 
-                    UIManager.ShowModule("GachaResultPanel", new object[] { _data.lastHeroIdList, againDef, gotoOnceFun, gotoTenceFun });
+                    UIManager.ShowModule("GachaResultPanel", new object[] { _data.lastHeroIdList, againDef, gotoOnceFun, gotoTenFun });
                 }
                 // Reopens the hero-get popups suppressed before the request, whether or not any
                 // heroes came back.
@@ -340,7 +340,7 @@ namespace Dalnoro.Module
             _labelGacha10.text = LangDefined.GetText("召唤10次");
         }
 
-        void OnSecendUpdate()
+        void OnSecondUpdate()
         {
             UpdateActivityLastTime();
             UpdateFreeTime();

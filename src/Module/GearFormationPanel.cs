@@ -344,7 +344,7 @@ namespace Dalnoro.Module
                 _items[i].OnDragModelOut += PositionPanel_OnDragModelOut;
                 _items[i].OnDragReplacing += PositionPanel_OnDragReplacing;
                 _items[i].OnPositionClick += OnPositionClick;
-                _items[i].OnDragPetReplacing += OnDragPetReplaceing;
+                _items[i].OnDragPetReplacing += OnDragPetReplacing;
                 _items[i].OnShareChange += OnShareChange;
             }
             
@@ -364,7 +364,7 @@ namespace Dalnoro.Module
                 _items[i].OnDragModelOut -= PositionPanel_OnDragModelOut;
                 _items[i].OnDragReplacing -= PositionPanel_OnDragReplacing;
                 _items[i].OnPositionClick -= OnPositionClick;
-                _items[i].OnDragPetReplacing -= OnDragPetReplaceing;
+                _items[i].OnDragPetReplacing -= OnDragPetReplacing;
                 _items[i].OnShareChange -= OnShareChange;
             }
             
@@ -636,7 +636,7 @@ namespace Dalnoro.Module
             }
             return -1;
         }
-        private void OnDragPetReplaceing(ArenaPetIconItem source, ArenaPetIconItem target)
+        private void OnDragPetReplacing(ArenaPetIconItem source, ArenaPetIconItem target)
         {
             PetNewInfo info1 = PetNewManager.GetPetInfoByUid(source.uid);
             if (info1 != null)

@@ -18,7 +18,7 @@ namespace Dalnoro.Module
 
 		public override bool IsHeroRepeat(HeroInfo heroInfo)
 		{
-			return heroInfo != null && _panel.GetIndexByHeroInfo(heroInfo, out _) == null && _panel.GetFreeHeroIndex(heroInfo, out _) == -2;
+			return heroInfo != null && _panel.GetPositionByHeroInfo(heroInfo, out _) == null && _panel.GetFreeHeroIndex(heroInfo, out _) == -2;
 		}
 	}
 }

@@ -28,7 +28,7 @@ namespace Dalnoro.Module
         /// starts where the last one stopped.
         /// </summary>
         private float _startAngle = -0f;
-        private List<ActivityLuckDrawTurnItem2> _turntableItmeList = new List<ActivityLuckDrawTurnItem2>();
+        private List<ActivityLuckDrawTurnItem2> _turntableItemList = new List<ActivityLuckDrawTurnItem2>();
         /// <summary>
         /// Degrees between adjacent wheel items, set by RepositionItem; the target angle of item i
         /// is i * step.
@@ -99,9 +99,9 @@ namespace Dalnoro.Module
 
             for (int i = 0; i < count; i++)
             {
-                if (i < _turntableItmeList.Count)
+                if (i < _turntableItemList.Count)
                 {
-                    _turntableItmeList[i].gameObject.transform.localRotation =
+                    _turntableItemList[i].gameObject.transform.localRotation =
                         Quaternion.Euler(0.0f, 0.0f, i * step);
                 }
                 else
@@ -117,7 +117,7 @@ namespace Dalnoro.Module
                     }
 
                     hotfixItem.InitWithHotfixName("ActivityLuckDrawTurnItem2");
-                    _turntableItmeList.Add(hotfixItem.panel as ActivityLuckDrawTurnItem2);
+                    _turntableItemList.Add(hotfixItem.panel as ActivityLuckDrawTurnItem2);
 
                 }
 
@@ -178,7 +178,7 @@ namespace Dalnoro.Module
                     }
                     else if (def.group == ActivityLuckDrawPanel.GroupBig)
                     {
-                        InitSpecilAward(def, bigCount);
+                        InitSpecialAward(def, bigCount);
                         bigCount++;
                     }
                 }
@@ -248,7 +248,7 @@ namespace Dalnoro.Module
         /// <summary>
         /// Returns the subId of the first child marked special, or 9 when none is.
         /// </summary>
-        public uint GetSpeciSubId()
+        public uint GetSpecialSubId()
         {
 
             if (_def.childList != null)
@@ -275,7 +275,7 @@ namespace Dalnoro.Module
         {
             _turntable.transform.localRotation = Quaternion.Euler(0.0f, 0.0f, angle);
 
-            foreach (var turnItem in _turntableItmeList)
+            foreach (var turnItem in _turntableItemList)
             {
                 turnItem.UpdateRotateShow();
             }
@@ -283,10 +283,10 @@ namespace Dalnoro.Module
 
         public void InitTurnTableItem(ActivityLuckDrawDefintion def, int index)
         {
-            if (index < _turntableItmeList.Count)
+            if (index < _turntableItemList.Count)
             {
-                _turntableItmeList[index].Init(def);
-                _turntableItmeList[index].UpdateRotateShow();
+                _turntableItemList[index].Init(def);
+                _turntableItemList[index].UpdateRotateShow();
 
                 // The taken state comes from the server-side activity info, so an item shows as
                 // taken only when that info exists.
@@ -294,8 +294,8 @@ namespace Dalnoro.Module
                 if (info != null)
                 {
                     bool getReward =
-                        HotfixActivityManager.acivityLuckDrawHandler.HaveGetedItem(info, def.subId);
-                    _turntableItmeList[index].SetGeted(getReward);
+                        HotfixActivityManager.activityLuckDrawHandler.HaveGetedItem(info, def.subId);
+                    _turntableItemList[index].SetGeted(getReward);
                 }
             }
         }
@@ -368,13 +368,13 @@ namespace Dalnoro.Module
                 _selectTween.ResetToBeginning();
                 _selectTween.PlayForward();
 
-                for (int i = 0; i < _turntableItmeList.Count; i++)
+                for (int i = 0; i < _turntableItemList.Count; i++)
                 {
-                    int index = ActivityLuckDrawPanel.GetRecyclingNumber(i + _rotateOffset, _turntableItmeList.Count);
-                    var def = _turntableItmeList[index].Def;
+                    int index = ActivityLuckDrawPanel.GetRecyclingNumber(i + _rotateOffset, _turntableItemList.Count);
+                    var def = _turntableItemList[index].Def;
 
-                    var getReward = HotfixActivityManager.acivityLuckDrawHandler.HaveGetedItem(activityInfo, def.subId);
-                    _turntableItmeList[index].SetGeted(getReward);
+                    var getReward = HotfixActivityManager.activityLuckDrawHandler.HaveGetedItem(activityInfo, def.subId);
+                    _turntableItemList[index].SetGeted(getReward);
 
                     yield return new WaitForSeconds(0.1f);
                 }
@@ -383,12 +383,12 @@ namespace Dalnoro.Module
             }
             else if (group == ActivityLuckDrawPanel.GroupSmall)
             {
-                for (int i = 0; i < _turntableItmeList.Count; i++)
+                for (int i = 0; i < _turntableItemList.Count; i++)
                 {
-                    var def = _turntableItmeList[i].Def;
+                    var def = _turntableItemList[i].Def;
 
-                    var getReward = HotfixActivityManager.acivityLuckDrawHandler.HaveGetedItem(activityInfo, def.subId);
-                    _turntableItmeList[i].SetGeted(getReward);
+                    var getReward = HotfixActivityManager.activityLuckDrawHandler.HaveGetedItem(activityInfo, def.subId);
+                    _turntableItemList[i].SetGeted(getReward);
                 }
             }
 
@@ -409,7 +409,7 @@ namespace Dalnoro.Module
         }
 
 
-        public void InitSpecilAward(ActivityLuckDrawDefintion def, int index)
+        public void InitSpecialAward(ActivityLuckDrawDefintion def, int index)
         {
 
         }
@@ -422,14 +422,14 @@ namespace Dalnoro.Module
         {
             if (activityId == _def.id)
             {
-                group = HotfixActivityManager.acivityLuckDrawHandler.LastDrawGroup;
-                subId = HotfixActivityManager.acivityLuckDrawHandler.LastDrawSubId;
+                group = HotfixActivityManager.activityLuckDrawHandler.LastDrawGroup;
+                subId = HotfixActivityManager.activityLuckDrawHandler.LastDrawSubId;
 
                 if (group == ActivityLuckDrawPanel.GroupBig)
                 {
-                    for (int i = 0; i < _turntableItmeList.Count; i++)
+                    for (int i = 0; i < _turntableItemList.Count; i++)
                     {
-                        if (_turntableItmeList[i].Def.isSpecial)
+                        if (_turntableItemList[i].Def.isSpecial)
                         {
                             // A big-group win always points at the first special item, whatever
                             // subId the server sent.
@@ -441,9 +441,9 @@ namespace Dalnoro.Module
                 }
                 else
                 {
-                    for (int i = 0; i < _turntableItmeList.Count; i++)
+                    for (int i = 0; i < _turntableItemList.Count; i++)
                     {
-                        if (_turntableItmeList[i].Def.subId == subId)
+                        if (_turntableItemList[i].Def.subId == subId)
                         {
                             _targetAngle = i * this.step;
                             break;

@@ -243,7 +243,7 @@ namespace Dalnoro.Module
                 for (int i = 0; i < _items.Count; i++)
                 {
                     FightMirrorInfo d = null;
-                    d = _setting.GetMirrorFormaiton(i);
+                    d = _setting.GetMirrorFormation(i);
                     _items[i].Init(d, i + 1, _fightParam);
                 }
             }
@@ -264,7 +264,7 @@ namespace Dalnoro.Module
         /// </summary>
         bool IsHeroChoose(HeroInfo heroInfo)
         {
-            var info = GetIndexByHeroInfo(heroInfo, out _);
+            var info = GetPositionByHeroInfo(heroInfo, out _);
             return info != null;
         }
 
@@ -339,7 +339,7 @@ namespace Dalnoro.Module
         void InsertHero(HeroInfo heroInfo, int type, int cellIndex, bool needRefresh)
         {
             var newPos = GetHeroByIndex(type, cellIndex);
-            FightPositionInfo curPos = GetIndexByHeroInfo(heroInfo, out int outType);
+            FightPositionInfo curPos = GetPositionByHeroInfo(heroInfo, out int outType);
             if (curPos != null)
             {
                 curPos.uid = newPos.uid;
@@ -394,7 +394,7 @@ namespace Dalnoro.Module
         /// Returns the first slot holding this uid, and type is its team. When nothing is found,
         /// type is left at the last team index scanned rather than -1.
         /// </summary>
-        public FightPositionInfo GetIndexByHeroInfo(HeroInfo info, out int type)
+        public FightPositionInfo GetPositionByHeroInfo(HeroInfo info, out int type)
         {
             var dataSource = _setting.dataSource;
             type = -1;
@@ -459,7 +459,7 @@ namespace Dalnoro.Module
         void ClearHero(HeroInfo heroInfo)
         {
             int type;
-            var info = GetIndexByHeroInfo(heroInfo, out type);
+            var info = GetPositionByHeroInfo(heroInfo, out type);
             // A uid of 0 marks an empty slot. This check keeps clearing from acting on an empty
             // slot.
             if (info != null && info.uid != 0)
@@ -494,7 +494,7 @@ namespace Dalnoro.Module
                 _items[i].OnDragModelOut += PositionPanel_OnDragModelOut;
                 _items[i].OnDragReplacing += PositionPanel_OnDragReplacing;
                 _items[i].OnPositionClick += OnPositionClick;
-                _items[i].OnDragPetReplacing += OnDragPetReplaceing;
+                _items[i].OnDragPetReplacing += OnDragPetReplacing;
             }
             UIEventListener.Get(_goButton).onClick += OnGoButtonClick;
             _grid.onCustomSort += OnCustomSort;
@@ -511,7 +511,7 @@ namespace Dalnoro.Module
                 _items[i].OnDragModelOut -= PositionPanel_OnDragModelOut;
                 _items[i].OnDragReplacing -= PositionPanel_OnDragReplacing;
                 _items[i].OnPositionClick -= OnPositionClick;
-                _items[i].OnDragPetReplacing -= OnDragPetReplaceing;
+                _items[i].OnDragPetReplacing -= OnDragPetReplacing;
             }
             UIEventListener.Get(_goButton).onClick -= OnGoButtonClick;
             _grid.onCustomSort -= OnCustomSort;
@@ -792,7 +792,7 @@ namespace Dalnoro.Module
         /// Swaps pets between two pet slots. The target slot may be empty, which moves the pet. The
         /// source must hold a known pet, or nothing happens.
         /// </summary>
-        void OnDragPetReplaceing(ArenaPetIconItem source, ArenaPetIconItem target)
+        void OnDragPetReplacing(ArenaPetIconItem source, ArenaPetIconItem target)
         {
             if (!_setting.canSetHeroAndPet)
             {

@@ -445,7 +445,7 @@ namespace Dalnoro.Module
                 _items[i].OnDragModelOut += PositionPanel_OnDragModelOut;
                 _items[i].OnDragReplacing += PositionPanel_OnDragReplacing;
                 _items[i].OnPositionClick += OnPositionClick;
-                _items[i].OnDragPetReplacing += OnDragPetReplaceing;
+                _items[i].OnDragPetReplacing += OnDragPetReplacing;
             }
             // Every handler added here is removed in OnDisable, so re-enabling the panel does not
             // stack subscriptions.
@@ -465,7 +465,7 @@ namespace Dalnoro.Module
                 _items[i].OnDragModelOut -= PositionPanel_OnDragModelOut;
                 _items[i].OnDragReplacing -= PositionPanel_OnDragReplacing;
                 _items[i].OnPositionClick -= OnPositionClick;
-                _items[i].OnDragPetReplacing -= OnDragPetReplaceing;
+                _items[i].OnDragPetReplacing -= OnDragPetReplacing;
             }
             UIEventListener.Get(_goButton).onClick         -= OnGoButtonClick;
             _grid.onCustomSort                             -= OnCustomSort;
@@ -785,7 +785,7 @@ namespace Dalnoro.Module
             return -1;
         }
 
-        private void OnDragPetReplaceing(ArenaPetIconItem source, ArenaPetIconItem target)
+        private void OnDragPetReplacing(ArenaPetIconItem source, ArenaPetIconItem target)
         {
             // Nothing happens unless the dragged pet exists. An empty target clears the source
             // icon, so the two pets trade places.

@@ -8,7 +8,7 @@ namespace Dalnoro.App.Activity
 	{
 		public static readonly ActivityPeripheryHandler activityPeripheryHandler = new ActivityPeripheryHandler();
 		public static readonly ActivityTimeLimitBossHandler activityTimeLimitBossHandler = new ActivityTimeLimitBossHandler();
-		public static readonly ActivityLuckDrawHandler acivityLuckDrawHandler = new ActivityLuckDrawHandler();
+		public static readonly ActivityLuckDrawHandler activityLuckDrawHandler = new ActivityLuckDrawHandler();
 
 		/// <summary>The running account-award shop that still has an offer to claim, or null.</summary>
 		public static ActivityInfo GetAccountAward()

@@ -29,7 +29,7 @@ namespace Dalnoro.App.Fight
 		}
 
 		/// <summary>Team i's mirror, or null.</summary>
-		public FightMirrorInfo GetMirrorFormaiton(int i)
+		public FightMirrorInfo GetMirrorFormation(int i)
 		{
 			return i < mirrorList.Count ? mirrorList[i] : null;
 		}
